@@ -1,0 +1,10 @@
+using UnityEngine;
+using Prime31;
+
+
+/// <summary>
+/// Declares no members of its own; everything comes from AbstractManager.
+/// </summary>
+public class AdMobManager : AbstractManager
+{
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class dailyMission005 : SpecificDailyMission
+{
+    /// <summary>
+    /// Same time-trial rule as mission 002, for map 3.
+    /// </summary>
+    public override void OnFinish(Car car, int rank, bool winByKill, float matchTime, int mapIndex)
+    {
+        if (car.IsMine() && rank == 1 && mapIndex == 3 && matchTime <= parent.GetGoal())
+        {
+            parent.IncreaseScore((int)parent.GetGoal());
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class dailyMission006 : SpecificDailyMission
+{
+    /// <summary>
+    /// Same time-trial rule as mission 002, for map 4.
+    /// </summary>
+    public override void OnFinish(Car car, int rank, bool winByKill, float matchTime, int mapIndex)
+    {
+        if (car.IsMine() && rank == 1 && mapIndex == 4 && matchTime <= parent.GetGoal())
+        {
+            parent.IncreaseScore((int)parent.GetGoal());
+        }
+    }
+}

@@ -95,7 +95,7 @@ public class BoomAirPlane : BaseAmmunition
             // No attacker is recorded for blast damage.
             hittedTarget.lastAttacker = null;
             hittedTarget.InflictDamage(this.DamageAmount);
-            Ailment  slow = new Ailment(AilmentType.Slow);
+            Ailment  slow = new Ailment(3);
             slow.EffectDuration = 1f;
             hittedTarget.AddAilment(slow);
             // Knockback pushes away from the blast centre; a car sitting exactly at the centre

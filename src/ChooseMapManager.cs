@@ -371,7 +371,7 @@ public class ChooseMapManager : MonoBehaviour {
 
         if(!GameManager.IsMultiplay)
         {
-       		GameManager.LoadScene(SceneNameEnum.ChooseCarScene);
+       		GameManager.LoadScene(Common.sceneMainMenu);
         }
         else
         {
@@ -379,7 +379,7 @@ public class ChooseMapManager : MonoBehaviour {
             {
                 GameManager.SettingDataGame(false);
                 NetworkControllerManager.DisconnectToServer = false;
-                GameManager.LoadScene(SceneNameEnum.ChooseCarScene);
+                GameManager.LoadScene(Common.sceneMainMenu);
             }
             else
             {
@@ -387,7 +387,7 @@ public class ChooseMapManager : MonoBehaviour {
                 // Matching is cancelled before leaving so the scene does not change while a match
                 // search is still running.
                 NetworkControllerManager.StopMatching();
-                GameManager.LoadScene(SceneNameEnum.ChooseCarScene);
+                GameManager.LoadScene(Common.sceneMainMenu);
             }
         }
     }
@@ -462,7 +462,7 @@ public class ChooseMapManager : MonoBehaviour {
             if (!GameManager.IsMultiplay)
             {
                 GameManager.CurrentMapIndex = indexShowing;
-                GameManager.LoadScene(SceneNameEnum.GameScene);
+                GameManager.LoadScene(Common.sceneShowroom);
             }
             else
             {

@@ -145,7 +145,7 @@ public class DailyMissionsManager : MonoBehaviour
         DailyMission normalMission = GameManager.DailyMissionDB[normalIndex];
         // Random.Range with ints excludes the upper bound, so this picks MEDIUM up to the level
         // just below VERY_DIFFICULT.
-        normalMission.SetDifficulty((Difficulty)UnityEngine.Random.Range((int)Difficulty.MEDIUM, (int)Difficulty.VERY_DIFFICULT));
+        normalMission.SetDifficulty((int)(Difficulty)UnityEngine.Random.Range((int)Difficulty.MEDIUM, (int)Difficulty.VERY_DIFFICULT));
         normalMission.SaveProgress();
         choosenIndex.Add(normalIndex);
 
@@ -155,7 +155,7 @@ public class DailyMissionsManager : MonoBehaviour
             hardIndex = UnityEngine.Random.Range(0, GameManager.DailyMissionDB.Count);
         }
         DailyMission hardlMission = GameManager.DailyMissionDB[hardIndex];
-        hardlMission.SetDifficulty(Difficulty.VERY_DIFFICULT);
+        hardlMission.SetDifficulty((int)Difficulty.VERY_DIFFICULT);
         hardlMission.SaveProgress();
         choosenIndex.Add(hardIndex);
 

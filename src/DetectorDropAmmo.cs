@@ -62,15 +62,15 @@ public class DetectorDropAmmo : MonoBehaviour {
     /// </summary>
     private void CheckAchievementDropEvade()
     {
-        if (GameManager.DodgeDropTime >= 1 && !AchievementHandler.HasAchievementDone(AchievementIDEnum.DROP_EVADE, 1))
+        if (GameManager.DodgeDropTime >= 1 && !AchievementHandler.HasAchievementDone(AchievementIDEnum.DROP_EVADE, 1, 0))
         {
             AchievementHandler.AddAchivement(AchievementIDEnum.DROP_EVADE, 1);
         }
-        if (GameManager.DodgeDropTime >= 10 && !AchievementHandler.HasAchievementDone(AchievementIDEnum.DROP_EVADE, 10))
+        if (GameManager.DodgeDropTime >= 10 && !AchievementHandler.HasAchievementDone(AchievementIDEnum.DROP_EVADE, 10, 0))
         {
             AchievementHandler.AddAchivement(AchievementIDEnum.DROP_EVADE, 10);
         }
-        if (GameManager.DodgeDropTime >= 100 && !AchievementHandler.HasAchievementDone(AchievementIDEnum.DROP_EVADE, 100))
+        if (GameManager.DodgeDropTime >= 100 && !AchievementHandler.HasAchievementDone(AchievementIDEnum.DROP_EVADE, 100, 0))
         {
             AchievementHandler.AddAchivement(AchievementIDEnum.DROP_EVADE, 100);
         }

@@ -666,7 +666,7 @@ public class EventBoardPresentation : MonoBehaviour {
 		// Back Button
 		GUI.DrawTexture(backButtonRect,buttonTex);
 		if(GUI.Button(backButtonRect,"BACK",buttonMiddleTextStyle)){
-			GameManager.LoadScene((int)Scene.Menu);
+			GameManager.LoadScene(Common.sceneMainMenu);
 		}
 		
 		// Enter Button

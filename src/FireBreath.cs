@@ -28,7 +28,7 @@ public class FireBreath : MonoBehaviour
             // the Burn ailment.
             burnEffect.transform.parent = hittedTarget.carTransform;
             affectedCarList.Add(hittedTarget);
-            var burnAilment = new Ailment(AilmentType.Burn, this.Shooter);
+            var burnAilment = new Ailment(2, this.Shooter);
             burnAilment.EffectDuration = 15f;
             hittedTarget.AddAilment(burnAilment);
         }

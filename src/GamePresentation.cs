@@ -4157,7 +4157,7 @@ public class GamePresentation : MonoBehaviour
     {
         if (staticScript.goldRewardObj != null)
         {
-            EffectManager.Hide(staticScript.goldRewardObj);
+            EffectManager.Hide(staticScript.goldRewardObj, 0);
         }
         staticScript.goldReward = 0;
         staticScript.goldDisplay = 0;

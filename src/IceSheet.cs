@@ -60,7 +60,7 @@ public class IceSheet : BaseAmmunition {
 
 			// Applies a direct 3 s slowdown and a 3 s ailment at the same time.
 			hittedTarget.ReduceSpeed (15f, 3);
-			Ailment ailment = new Ailment (AilmentType.ReduceSpeed);
+			Ailment ailment = new Ailment (7);
 			ailment.EffectDuration = 3f;
 			ailment.PowerParameters.Add (8000f);
 			hittedTarget.AddAilment (ailment);

@@ -35,7 +35,7 @@ public class Laser : BaseAmmunition {
 			tempObj.transform.parent = hittedTarget.carTransform;
 			affectedCarList.Add(hittedTarget);
 			
-			Ailment ailment = new Ailment(AilmentType.Poison);
+			Ailment ailment = new Ailment(23);
 			ailment.EffectDuration = 3.5f;
 			hittedTarget.AddAilment(ailment);
 		}

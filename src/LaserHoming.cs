@@ -49,7 +49,7 @@ public class LaserHoming : BaseAmmunition {
 			// Parents the laser to the car so it moves with it after the hit.
 			myTransform.parent = hittedTarget.carTransform;
 			
-			Ailment ailment = new Ailment(AilmentType.Poison);
+			Ailment ailment = new Ailment(23);
 			ailment.EffectDuration = 3.5f;
 			hittedTarget.AddAilment(ailment);
 		}

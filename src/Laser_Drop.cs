@@ -55,7 +55,7 @@ public class Laser_Drop : BaseAmmunition {
 		GameObject tempObj = EffectManager.ShowEffect(GraphicalEffect.LazeBurn, hittedTarget.carTransform.position + 0.5f * Vector3.up, 10f);
 		tempObj.transform.parent = hittedTarget.carTransform;
 		
-		Ailment ailment = new Ailment(AilmentType.Poison);
+		Ailment ailment = new Ailment(23);
 		ailment.EffectDuration = 3.5f;
 		hittedTarget.AddAilment(ailment);
 	}

@@ -1530,7 +1530,7 @@ public class ShowRoomManager : MonoBehaviour
 		
 		if(canClickNonMoneyButton)
 		{
-			SoundManager.PlayClipEnum(SoundClipEnum.button_click, pedestral: pedestal);
+			SoundManager.PlayClipEnum(SoundClipEnum.button_click, 0f, parent: pedestal);
 			
 			Debug.Log("nextButtonText.text = empty");
 			nextButtonText.text = string.Empty;
@@ -1559,7 +1559,7 @@ public class ShowRoomManager : MonoBehaviour
 		}
 		else
 		{
-			SoundManager.PlayClipEnum(SoundClipEnum.bad, pedestral: pedestal);
+			SoundManager.PlayClipEnum(SoundClipEnum.bad, 0f, parent: pedestal);
 		}
 	}
 	
@@ -1567,7 +1567,7 @@ public class ShowRoomManager : MonoBehaviour
 	{
 		if (isRotatingPedestal || AchievementHandler.IsShowingAchievement || NetworkControllerManager.IsShowingDialog())
 		{
-			SoundManager.PlayClipEnum(SoundClipEnum.bad, pedestral: pedestal);
+			SoundManager.PlayClipEnum(SoundClipEnum.bad, 0f, parent: pedestal);
 			return;
 		}
 		
@@ -1588,7 +1588,7 @@ public class ShowRoomManager : MonoBehaviour
 			// loaded.
 			if (listCar[selectedTankIndex].GetComponent<CarShowRoom>().wasUnlock && !LockTank.activeSelf && isUnlockingTankLoaded)
 			{
-				SoundManager.PlayClipEnum(SoundClipEnum.button_click, pedestral: pedestal);
+				SoundManager.PlayClipEnum(SoundClipEnum.button_click, 0f, parent: pedestal);
 				
 				if(!GameManager.IsMultiplay || GameManager.IsDeathMap)
 				{
@@ -1615,13 +1615,13 @@ public class ShowRoomManager : MonoBehaviour
 			}
 			else
 			{
-				SoundManager.PlayClipEnum(SoundClipEnum.bad, pedestral: pedestal);
+				SoundManager.PlayClipEnum(SoundClipEnum.bad, 0f, parent: pedestal);
 			}
 			
 		}
 		else
 		{
-			SoundManager.PlayClipEnum(SoundClipEnum.bad, pedestral: pedestal);
+			SoundManager.PlayClipEnum(SoundClipEnum.bad, 0f, parent: pedestal);
 		}
 	}
 	
@@ -1672,7 +1672,7 @@ public class ShowRoomManager : MonoBehaviour
 			return;
 		
 		if(canClickNonMoneyButton && EnableInteraction) {
-			SoundManager.PlayClipEnum(SoundClipEnum.button_click, pedestral: pedestal);
+			SoundManager.PlayClipEnum(SoundClipEnum.button_click, 0f, parent: pedestal);
 			LockTank.SetActive(false);
 			// The upgrade index is read from the button's GameObject name after its first 11
 			// characters. The name must continue with digits only, or int.Parse throws.
@@ -1733,7 +1733,7 @@ public class ShowRoomManager : MonoBehaviour
 		}
 		else
 		{
-			SoundManager.PlayClipEnum(SoundClipEnum.bad, pedestral: pedestal);
+			SoundManager.PlayClipEnum(SoundClipEnum.bad, 0f, parent: pedestal);
 		}
 	}
 	

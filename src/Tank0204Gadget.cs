@@ -149,7 +149,7 @@ public class Tank0204Gadget : TankGadgetBase {
 			targetCar.GetComponentInChildren<Rigidbody>().constraints = RigidbodyConstraints.FreezeAll;
 		}
 
-		Ailment _ailment						= new Ailment(TypeEffect.Entangle);
+		Ailment _ailment						= new Ailment(30);
 		_ailment.EffectDuration					= 2f;
 		targetCar.GetComponentInChildren<Car>().AddAilment(_ailment);
 

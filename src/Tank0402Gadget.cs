@@ -127,7 +127,7 @@ public class Tank0402Gadget : TankGadgetBase {
 		targetLockOfset							= targetCar.position - parent.carTransform.position;
 		targetCar.GetComponentInChildren<Rigidbody>().constraints = RigidbodyConstraints.FreezeAll;
 		
-		Ailment _ailment						= new Ailment(TypeEffect.Entangle);
+		Ailment _ailment						= new Ailment(30);
 		_ailment.EffectDuration					= 2f;
 		targetCar.GetComponentInChildren<Car>().AddAilment(_ailment);
 

@@ -177,7 +177,7 @@ public class TankTextureManager : MonoBehaviour {
         }
         else
         {
-            Logs.LogDownloadStart(isRealDownload: true);
+            Logs.LogDownloadStart(isEssensial: true);
         }
         
 		for(int i = 1;i <= 5;i++ )

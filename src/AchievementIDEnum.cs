@@ -1,0 +1,25 @@
+// The game's achievement ids, as written in the achievement description data ("id;type;title;description"); 2, 3 and 102 are the per-map ones.
+public enum AchievementIDEnum
+{
+	BUY_EACH_UPGRADE = 1,
+	FIXED_RECORD = 2,
+	SELF_IMPROVEMENT = 3,
+	GRAND_PRIX_PERFECT_WIN = 4,
+	WIN_ALL_MAP = 5,
+	WIN_EACH_SERIES = 6,
+	PEACEFULL_WIN = 7,
+	DODGE_STREAK = 101,
+	DODGE_COUNT = 102,
+	NITROCEPTION = 103,
+	TOTAL_METER = 104,
+	DROP_EVADE = 105,
+	DESTROY_BY_STOCK_AMMO = 106,
+	DESTROY_BY_DROP = 107,
+	DESTROY_BY_HOMING = 108,
+	DESTROY_BY_GLOBAL = 109,
+	DESTROY_BY_MACHINEGUN = 110,
+	WIN_WITH_ALL_TANKS = 111,
+	DESTROY_BY_MACHINEGUN_COUNT = 112,
+	DESTROY_ALL = 113,
+	DEATH_ON_HEAVEN_GATE = 201
+}

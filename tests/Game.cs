@@ -1,0 +1,33 @@
+// Shared by the tests: the player's scenes on a fresh engine, with PlayerPrefs in a file of the test's own.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public static class Game
+{
+	static Game() { Scenes.Register(); }
+
+	// A fresh engine with PlayerPrefs in a new file; nothing loaded yet.
+	public static string Fresh()
+	{
+		EngineHost.Reset();
+		EngineHost.HttpProxy = null;
+		string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N"));
+		EngineHost.PlayerPrefsPath = prefs;
+		return prefs;
+	}
+
+	// The player restarted on the same PlayerPrefs file: every object gone, the file read again.
+	public static void Restart(string prefs)
+	{
+		EngineHost.Step();   // the last frame writes the file
+		EngineHost.Reset();
+		EngineHost.PlayerPrefsPath = prefs;
+	}
+
+	// Loads scene 0 as the player does (Awake of every boot object, no frame yet).
+	public static void Boot() { Application.LoadLevel(0); }
+}

@@ -1,4 +1,5 @@
 // Stand-in for Photon Unity Networking (PUN classic v1)'s PhotonNetwork: one local room in which this client is the master; nothing goes over a network.
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -8,8 +9,10 @@ public static class PhotonNetwork
 	static Room currentRoom;
 	static short levelPrefix;
 	static readonly HashSet<int> blockedSendGroups = new HashSet<int>();
+	static int session;          // bumped by every disconnect, so a server answer still on its way is dropped
+	static bool isConnecting;
 
-	// Host API: the game's NetworkControllerManager drives the connection state through these setters.
+	// Host API: the connection state can also be set directly (ConnectUsingSettings and CreateRoom below set it as PUN does).
 	public static bool connected
 	{
 		get { return isConnected; }
@@ -34,7 +37,73 @@ public static class PhotonNetwork
 
 	public static ConnectionState connectionState
 	{
-		get { return isConnected ? ConnectionState.Connected : ConnectionState.Disconnected; }
+		get { return isConnected ? ConnectionState.Connected : isConnecting ? ConnectionState.Connecting : ConnectionState.Disconnected; }
+	}
+
+	// Connecting, matchmaking and leaving, as PUN does them: the server's answers (the callbacks) come on a later frame.
+	// Connecting always succeeds and joins the lobby; the only rooms are the ones this client creates, so a random
+	// join or a join by name finds none, and a created room is this client's alone (it is the master).
+	public static bool ConnectUsingSettings(string gameVersion)
+	{
+		if (isConnected || isConnecting) return false;
+		isConnecting = true;
+		Answer(() =>
+		{
+			isConnecting = false;
+			isConnected = true;
+			SendMonoMessage("OnConnectedToPhoton");
+			SendMonoMessage("OnJoinedLobby");
+		});
+		return true;
+	}
+
+	public static bool JoinRandomRoom(Hashtable expectedCustomRoomProperties, byte expectedMaxPlayers)
+	{
+		if (!isConnected || currentRoom != null) return false;
+		Answer(() => SendMonoMessage("OnPhotonRandomJoinFailed"));
+		return true;
+	}
+
+	public static bool JoinRoom(string roomName)
+	{
+		if (!isConnected || currentRoom != null) return false;
+		Answer(() => SendMonoMessage("OnPhotonJoinRoomFailed"));
+		return true;
+	}
+
+	public static bool CreateRoom(string roomName, bool isVisible, bool isOpen, int maxPlayers, Hashtable customRoomProperties, string[] propsToListInLobby)
+	{
+		if (!isConnected || currentRoom != null) return false;
+		Room created = new Room(roomName ?? System.Guid.NewGuid().ToString());
+		created.visible = isVisible;
+		created.open = isOpen;
+		created.maxPlayers = maxPlayers;
+		created.customProperties = customRoomProperties ?? new Hashtable();
+		Answer(() =>
+		{
+			currentRoom = created;
+			SendMonoMessage("OnCreatedRoom");
+			SendMonoMessage("OnJoinedRoom");
+		});
+		return true;
+	}
+
+	// Host API: the network drops this client (no answer from the server): OnConnectionFail, then OnDisconnectedFromPhoton.
+	public static void LoseConnection()
+	{
+		if (!isConnected) return;
+		bool wasInRoom = room != null;
+		session++;
+		connected = false;
+		SendMonoMessage("OnConnectionFail");
+		if (wasInRoom) SendMonoMessage("OnLeftRoom");
+		SendMonoMessage("OnDisconnectedFromPhoton");
+	}
+
+	static void Answer(System.Action callback)
+	{
+		int asked = session;
+		PluginCallbacks.Post(() => { if (asked == session) callback(); });
 	}
 
 	// The shared clock in seconds; here the engine's clock since start-up.
@@ -43,6 +112,8 @@ public static class PhotonNetwork
 	public static void Disconnect()
 	{
 		bool wasInRoom = room != null, wasConnected = isConnected;
+		session++;
+		isConnecting = false;
 		connected = false;
 		if (wasInRoom) SendMonoMessage("OnLeftRoom");
 		if (wasConnected) SendMonoMessage("OnDisconnectedFromPhoton");
@@ -107,6 +178,12 @@ public class Room
 
 	public string name { get; private set; }
 	public bool visible { get; set; } = true;
+	public bool open { get; set; } = true;
+	public int maxPlayers { get; set; }
+	public Hashtable customProperties { get; internal set; } = new Hashtable();
+
+	// Only this client is in it.
+	public int playerCount { get { return 1; } }
 }
 
 // Stand-in for PUN's ConnectionState.

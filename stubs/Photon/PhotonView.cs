@@ -18,6 +18,13 @@ public class PhotonView : MonoBehaviour
 		if (viewID == 0) viewID = AllocateViewID();
 	}
 
+	public static PhotonView Find(int viewID)
+	{
+		foreach (UnityEngine.Object o in FindObjectsOfType(typeof(PhotonView)))
+			if (((PhotonView)o).viewID == viewID) return (PhotonView)o;
+		return null;
+	}
+
 	// Every object here belongs to this client.
 	public bool isMine { get { return true; } }
 

@@ -15,6 +15,7 @@ public class Runner
 	public void Start()
 	{
 		Application.LoadLevel(0);
+		Report();
 		Frames(1);
 	}
 
@@ -23,12 +24,18 @@ public class Runner
 		for (int i = 0; i < n && !EngineHost.QuitRequested; i++)
 		{
 			EngineHost.Step();
-			if (Application.loadedLevel != scene)
-			{
-				scene = Application.loadedLevel;
-				output.WriteLine("scene " + scene + " " + Common.GetSceneName(scene));
-			}
+			Report();
 		}
+	}
+
+	// Prints the scene when it changes, by the game's name for it (the title and event scenes have none there).
+	void Report()
+	{
+		if (Application.loadedLevel == scene) return;
+		scene = Application.loadedLevel;
+		string name = Common.GetSceneName(scene);
+		if (name == "WrongMapName") name = scene == 11 ? "Title" : scene == 14 ? "Event" : "";
+		output.WriteLine("scene " + scene + " " + name);
 	}
 
 	// One script command; false when the script should stop.
@@ -57,6 +64,13 @@ public class Runner
 			if (input == null) { output.WriteLine("no object " + w[1]); break; }
 			input.GetComponent<UIInput>().text = line.Trim().Substring(line.Trim().IndexOf(w[1]) + w[1].Length).Trim();
 			break;
+		case "slide":
+			GameObject slider = GameObject.Find(w[1]);
+			if (slider == null) { output.WriteLine("no object " + w[1]); break; }
+			slider.GetComponent<UISlider>().sliderValue = F(w[2]);
+			break;
+		case "pref": PlayerPrefs.SetInt(w[1], int.Parse(w[2])); break;
+		case "restart": Restart(); break;
 		case "screen": Screen(); break;
 		case "quit": return false;
 		default: output.WriteLine("unknown command: " + line); break;
@@ -64,15 +78,32 @@ public class Runner
 		return !EngineHost.QuitRequested;
 	}
 
-	// What was drawn last frame that a player can read: texts, and the NGUI labels shown.
+	// The player quit and launched again on the same PlayerPrefs file: every object gone, the file read again.
+	void Restart()
+	{
+		Application.Quit();   // OnApplicationQuit, and the file written
+		string prefs = EngineHost.PlayerPrefsPath;
+		EngineHost.Reset();
+		EngineHost.PlayerPrefsPath = prefs;
+		output.WriteLine("-- restart");
+		scene = -1;
+		Start();
+	}
+
+	// What was drawn last frame that a player can read: texts (an outlined text once), and the NGUI labels
+	// and sliders shown.
 	void Screen()
 	{
 		output.WriteLine("-- screen (scene " + Application.loadedLevel + ")");
+		string last = null;
 		foreach (GuiEntry e in EngineHost.GuiRecord)
-			if (!string.IsNullOrEmpty(e.Text)) output.WriteLine("  " + e);
+			if (!string.IsNullOrEmpty(e.Text) && e.Text != last) { output.WriteLine("  " + e); last = e.Text; }
 		foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(typeof(UILabel)))
 			if (o is UILabel label && label.gameObject.activeInHierarchy && !string.IsNullOrEmpty(label.text))
 				output.WriteLine("  label " + label.name + ": " + label.text);
+		foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(typeof(UISlider)))
+			if (o is UISlider slider && slider.gameObject.activeInHierarchy)
+				output.WriteLine("  slider " + slider.name + ": " + slider.sliderValue.ToString(CultureInfo.InvariantCulture));
 	}
 
 	static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }

@@ -7,9 +7,11 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-	// Every method named Scene<N> builds scene N; every method named Prefab_<path with / as _> a prefab.
+	// Every method named Scene<N> builds scene N; each family's Prefabs... method registers its prefabs.
 	public static void Register()
 	{
+		PrefabsSound();
+		PrefabsMenu();
 		foreach (MethodInfo m in typeof(Scenes).GetMethods(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
 		{
 			MethodInfo method = m;

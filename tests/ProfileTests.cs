@@ -12,6 +12,9 @@ public class ProfileTests
 		PlayerData.LoadProfile("alice");
 		GameManager.Gold = 1234;
 		GameManager.Screws = 56;
+		GameManager.WinNumberOfMaps[2] = 4;
+		GameManager.WasViewTutorial = true;
+		GameManager.HighscoreEachStages.Add(new[] { 3, 3200 });
 		GameManager.UnlockWeapon(2, 3);   // saves the profile
 		Game.Restart(prefs);
 
@@ -23,5 +26,8 @@ public class ProfileTests
 		Assert.True(GameManager.IsTankUnlocked(2, 3));
 		Assert.False(GameManager.IsTankUnlocked(2, 2));
 		Assert.True(GameManager.IsTankUnlocked(1, 0));
+		Assert.Equal(4, GameManager.WinNumberOfMaps[2]);
+		Assert.True(GameManager.WasViewTutorial);
+		Assert.Equal(new[] { 3, 3200 }, Assert.Single(GameManager.HighscoreEachStages));
 	}
 }

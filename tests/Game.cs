@@ -10,11 +10,16 @@ public static class Game
 {
 	static Game() { Scenes.Register(); }
 
-	// A fresh engine with PlayerPrefs in a new file; nothing loaded yet.
+	// The backend stand-in of the current test, reached as the proxy.
+	public static Backend Server;
+
+	// A fresh engine with PlayerPrefs in a new file and a fresh backend; nothing loaded yet.
 	public static string Fresh()
 	{
 		EngineHost.Reset();
-		EngineHost.HttpProxy = null;
+		if (Server != null) Server.Stop();
+		Server = Backend.Start();
+		EngineHost.HttpProxy = Server.ProxyUrl;
 		string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N"));
 		EngineHost.PlayerPrefsPath = prefs;
 		return prefs;

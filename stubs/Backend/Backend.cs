@@ -1,6 +1,7 @@
 // Stand-in for the game's servers: a small HTTP server on 127.0.0.1 that the WWW stand-in reaches as its
-// proxy, so every request for the code's placeholder hosts arrives here. It answers the connectivity probe;
-// every other path it doesn't know answers 404.
+// proxy, so every request for the code's placeholder hosts arrives here. It answers the connectivity probe
+// and each PHP endpoint the scripts call, from its own state (the other files of this folder); every other
+// path (promo image, asset bundles) answers 404.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -9,7 +10,7 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 
-public class Backend
+public partial class Backend
 {
 	readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
 
@@ -101,6 +102,19 @@ public class Backend
 		return form;
 	}
 
+	// Every form received, by path, in order: what the log endpoints keep.
+	readonly Dictionary<string, List<Dictionary<string, string>>> received = new Dictionary<string, List<Dictionary<string, string>>>();
+
+	// The forms received at a path so far.
+	public List<Dictionary<string, string>> Received(string path)
+	{
+		lock (this)
+		{
+			List<Dictionary<string, string>> forms;
+			return received.TryGetValue(path, out forms) ? new List<Dictionary<string, string>>(forms) : new List<Dictionary<string, string>>();
+		}
+	}
+
 	// The reply for one request; false for a path this server doesn't serve.
 	bool Answer(string method, Uri url, Dictionary<string, string> form, out string reply)
 	{
@@ -112,7 +126,33 @@ public class Backend
 				reply = "OK";
 				return true;
 			}
+			string path = url.AbsolutePath;
+			if (!received.ContainsKey(path)) received[path] = new List<Dictionary<string, string>>();
+			received[path].Add(form);
+			switch (path)
+			{
+			case "/ranking/ranking.php": reply = Ranking(form); return true;
+			case "/cron_push/android_token_manager1.php": reply = PushTokens(form); return true;
+			case "/android_push_registration.php": reply = Field(form, "registration_id") != "" ? "OK" : "ERROR"; return true;
+			case "/crons_push_notice_event_tank2.php": PushChallenge(); reply = "OK"; return true;
+			case "/notifyUpdateVersion/notifyUpdateVersion.php": reply = publishedVersion; return true;
+			case "/rewardv14.php": reply = AdReward(form); return true;
+			case "/giab.php": reply = PurchaseCheck(form); return true;
+			case "/transaction.php": reply = Commit(form); return true;
+			case "/analysis.php": reply = Field(form, "action") == "commitbuy" && Field(form, "boughtstring") != "" ? "OK" : "ERROR"; return true;
+			case "/userlog.php": reply = Field(form, "version") != "" ? "OK" : "ERROR"; return true;
+			case "/transactionActivitiesLog.php": reply = Field(form, "deviceid") != "" ? "OK" : "ERROR"; return true;
+			case "/changecontrol.php": reply = "OK"; return true;
+			case "/usewebview.txt": reply = ""; return true;   // the store review hasn't passed: no offer wall
+			}
+			received[path].Remove(form);
 			return false;
 		}
+	}
+
+	static string Field(Dictionary<string, string> form, string name)
+	{
+		string v;
+		return form.TryGetValue(name, out v) ? v : "";
 	}
 }

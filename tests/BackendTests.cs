@@ -144,6 +144,30 @@ public class BackendTests
 	}
 
 	[Fact]
+	public void UnansweredPurchaseCheckContinuesAtTheNextProfileLoad()
+	{
+		string prefs = Online();
+		Game.Server.Stop();
+		int screws = GameManager.Screws;
+		BuyPaidScrews();
+		Assert.Equal(1, PlayerData.GetWaitingVerifyPurchase());
+
+		Game.Restart(prefs);
+		Game.Server = Backend.Start();
+		Game.Server.AcceptPurchaseChecks();
+		EngineHost.HttpProxy = Game.Server.ProxyUrl;
+		Game.Boot();
+		EngineHost.RunFrames(5);
+		PlayerData.LoadProfile("alice");                         // the profile list's Load
+		EngineHost.RunFrames(10);
+		var check = Game.Server.Received("/giab.php")[0];
+		Assert.Equal("continue", check["action"]);
+		Assert.Equal("1", check["tokentimes"]);                  // the second token of the chain
+		Assert.Equal(screws + 1000, GameManager.Screws);
+		Assert.Equal(0, PlayerData.GetWaitingVerifyPurchase());
+	}
+
+	[Fact]
 	public void UnansweredLogsAreResentAtTheNextStart()
 	{
 		string prefs = Online();

@@ -18,6 +18,7 @@ public static class Program
 		EngineHost.PlayerPrefsPath = Environment.GetEnvironmentVariable("PLAYER_PREFS") ?? "player.prefs";
 		Scenes.Register();
 		Runner runner = new Runner(Console.Out);
+		runner.Server = backend;
 		runner.Start();
 		foreach (string line in File.ReadAllLines(args[0]))
 			if (!runner.Run(line)) break;

@@ -12,6 +12,9 @@ public class Runner
 
 	public Runner(TextWriter output) { this.output = output; }
 
+	// The backend stand-in the start runs, on which `server` acts as the game's operator.
+	public Backend Server;
+
 	public void Start()
 	{
 		Application.LoadLevel(0);
@@ -71,11 +74,22 @@ public class Runner
 			break;
 		case "pref": PlayerPrefs.SetInt(w[1], int.Parse(w[2])); break;
 		case "restart": Restart(); break;
+		case "server": Operate(w); break;
 		case "screen": Screen(); break;
 		case "quit": return false;
 		default: output.WriteLine("unknown command: " + line); break;
 		}
 		return !EngineHost.QuitRequested;
+	}
+
+	// What the game's operator does on the server: `server week` closes the league week, `server push` sends
+	// the multiplayer challenge push, `server version N LINK TEXT` publishes a new version.
+	void Operate(string[] w)
+	{
+		if (w[1] == "week") Server.EndWeek();
+		else if (w[1] == "push") Server.PushChallenge();
+		else if (w[1] == "version") Server.PublishVersion(int.Parse(w[2]), w[3], string.Join(" ", w, 4, w.Length - 4));
+		else output.WriteLine("unknown server command: " + w[1]);
 	}
 
 	// The player quit and launched again on the same PlayerPrefs file: every object gone, the file read again.

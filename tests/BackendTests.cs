@@ -34,19 +34,13 @@ public class BackendTests
 		Assert.Equal("OK", www.text);
 	}
 
-	// The league table as the main menu holds it (blank atlases), asking for the data at its Start, then opened.
-	static void OpenRankingTable()
+	// From the title (touch to start) to the main menu, which asks for the league table as it loads.
+	static void ToMainMenu()
 	{
-		GameObject go = new GameObject("RankingTable");
-		go.SetActive(false);
-		RankingTableGUI table = go.AddComponent<RankingTableGUI>();
-		table.blackBackgroundTex = table.lineTex = table.blueLineTex = table.sliderThumbTex = table.buttonTex = new Texture2D(64, 64);
-		table.atlasTex1 = new Texture2D(1024, 1024);
-		table.atlasTex2 = new Texture2D(1024, 1024);
-		go.SetActive(true);
+		for (int i = 0; i < 600 && !TouchScreen.staticScript.touchToStart.activeSelf; i++) EngineHost.Step();
+		EngineHost.Click(568, 320);
+		for (int i = 0; i < 50 && Application.loadedLevel != 1; i++) EngineHost.Step();
 		EngineHost.RunFrames(3);
-		RankingTableGUI.ShowRankingTable();
-		EngineHost.RunFrames(2);
 	}
 
 	[Fact]
@@ -58,14 +52,15 @@ public class BackendTests
 		EngineHost.RunFrames(2);
 		Assert.Equal("update", Game.Server.Received("/ranking/ranking.php").Last()["action"]);
 
-		OpenRankingTable();
+		ToMainMenu();
+		EngineHost.Click(208, 398);                              // Ranking
+		EngineHost.RunFrames(3);
 		string[] texts = EngineHost.GuiRecord.Where(e => e.Kind == "Label").Select(e => e.Text).ToArray();
 		int alice = System.Array.IndexOf(texts, "alice"), bob = System.Array.IndexOf(texts, "bob");
 		Assert.True(alice >= 0 && bob > alice);                  // bronze league, best first
 		Assert.Equal("10", texts[alice + 2]);                    // 1 race, 10 points
 		Assert.Equal("6", texts[bob + 2]);
-		Assert.Contains("Rank:", texts);
-		Assert.False(Shows("We can't get ranking data"));
+		Assert.Equal("1", texts[System.Array.IndexOf(texts, "Rank:") + 1]);
 	}
 
 	[Fact]
@@ -73,7 +68,9 @@ public class BackendTests
 	{
 		Online();
 		OtherPlayerFinished("other-device", "bo:b", 1);          // the server hands names on as they came
-		OpenRankingTable();
+		ToMainMenu();
+		EngineHost.Click(208, 398);
+		EngineHost.RunFrames(3);
 		Assert.True(Shows("We can't get ranking data at the moment"));
 	}
 
@@ -90,6 +87,21 @@ public class BackendTests
 		Assert.NotNull(RewardRanking.staticScript);
 		EngineHost.RunFrames(505);
 		Assert.Equal(screws + 150, GameManager.Screws);
+	}
+
+	[Fact]
+	public void NewerVersionShowsTheUpdatePopupOnce()
+	{
+		string prefs = Online();
+		Game.Server.PublishVersion(103, "market://details?id=game", "Version 1.0.3 is out");
+		ToMainMenu();
+		Assert.True(GameManager.IsShowPopupUpdateVersion);
+		Assert.True(Shows("Version 1.0.3 is out"));
+
+		Game.Restart(prefs);
+		Game.Boot();
+		ToMainMenu();
+		Assert.False(GameManager.IsShowPopupUpdateVersion);     // 103 is the version it knows now
 	}
 
 	[Fact]

@@ -84,7 +84,7 @@ public class BackendTests
 		int screws = GameManager.Screws;
 		EngineHost.RunFrames(505);                               // the 10 s check, outside menu and race
 		Assert.Equal(screws + 150, GameManager.Screws);          // 1st in bronze
-		Assert.NotNull(RewardRanking.staticScript);
+		Assert.True(Shows("You have been rewarded"));
 		EngineHost.RunFrames(505);
 		Assert.Equal(screws + 150, GameManager.Screws);
 	}

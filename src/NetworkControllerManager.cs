@@ -18,8 +18,8 @@ public class NetworkControllerManager : MonoBehaviour
 	public float timeAutoChooseTank = 15f;
 	public float timeCheckPlayerInviAppTank = 10f;
 
+	// The lost-connection dialog, which blocks the scenes' input; the finding dialog (IsFindingMatch) leaves ChooseMap's Play (stop) and Back working.
 	private static bool isShowingDialog = false;
-	private static bool isShowingDisconnect = false;
 
 	// Race scenes by ChooseMap index 1-6, as ShowRoomManager.LoadMapScene loads them; index 0 (tournament) takes one at random.
 	static readonly int[] mapScenes = { 0, Common.sceneInGame6, Common.sceneInGame2, Common.sceneInGame1, Common.sceneInGame4, Common.sceneInGame3, Common.sceneInGame5 };
@@ -89,7 +89,7 @@ public class NetworkControllerManager : MonoBehaviour
 		DisconnectToServer = ReconnectingToServer = false;
 		IsFindingMatch = IsChoosingTank = IsWaitingChooseTank = IsMatchingMultiplay = IsReconnectingIn = false;
 		TimeAutoChooseTank = TimeCheckPlayerInviAppTank = 0f;
-		isShowingDialog = isShowingDisconnect = false;
+		isShowingDialog = false;
 	}
 
 	// ---------------- Lobby, matching and tank choice ----------------
@@ -101,7 +101,6 @@ public class NetworkControllerManager : MonoBehaviour
 		if (IsMatchingMultiplay) return;
 		IsMatchingMultiplay = true;
 		IsFindingMatch = !GameManager.IsDeathMap;
-		isShowingDialog = IsFindingMatch;
 		staticScript.findingTime = 0f;
 		CurrentRoomInfo = new NetworkCurrentRoomInfo();
 		CurrentRoomInfo.mapIndex = mapIndex;
@@ -115,7 +114,6 @@ public class NetworkControllerManager : MonoBehaviour
 	{
 		IsMatchingMultiplay = false;
 		IsFindingMatch = false;
-		isShowingDialog = false;
 		if (PhotonNetwork.connected) PhotonNetwork.Disconnect();
 		if (GameManager.CurrentSceneIndex == Common.sceneChooseMap) ChooseMapManager.StopMatching();
 	}
@@ -192,7 +190,6 @@ public class NetworkControllerManager : MonoBehaviour
 	{
 		IsFindingMatch = false;
 		IsMatchingMultiplay = false;
-		isShowingDialog = false;
 		CurrentRoomInfo.mapIndex = mapIndex;
 		GameManager.CurrentMapIndex = mapIndex;
 		GameManager.NumberOfPlayers = numberOfPlayers;
@@ -372,18 +369,15 @@ public class NetworkControllerManager : MonoBehaviour
 	{
 		IsMatchingMultiplay = false;
 		IsFindingMatch = false;
-		isShowingDialog = false;
 		if (DisconnectToServer && !ReconnectingToServer)
 		{
 			if (GameManager.CurrentSceneIndex == Common.sceneShowroom) Logs.LogShowRoomDisconnect();
-			isShowingDisconnect = true;
 			isShowingDialog = true;
 		}
 	}
 
 	void CloseDisconnectDialog()
 	{
-		isShowingDisconnect = false;
 		isShowingDialog = false;
 		DisconnectToServer = false;
 		if (GameManager.CurrentSceneIndex == Common.sceneChooseMap)
@@ -395,7 +389,7 @@ public class NetworkControllerManager : MonoBehaviour
 	// The finding dialog (with Cancel) and the lost-connection dialog (with OK), in the middle of the screen.
 	void OnGUI()
 	{
-		if (!IsFindingMatch && !isShowingDisconnect) return;
+		if (!IsFindingMatch && !isShowingDialog) return;
 		Rect box = new Rect(Screen.width / 2f - 220f, Screen.height / 2f - 110f, 440f, 220f);
 		Rect button = new Rect(Screen.width / 2f - 80f, Screen.height / 2f + 30f, 160f, 56f);
 		GUI.Box(box, string.Empty);

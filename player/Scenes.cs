@@ -10,6 +10,7 @@ public static partial class Scenes
 	// Every method named Scene<N> builds scene N; every method named Prefab_<path with / as _> a prefab.
 	public static void Register()
 	{
+		PrefabsPunchText();
 		foreach (MethodInfo m in typeof(Scenes).GetMethods(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
 		{
 			MethodInfo method = m;

@@ -437,8 +437,39 @@ public class AchievementHandler : MonoBehaviour {
 		AddAchivement(achievementType,achievValue,0) ;
 	}
 	
+	/// <summary>
+	/// Keeps one record per id and map, whose value is the best reached so far, queues the banner
+	/// (which plays the sound and gives the reward) and saves. A done achievement is not added again,
+	/// except a repeatable one, which HasAchievementDone never answers as done.
+	/// </summary>
 	public static void AddAchivement(AchievementIDEnum achievementType, int achievValue, int mapID)
 	{
+		if (HasAchievementDone(achievementType, achievValue, mapID))
+		{
+			return ;
+		}
+		
+		if (staticScript.HasAchievementInAchievedList((int) achievementType, mapID))
+		{
+			foreach(int[] achievementInList in staticScript.achievedList)
+			{
+				if (achievementInList[0] == (int) achievementType && achievementInList[2] == mapID)
+				{
+					achievementInList[1] = achievValue ;
+				}
+			}
+		}
+		else
+		{
+			staticScript.achievedList.Add(new int[]{(int) achievementType, achievValue, mapID}) ;
+		}
+		
+		staticScript.achievementDisplayQueue.Add(new int[]{(int) achievementType, achievValue, mapID}) ;
+		
+		staticScript.SaveAchievementProgress() ;
+		
+		// The list titles pick their tier from the record.
+		LoadAchievementDescription() ;
 	}
 	
 	/// <summary>
@@ -737,9 +768,31 @@ public class AchievementHandler : MonoBehaviour {
 	
 	
 	
+	/// <summary>
+	/// Done when the record for the id and map holds the value or a better one: lower for
+	/// lowerIsBetterList, higher for the others. A repeatable achievement is never done.
+	/// </summary>
 	public static bool HasAchievementDone(AchievementIDEnum achievementType, int achievValue, int mapID)
 	{
-		return true ;
+		if (Array.IndexOf(staticScript.repeatableList, achievementType) >= 0)
+		{
+			return false ;
+		}
+		
+		foreach(int[] achievementInList in staticScript.achievedList)
+		{
+			if (achievementInList[0] == (int) achievementType && achievementInList[2] == mapID)
+			{
+				if (Array.IndexOf(staticScript.lowerIsBetterList, achievementType) >= 0)
+				{
+					return achievementInList[1] <= achievValue ;
+				}
+				
+				return achievementInList[1] >= achievValue ;
+			}
+		}
+		
+		return false ;
 	}
 	
 	/// <summary>
@@ -1321,15 +1374,15 @@ public class AchievementHandler : MonoBehaviour {
 		
 		scrollPosition = GUI.BeginScrollView(achievementListScrollParentRect, scrollPosition, viewScrollRect,horizontalScrollBarStyle,verticalScrollBarStyle);
 		
-		// One row per stored event. groupRowRect holds achievementNo rows, so more events than
-		// that throws.
-		for (int i = 0 ; i < PlayerData.ListNameEvent().Count; i++)
+		// One row per achievement row of the description file (groupRowRect holds achievementNo
+		// rows): its tier title, then its description, medal and reward.
+		for (int i = 0 ; i < achievementNo; i++)
 		{
 			GUI.BeginGroup(groupRowRect[i]) ;
 			GUI.DrawTexture(lineBlueSeperateRect,lineBlueSeperateTex);
 			
-			EventInfo eventInfo = PlayerData.GetScoreEvent(PlayerData.ListNameEvent()[i]);
-			DrawListEvent(eventInfo.eventName, eventInfo.eventDesciprtion, eventInfo.score);
+			GUI.Label(nameAchieveInRowRect, nameAchievementList[i], titleAchievementRowLabel);
+			DrawRewardInAchievementList(indexAchievement[i], mapIndexAchievement[i], i);
 			GUI.EndGroup() ;
 		}
 		
@@ -1915,10 +1968,14 @@ public class AchievementHandler : MonoBehaviour {
 		PlayerData.SaveAchievement(rawAchievementString) ;
 	}
 	
-	//For next version upg
+	/// <summary>
+	/// Keeps the record and the counters the achievements grow from (TOTAL_METER:&lt;profile&gt; and
+	/// the others) in the profile; LoadProfile brings both back.
+	/// </summary>
 	private void SaveAchievementProgress()
 	{
-		
+		SaveAchievement() ;
+		PlayerData.SaveProfileAboutAchievement(GameManager.ProfileID) ;
 	}
 	
 	private string FromAchievementToString(int[] singleAchievement)
@@ -2114,10 +2171,8 @@ public class AchievementHandler : MonoBehaviour {
 					
 					mapIndexAchievement[increaseI] = j ;
 					
-					// The map id for the lookup is read from the previous row (increaseI - 1), so
-					// each row's title tier follows the previous row's map. GetValueByAchievement
-					// also subtracts one from any map id above zero.
-					valueByAchievement = GetValueByAchievement(indexAchievement[increaseI], mapIndexAchievement[increaseI - 1]) ;
+					// GetValueByAchievement subtracts one from any map id above zero.
+					valueByAchievement = GetValueByAchievement(indexAchievement[increaseI], mapIndexAchievement[increaseI]) ;
 	
 					progress = GetAchievementProgress((AchievementIDEnum) indexAchievement[increaseI], valueByAchievement ) ;
 					

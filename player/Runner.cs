@@ -9,12 +9,14 @@ public class Runner
 {
 	readonly TextWriter output;
 	int scene = -1;
+	int version;   // `version N`: the build's GameManager.currentVersion (an inspector value), kept across restarts
 
 	public Runner(TextWriter output) { this.output = output; }
 
 	public void Start()
 	{
 		Application.LoadLevel(0);
+		if (version > 0) GameObject.Find("GameManager").GetComponent<GameManager>().currentVersion = version;
 		Report();
 		Frames(1);
 	}
@@ -70,6 +72,7 @@ public class Runner
 			slider.GetComponent<UISlider>().sliderValue = F(w[2]);
 			break;
 		case "pref": PlayerPrefs.SetInt(w[1], int.Parse(w[2])); break;
+		case "version": version = int.Parse(w[1]); break;
 		case "restart": Restart(); break;
 		case "screen": Screen(); break;
 		case "quit": return false;

@@ -1376,6 +1376,7 @@ public class ShowRoomManager : MonoBehaviour
 	
 	void RequestProductData()
 	{
+		GoogleIAB.queryInventory(Common.skuIdentifiers);
 	}
 	
 	void PurchaseProduct(int productIndex, int quantity)

@@ -28,8 +28,11 @@ public static class GoogleIAB
 			PluginCallbacks.Post(() => GoogleIABManager.OnQueryInventoryFailed("billing is not initialized"));
 			return;
 		}
+		// The store lists the game's products (each sku asked for); what this client owns stays empty.
 		List<GooglePurchase> purchases = new List<GooglePurchase>(owned.Values);
-		PluginCallbacks.Post(() => GoogleIABManager.OnQueryInventorySucceeded(purchases, new List<GoogleSkuInfo>()));
+		List<GoogleSkuInfo> listings = new List<GoogleSkuInfo>();
+		foreach (string sku in skus) listings.Add(new GoogleSkuInfo());
+		PluginCallbacks.Post(() => GoogleIABManager.OnQueryInventorySucceeded(purchases, listings));
 	}
 
 	public static void purchaseProduct(string sku)

@@ -1,4 +1,4 @@
-// Stand-in for Prime31's GoogleSkuInfo: a product's store listing (no listing is ever answered here, so it has no members).
+// Stand-in for Prime31's GoogleSkuInfo: a product's store listing; the scripts only count the listings, so it has no members.
 public class GoogleSkuInfo
 {
 }

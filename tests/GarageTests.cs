@@ -1,0 +1,318 @@
+// Issue 4, the garage: the showroom (browse, unlock, stat upgrade, shop), choose map, daily missions, the
+// currency and progress panels, driven through the player's scenes, the frame loop and scripted input.
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class GarageTests
+{
+	// A new player: a fresh profile made as the main menu makes it, then the showroom it loads. With the
+	// PlayerPrefs file of an earlier run: the player restarted, its profile loaded, the showroom again.
+	static string Showroom(int tankIndex = 2, string prefs = null)
+	{
+		bool fresh = prefs == null;
+		if (fresh)
+		{
+			prefs = Game.Fresh();
+			PlayerPrefs.SetInt("hasPlayedNewTutorial", 1);
+		}
+		else Game.Restart(prefs);
+		Game.Boot();
+		EngineHost.RunFrames(2);
+		ShowRoomManager.selectedTankIndex = tankIndex;
+		ShowRoomManager.zAngleShowing = 136;
+		if (fresh) GameManager.StaticSript.CreateNewProfile("tester");
+		else
+		{
+			GameManager.ProfileID = "tester";
+			PlayerData.LoadProfile("tester");
+		}
+		GameManager.LoadScene(Common.sceneShowroom);
+		EngineHost.RunFrames(5);
+		return prefs;
+	}
+
+	static bool Shows(string text) { return EngineHost.GuiRecord.Any(e => e.Text != null && e.Text.Contains(text)); }
+
+	static GuiEntry Drawn(Func<GuiEntry, bool> match) { return EngineHost.GuiRecord.Last(e => match(e)); }
+
+	static void Click(GuiEntry e)
+	{
+		EngineHost.Click(e.Rect.x + e.Rect.width / 2, e.Rect.y + e.Rect.height / 2);
+		EngineHost.RunFrames(2);
+	}
+
+	static void Press(string text) { Click(Drawn(e => e.Kind == "Button" && e.Text == text)); }
+
+	// What an NGUI widget sends when tapped.
+	static void Tap(string widget)
+	{
+		GameObject.Find(widget).SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+		EngineHost.RunFrames(2);
+	}
+
+	static ShowRoomManager Room() { return GameObject.Find("ShowRoomManager").GetComponent<ShowRoomManager>(); }
+
+	static string Label(string name) { return GameObject.Find(name).GetComponent<UILabel>().text; }
+
+	[Fact]
+	public void BrowsingTurnsThePedestalAndShowsEachTanksStats()
+	{
+		Showroom();
+		Transform pedestal = GameObject.Find("Pedestal").transform;
+		Assert.Equal(Common.GetFlexibleTankName(3, 0).ToLower(), Label("TankName"));
+		foreach (string stat in new[] { "HEALTH", "ATTACK", "HANDLING", "ACCEL", "WEAPON RELOAD" })
+			Assert.True(Shows(stat), stat);
+
+		Tap("ArrowRight");
+		EngineHost.RunFrames(60);
+		Assert.Equal(3, ShowRoomManager.selectedTankIndex);
+		Assert.Equal(136f + 72f, pedestal.localEulerAngles.z, 1);   // the code turns local z to the old y + 72
+		Assert.Equal(Common.GetFlexibleTankName(4, 0).ToLower(), Label("TankName"));
+
+		EngineHost.Key(KeyCode.RightArrow);   // the showroom turns back on the right arrow
+		EngineHost.RunFrames(60);
+		Assert.Equal(2, ShowRoomManager.selectedTankIndex);
+
+		Click(Drawn(e => e.Texture == "TankUpgradeGUI.infoIconTex"));
+		Assert.True(Shows(Common.tankSkillDescriptions[3][0]));
+		Assert.False(Shows("HEALTH"));
+		Tap("SkillButton");
+		Assert.True(GameObject.Find("SkillDescription").activeSelf);
+	}
+
+	[Fact]
+	public void BuyingAnUpgradeWithGoldUnlocksItAndSaves()
+	{
+		string prefs = Showroom();
+		GameManager.Gold = 12000;
+		Tap("UpgradeBtn_2");
+		Assert.True(Shows(Common.UnlockPricesGold[2][2].ToString()));
+		Assert.True(Shows("TRIAL"));
+		Press("BUY");
+		Assert.Equal(12000 - Common.UnlockPricesGold[2][2], GameManager.Gold);
+		Assert.True(GameManager.IsTankUnlocked(3, 2));
+		Assert.False(Room().LockTank.activeSelf);
+		Assert.False(Shows("BUY"));
+
+		Showroom(2, prefs);
+		Assert.True(GameManager.IsTankUnlocked(3, 2));
+		Assert.Equal(2000, GameManager.Gold);
+	}
+
+	[Fact]
+	public void MissingGoldIsBoughtWithScrewsAtTenGoldEach()
+	{
+		Showroom();
+		GameManager.Gold = 9975;
+		GameManager.Screws = 2;
+		Tap("UpgradeBtn_2");
+		Press("BUY");
+		Assert.True(Shows("Buy the missing 25 Gold?"));
+		GuiEntry screws = Drawn(e => e.Kind == "Label" && e.Text == "3");   // 25 gold needs 3 screws
+		Click(Drawn(e => e.Kind == "Button" && e.Rect.Contains(screws.Rect.center)));
+		Assert.True(Shows("Not enough Screw"));   // 2 screws are too few
+		Assert.False(GameManager.IsTankUnlocked(3, 2));
+		Press("CANCEL");
+
+		GameManager.Screws = 5;
+		Tap("UpgradeBtn_2");   // a second tap on the shown locked upgrade asks again
+		Press("BUY");
+		Click(Drawn(e => e.Kind == "Button" && e.Rect.Contains(Drawn(l => l.Text == "3").Rect.center)));
+		Assert.True(GameManager.IsTankUnlocked(3, 2));
+		Assert.Equal(2, GameManager.Screws);
+		Assert.Equal(9975 + 30 - 10000, GameManager.Gold);
+	}
+
+	[Fact]
+	public void ScrewPricedUpgradesArePaidInScrews()
+	{
+		Showroom(0);   // tank 1: its upgrade 3 costs screws and needs no token
+		GameManager.Screws = 1500;
+		Tap("UpgradeBtn_3");
+		Assert.False(Common.requireTokensToBuy[1][3]);
+		Assert.True(Shows(Common.UnlockPricesScrew[0][3].ToString()));
+		Press("BUY");
+		Assert.True(GameManager.IsTankUnlocked(1, 3));
+		Assert.Equal(1500 - Common.UnlockPricesScrew[0][3], GameManager.Screws);
+	}
+
+	[Fact]
+	public void TokenGatedUpgradesNeedFiveTokensThenTheGoldPrice()
+	{
+		Showroom();
+		GameManager.Gold = 3000;
+		Tap("UpgradeBtn_1");   // tank 3 upgrade 1: Common.requireTokensToBuy
+		Assert.True(Shows("T301"));
+		Assert.True(Shows("0/5"));
+		Assert.False(Shows("BUY"));
+
+		GameManager.SetTokenForTank(3, 1, 5);
+		EngineHost.RunFrames(1);
+		Press("BUY");
+		Assert.True(GameManager.IsTankUnlocked(3, 1));
+		Assert.Equal(3000 - Common.UnlockPricesGold[2][1], GameManager.Gold);
+		Assert.Equal(5, GameManager.GetTokenForTank(3, 1));
+	}
+
+	[Fact]
+	public void TheTrialIsUsedUpByOneRace()
+	{
+		string prefs = Showroom();
+		GameManager.CurrentMapIndex = 3;
+		Tap("UpgradeBtn_2");
+		Press("TRIAL");
+		Assert.True(GameManager.IsTankTrial(3, 2));
+		Assert.False(Room().LockTank.activeSelf);
+
+		Tap("NextButton");   // Play: the race starts with the trial tank
+		Assert.Equal(4, GameManager.CurrentSceneIndex);
+		Assert.False(GameManager.IsTankTrial(3, 2));
+
+		Showroom(2, prefs);
+		Tap("UpgradeBtn_2");
+		Assert.False(Shows("TRIAL"));
+		Assert.True(Shows("BUY"));
+	}
+
+	[Fact]
+	public void UpgradeAddsTenToOneStatForTheGoldPrice()
+	{
+		Showroom();
+		GameManager.Gold = 1000;
+		TankStat stat = GameManager.UserTankStats[3, 0];
+		int before = stat.currentMaxHP + stat.currentAttack + stat.currentCooldownReduction;
+		Click(Drawn(e => e.Text == "UPGRADE"));   // the button under the label
+		Assert.True(Shows("Do you want to upgrade tank for 100 Gold"));
+		Press("OK");
+		EngineHost.RunFrames(130);   // the 2.5 s blink
+		Assert.Equal(900, GameManager.Gold);
+		Assert.Equal(1, stat.upgradeTimes);
+		Assert.Equal(before + 10, stat.currentMaxHP + stat.currentAttack + stat.currentCooldownReduction);
+		Assert.True(Shows("HEALTH + 1") || Shows("ATTACK + 1") || Shows("WEAPON RELOAD + 1"));
+	}
+
+	[Fact]
+	public void StatUpgradesArePricedInGoldThenScrewsAndCapped()
+	{
+		Showroom();
+		GameManager.Gold = 100000;
+		GameManager.Screws = 100000;
+		TankStat stat = new TankStat(1, 0);   // headroom for more than twelve steps
+		int steps = 0;
+		while (stat.CanGainStat())
+		{
+			Assert.Equal(steps >= 7, stat.IsRequireScrewToUpgrade());
+			stat.RandomStatGain();
+			steps++;
+		}
+		Assert.Equal(12, steps);
+		Assert.Equal(100000 - Common.UpgradeGoldPrices.Sum(), GameManager.Gold);
+		Assert.Equal(100000 - Common.UpgradeScrewPrices.Take(13).Sum(), GameManager.Screws);
+		Assert.True(stat.currentMaxHP <= stat.maxMaxHP && stat.currentAttack <= stat.maxAttack
+			&& stat.currentCooldownReduction <= stat.maxCooldownReduction);
+
+		TankStat small = new TankStat(1, 4);   // less headroom than twelve steps
+		int room = (small.maxMaxHP - small.currentMaxHP) / 10 + (small.maxAttack - small.currentAttack) / 10 + small.maxCooldownReduction / 10;
+		for (steps = 0; small.CanGainStat(); steps++) small.RandomStatGain();
+		Assert.True(room < 12);
+		Assert.Equal(room, steps);
+	}
+
+	[Fact]
+	public void ShopPurchasesGoToBillingWhichAnswersUnpaid()
+	{
+		Showroom();
+		foreach (string item in new[] { "_1000ScrewTex", "_5000ScrewTex", "removeAdsTex" })
+		{
+			Click(Drawn(e => e.Kind == "Button" && e.Rect.x == 48 && e.Rect.y == 48));   // the gold corner
+			Click(Drawn(e => e.Texture == "ShowRoomManager." + item));
+			EngineHost.RunFrames(20);
+						Assert.True(Shows("purchase not completed"), item);
+			Press("OK");
+			Assert.False(Shows("purchase not completed"));
+		}
+		Assert.Equal(0, GameManager.Screws);
+		Assert.True(GameManager.IsAdEnabled);
+	}
+
+	[Fact]
+	public void ShopRetriesTheProductListBeforeBuying()
+	{
+		Showroom();
+		GameManager.IsRequestingProduct = true;   // the store's list has not come yet
+		Click(Drawn(e => e.Kind == "Button" && e.Rect.x == 48 && e.Rect.y == 48));
+		Click(Drawn(e => e.Texture == "ShowRoomManager._1000ScrewTex"));
+		EngineHost.RunFrames(20);
+		Assert.True(Shows("press Retry"));
+		Press("RETRY");
+		EngineHost.RunFrames(2);
+		Assert.False(GameManager.IsRequestingProduct);
+		Press("CANCEL");
+		Click(Drawn(e => e.Texture == "ShowRoomManager._1000ScrewTex"));
+		EngineHost.RunFrames(20);
+		Assert.True(Shows("purchase not completed"));
+	}
+
+	[Fact]
+	public void ChooseMapPicksMapAndDifficultyThenPlayAndBackLoadTheirScenes()
+	{
+		Showroom();
+		GameManager.LoadScene(Common.sceneChooseMap);
+		EngineHost.RunFrames(5);
+		Assert.Equal(Common.titleChooseMap[0], Label("MapTitle"));
+		Tap("ArrowRight");
+		EngineHost.RunFrames(30);
+		Assert.Equal(Common.titleChooseMap[1], Label("MapTitle"));
+		Assert.Equal(Common.lapNosByMap[(int)MapCode.City] + " [7F7F7F]Lap", Label("Laps"));
+		EngineHost.Key(KeyCode.RightArrow);
+		EngineHost.RunFrames(30);
+		Assert.Equal(Common.titleChooseMap[2], Label("MapTitle"));
+		foreach (string d in new[] { "Easy", "Normal", "Hard", "Insane" })
+		{
+			Tap(d);
+			Assert.Equal(Array.IndexOf(new[] { "Easy", "Normal", "Hard", "Insane" }, d), GameManager.Difficulty);
+		}
+		Tap("PlayButton");
+		EngineHost.RunFrames(3);
+		Assert.Equal(Common.sceneShowroom, Application.loadedLevel);
+		Assert.Equal(2, GameManager.CurrentMapIndex);
+
+		GameManager.LoadScene(Common.sceneChooseMap);
+		EngineHost.RunFrames(5);
+		Tap("BackButton");
+		EngineHost.RunFrames(3);
+		Assert.Equal(Common.sceneMainMenu, Application.loadedLevel);
+	}
+
+	[Fact]
+	public void ComingSoonMapsCannotBePlayed()
+	{
+		Showroom();
+		GameManager.LoadScene(Common.sceneChooseMap);
+		EngineHost.RunFrames(5);
+		GameObject.Find("ChooseMapManager").SendMessage("ClickMap7ComingSoon", SendMessageOptions.RequireReceiver);
+		EngineHost.RunFrames(30);
+		Assert.Equal("", Label("PlayLabel"));
+		Tap("PlayButton");
+		EngineHost.RunFrames(3);
+		Assert.Equal(Common.sceneChooseMap, Application.loadedLevel);
+	}
+
+	[Fact]
+	public void CurrencyPanelAndProgressFollowTheProfile()
+	{
+		Showroom();
+		GameManager.Gold = 300;
+		GameManager.Screws = 40;
+		EngineHost.RunFrames(100);
+		Assert.Contains(EngineHost.GuiRecord, e => e.Kind == "Label" && e.Text == "300");
+		Assert.Contains(EngineHost.GuiRecord, e => e.Kind == "Label" && e.Text == "40");
+		int progress = PlayerData.LoadProgress();
+		TotalProgressManager.GainProgress(1000);
+		EngineHost.RunFrames(100);
+		Assert.Equal(progress + 1000, PlayerData.LoadProgress());
+		Assert.True(Shows((progress + 1000) / 1000f + "%"));
+	}
+}

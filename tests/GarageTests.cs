@@ -259,8 +259,9 @@ public class GarageTests
 	public void ChooseMapPicksMapAndDifficultyThenPlayAndBackLoadTheirScenes()
 	{
 		Showroom();
-		GameManager.LoadScene(Common.sceneChooseMap);
-		EngineHost.RunFrames(5);
+		Tap("BackButton");   // the showroom's BACK leads to choose map
+		EngineHost.RunFrames(3);
+		Assert.Equal(Common.sceneChooseMap, Application.loadedLevel);
 		Assert.Equal(Common.titleChooseMap[0], Label("MapTitle"));
 		Tap("ArrowRight");
 		EngineHost.RunFrames(30);
@@ -314,5 +315,46 @@ public class GarageTests
 		EngineHost.RunFrames(100);
 		Assert.Equal(progress + 1000, PlayerData.LoadProgress());
 		Assert.True(Shows((progress + 1000) / 1000f + "%"));
+	}
+
+	static DateTime PickTime()
+	{
+		return DateTime.ParseExact(EncryptedPlayerPrefs.GetString("updateDailyMissionTime"), "yyyy-MM-dd HH:mm", System.Globalization.CultureInfo.InvariantCulture);
+	}
+
+	[Fact]
+	public void DailyMissionsArePickedEasyMiddleHardAndRenewedAfterADay()
+	{
+		string prefs = Game.Fresh();
+		PlayerPrefs.SetInt("hasPlayedNewTutorial", 1);
+		Game.Boot();
+		EngineHost.RunFrames(300);   // the mission file is read 5 s after the start
+		var missions = DailyMissionsManager.RunningMissions;
+		Assert.Equal(3, missions.Select(m => m.missionID).Distinct().Count());
+		Assert.Equal(0, missions[0].difficulty);
+		Assert.InRange(missions[1].difficulty, (int)Difficulty.MEDIUM, (int)Difficulty.VERY_DIFFICULT - 1);
+		Assert.Equal((int)Difficulty.VERY_DIFFICULT, missions[2].difficulty);
+		Assert.Equal(missions.Select(m => m.missionID), PlayerData.GetRunningMissionIDList());
+		Assert.InRange((DateTime.Now - PickTime()).TotalMinutes, -1, 2);
+
+		string kept = EncryptedPlayerPrefs.GetString("running_mission_");
+		foreach (int hours in new[] { 23, 25 })
+		{
+			EncryptedPlayerPrefs.SetString("updateDailyMissionTime", DateTime.Now.AddHours(-hours).ToString("yyyy-MM-dd HH:mm", System.Globalization.CultureInfo.InvariantCulture));
+			EncryptedPlayerPrefs.SetInt("MISSION_" + missions[0].missionID + "_PROGRESS", 7);
+			Game.Restart(prefs);
+			Game.Boot();
+			EngineHost.RunFrames(300);
+			missions = DailyMissionsManager.RunningMissions;
+			Assert.Equal(3, missions.Count);
+			if (hours == 23)
+			{
+				Assert.Equal(kept, EncryptedPlayerPrefs.GetString("running_mission_"));
+				Assert.Equal("7/", missions[0].GetProgressLabel().Substring(0, 2));
+			}
+		}
+		Assert.InRange((DateTime.Now - PickTime()).TotalMinutes, -1, 2);   // picked anew
+		Assert.Equal(0, missions[0].difficulty);
+		Assert.Equal((int)Difficulty.VERY_DIFFICULT, missions[2].difficulty);
 	}
 }

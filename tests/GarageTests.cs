@@ -5,31 +5,55 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class GarageTests
+public class GarageTests : IDisposable
 {
-	// A new player: a fresh profile made as the main menu makes it, then the showroom it loads. With the
-	// PlayerPrefs file of an earlier run: the player restarted, its profile loaded, the showroom again.
-	static string Showroom(int tankIndex = 2, string prefs = null)
+	// No step of a job may end in an exception that the engine caught and reported.
+	public void Dispose() { Assert.Empty(EngineHost.Exceptions); }
+
+	static readonly Backend backend = Backend.Start();
+
+	// The player launched as a returning player (a new device, or the PlayerPrefs of an earlier run), the
+	// title tapped once it says "touch to start": the main menu.
+	static string Menu(string prefs = null, Action saved = null)
 	{
-		bool fresh = prefs == null;
-		if (fresh)
+		if (prefs == null)
 		{
 			prefs = Game.Fresh();
 			PlayerPrefs.SetInt("hasPlayedNewTutorial", 1);
 		}
 		else Game.Restart(prefs);
+		EngineHost.HttpProxy = backend.ProxyUrl;
 		Game.Boot();
-		EngineHost.RunFrames(2);
-		ShowRoomManager.selectedTankIndex = tankIndex;
-		ShowRoomManager.zAngleShowing = 136;
-		if (fresh) GameManager.StaticSript.CreateNewProfile("tester");
+		if (saved != null) saved();
+		for (int i = 0; i < 600 && !(TouchScreen.staticScript != null && TouchScreen.staticScript.touchToStart.activeSelf); i++) EngineHost.Step();
+		EngineHost.Click(568, 320);
+		EngineHost.RunFrames(20);
+		Assert.Equal(Common.sceneMainMenu, Application.loadedLevel);
+		return prefs;
+	}
+
+	// Practice, New, a name, Submit: a new profile and the showroom. Given an earlier run's PlayerPrefs:
+	// Practice, Load (to choose map), Play: the saved profile in the showroom.
+	static string Showroom(string prefs = null)
+	{
+		bool fresh = prefs == null;
+		prefs = Menu(prefs);
+		EngineHost.Click(902, 375);
+		EngineHost.RunFrames(3);
+		if (fresh)
+		{
+			Tap("MainMenu", "NewContinue");
+			GameObject.Find("UserName").GetComponent<UIInput>().text = "tester";
+			Tap("MainMenu", "SubmitStartGame");
+		}
 		else
 		{
-			GameManager.ProfileID = "tester";
-			PlayerData.LoadProfile("tester");
+			Tap("MainMenu", "LoadContinue");
+			EngineHost.RunFrames(3);
+			Tap("PlayButton");
 		}
-		GameManager.LoadScene(Common.sceneShowroom);
 		EngineHost.RunFrames(5);
+		Assert.Equal(Common.sceneShowroom, Application.loadedLevel);
 		return prefs;
 	}
 
@@ -45,10 +69,10 @@ public class GarageTests
 
 	static void Press(string text) { Click(Drawn(e => e.Kind == "Button" && e.Text == text)); }
 
-	// What an NGUI widget sends when tapped.
-	static void Tap(string widget)
+	// What an NGUI widget sends when tapped (a click, or the message of a menu button).
+	static void Tap(string widget, string message = "OnClick")
 	{
-		GameObject.Find(widget).SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+		GameObject.Find(widget).SendMessage(message, SendMessageOptions.RequireReceiver);
 		EngineHost.RunFrames(2);
 	}
 
@@ -96,7 +120,7 @@ public class GarageTests
 		Assert.False(Room().LockTank.activeSelf);
 		Assert.False(Shows("BUY"));
 
-		Showroom(2, prefs);
+		Showroom(prefs);
 		Assert.True(GameManager.IsTankUnlocked(3, 2));
 		Assert.Equal(2000, GameManager.Gold);
 	}
@@ -128,7 +152,11 @@ public class GarageTests
 	[Fact]
 	public void ScrewPricedUpgradesArePaidInScrews()
 	{
-		Showroom(0);   // tank 1: its upgrade 3 costs screws and needs no token
+		Showroom();
+		Tap("ArrowLeft");   // to tank 1: its upgrade 3 costs screws and needs no token
+		EngineHost.RunFrames(60);
+		Tap("ArrowLeft");
+		EngineHost.RunFrames(60);
 		GameManager.Screws = 1500;
 		Tap("UpgradeBtn_3");
 		Assert.False(Common.requireTokensToBuy[1][3]);
@@ -170,7 +198,7 @@ public class GarageTests
 		Assert.Equal(4, GameManager.CurrentSceneIndex);
 		Assert.False(GameManager.IsTankTrial(3, 2));
 
-		Showroom(2, prefs);
+		Showroom(prefs);
 		Tap("UpgradeBtn_2");
 		Assert.False(Shows("TRIAL"));
 		Assert.True(Shows("BUY"));
@@ -240,7 +268,14 @@ public class GarageTests
 	[Fact]
 	public void ShopRetriesTheProductListBeforeBuying()
 	{
-		Showroom();
+		// An offline device (no backend to reach): the new profile's showroom as the menu loads it.
+		Game.Fresh();
+		PlayerPrefs.SetInt("hasPlayedNewTutorial", 1);
+		Game.Boot();
+		EngineHost.RunFrames(2);
+		GameManager.StaticSript.CreateNewProfile("tester");
+		GameManager.LoadScene(Common.sceneShowroom);
+		EngineHost.RunFrames(5);
 		GameManager.IsRequestingProduct = true;   // the store's list has not come yet
 		Click(Drawn(e => e.Kind == "Button" && e.Rect.x == 48 && e.Rect.y == 48));
 		Click(Drawn(e => e.Texture == "ShowRoomManager._1000ScrewTex"));
@@ -305,16 +340,26 @@ public class GarageTests
 	public void CurrencyPanelAndProgressFollowTheProfile()
 	{
 		Showroom();
-		GameManager.Gold = 300;
-		GameManager.Screws = 40;
-		EngineHost.RunFrames(100);
-		Assert.Contains(EngineHost.GuiRecord, e => e.Kind == "Label" && e.Text == "300");
-		Assert.Contains(EngineHost.GuiRecord, e => e.Kind == "Label" && e.Text == "40");
+		GameManager.Gold = 1000;
+		GameManager.Screws = 50;
+		EngineHost.RunFrames(10);
+		GameManager.Gold = 1300;   // as a reward and a purchase would
+		GameManager.Screws = 45;
+		EngineHost.RunFrames(10);
+		Assert.Contains(EngineHost.GuiRecord, e => int.TryParse(e.Text, out int n) && n > 1000 && n < 1300);   // counting up
+		EngineHost.RunFrames(250);
+		Assert.Contains(EngineHost.GuiRecord, e => e.Kind == "Label" && e.Text == "1300");
+		Assert.Contains(EngineHost.GuiRecord, e => e.Kind == "Label" && e.Text == "45");
+		EngineHost.RunFrames(200);
+		Assert.DoesNotContain(EngineHost.GuiRecord, e => e.Text == "1300");   // hidden after 3 s unchanged
+
 		int progress = PlayerData.LoadProgress();
 		TotalProgressManager.GainProgress(1000);
 		EngineHost.RunFrames(100);
 		Assert.Equal(progress + 1000, PlayerData.LoadProgress());
 		Assert.True(Shows((progress + 1000) / 1000f + "%"));
+		EngineHost.RunFrames(200);
+		Assert.False(Shows("%"));
 	}
 
 	static DateTime PickTime()
@@ -356,5 +401,42 @@ public class GarageTests
 		Assert.InRange((DateTime.Now - PickTime()).TotalMinutes, -1, 2);   // picked anew
 		Assert.Equal(0, missions[0].difficulty);
 		Assert.Equal((int)Difficulty.VERY_DIFFICULT, missions[2].difficulty);
+	}
+
+	[Fact]
+	public void DailyButtonShowsTheDaysMissionsThatGameEventsFillAndPayOnce()
+	{
+		Menu(null, () =>
+		{
+			// Today's missions, picked on an earlier launch: Marathon (1) easy, 9 middle, 23 the hardest.
+			EncryptedPlayerPrefs.SetString("updateDailyMissionTime", DateTime.Now.ToString("yyyy-MM-dd HH:mm", System.Globalization.CultureInfo.InvariantCulture));
+			EncryptedPlayerPrefs.SetString("running_mission_", "1;;;9;;;23;;;");
+			EncryptedPlayerPrefs.SetInt("MISSION_9_DIFFICULTY", 1);
+			EncryptedPlayerPrefs.SetInt("MISSION_23_DIFFICULTY", 3);
+		});
+		EngineHost.Click(215, 305);   // the Daily button, before the mission file is read (5 s after the start)
+		EngineHost.RunFrames(3);
+		Assert.True(Shows("Loading missions"));
+		Press("OK");
+		for (int i = 0; i < 300 && !DailyMissionsManager.HasRunningMission(); i++) EngineHost.Step();
+		EngineHost.Click(215, 305);
+		EngineHost.RunFrames(3);
+		Assert.True(Shows("Marathon I") && Shows("Champion of City II") && Shows("Normal Hunter IV"));
+		Assert.True(Shows("Travel 1000 meters"));
+		Assert.True(Shows("0/1000"));
+
+		GameModel.OnPlayerTravelled(600.5f);   // what a race reports as the player drives
+		GameModel.OnPlayerTravelled(400f);
+		EngineHost.RunFrames(2);
+		Assert.True(Shows("1000/1000"));
+		int gold = GameManager.Gold;
+		GuiEntry collect = Drawn(e => e.Kind == "Button" && string.IsNullOrEmpty(e.Text) && e.Rect.y < 200);
+		Click(collect);
+		Assert.Equal(gold + 100, GameManager.Gold);
+		Assert.Equal(1, EncryptedPlayerPrefs.GetInt("MISSION_1_CLAIMED"));
+		Click(collect);   // claimed: the button is gone
+		Assert.Equal(gold + 100, GameManager.Gold);
+		Press("BACK");
+		Assert.Equal(MainMenuState.main, MainMenuManager.ShowState);
 	}
 }

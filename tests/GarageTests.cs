@@ -10,8 +10,6 @@ public class GarageTests : IDisposable
 	// No step of a job may end in an exception that the engine caught and reported.
 	public void Dispose() { Assert.Empty(EngineHost.Exceptions); }
 
-	static readonly Backend backend = Backend.Start();
-
 	// The player launched as a returning player (a new device, or the PlayerPrefs of an earlier run), the
 	// title tapped once it says "touch to start": the main menu.
 	static string Menu(string prefs = null, Action saved = null)
@@ -22,7 +20,6 @@ public class GarageTests : IDisposable
 			PlayerPrefs.SetInt("hasPlayedNewTutorial", 1);
 		}
 		else Game.Restart(prefs);
-		EngineHost.HttpProxy = backend.ProxyUrl;
 		Game.Boot();
 		if (saved != null) saved();
 		for (int i = 0; i < 600 && !(TouchScreen.staticScript != null && TouchScreen.staticScript.touchToStart.activeSelf); i++) EngineHost.Step();
@@ -270,6 +267,7 @@ public class GarageTests : IDisposable
 	{
 		// An offline device (no backend to reach): the new profile's showroom as the menu loads it.
 		Game.Fresh();
+		EngineHost.HttpProxy = null;
 		PlayerPrefs.SetInt("hasPlayedNewTutorial", 1);
 		Game.Boot();
 		EngineHost.RunFrames(2);

@@ -221,7 +221,8 @@ public class GarageTests : IDisposable
 	[Fact]
 	public void StatUpgradesArePricedInGoldThenScrewsAndCapped()
 	{
-		Showroom();
+		Game.Fresh();
+		Game.Boot();
 		GameManager.Gold = 100000;
 		GameManager.Screws = 100000;
 		TankStat stat = new TankStat(1, 0);   // headroom for more than twelve steps
@@ -254,7 +255,7 @@ public class GarageTests : IDisposable
 			Click(Drawn(e => e.Kind == "Button" && e.Rect.x == 48 && e.Rect.y == 48));   // the gold corner
 			Click(Drawn(e => e.Texture == "ShowRoomManager." + item));
 			EngineHost.RunFrames(20);
-						Assert.True(Shows("purchase not completed"), item);
+			Assert.True(Shows("purchase not completed"), item);
 			Press("OK");
 			Assert.False(Shows("purchase not completed"));
 		}

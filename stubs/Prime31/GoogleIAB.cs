@@ -36,7 +36,7 @@ public static class GoogleIAB
 			PluginCallbacks.Post(() => GoogleIABManager.OnQueryInventoryFailed("billing is not initialized"));
 			return;
 		}
-		// The store lists the game's products (each sku asked for); what this client owns stays empty.
+		// The store lists the game's products (each sku asked for), and what this client owns.
 		List<GooglePurchase> purchases = new List<GooglePurchase>(owned.Values);
 		List<GoogleSkuInfo> listings = new List<GoogleSkuInfo>();
 		foreach (string sku in skus) listings.Add(new GoogleSkuInfo());

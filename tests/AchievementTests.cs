@@ -16,8 +16,6 @@ public class AchievementTests
 		PlayerData.LoadProfile("ann");
 		GameManager.LoadScene(2);
 		EngineHost.RunFrames(60);
-		// Until the showroom builder (garage issue) is merged, scene 2 loads empty: its camera stands here.
-		if (Camera.main == null) { GameObject c = new GameObject("cam"); c.tag = "MainCamera"; c.AddComponent<Camera>(); }
 		return prefs;
 	}
 
@@ -66,6 +64,7 @@ public class AchievementTests
 		Assert.Equal(40, GameManager.Screws);
 		Assert.True(AchievementHandler.HasAchievementDone(AchievementIDEnum.NITROCEPTION, 0, 0));
 		Assert.False(AchievementHandler.HasAchievementDone(AchievementIDEnum.DESTROY_BY_MACHINEGUN, 0, 0));
+		Assert.Empty(EngineHost.Exceptions);
 	}
 
 	[Fact]

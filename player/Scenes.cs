@@ -13,6 +13,7 @@ public static partial class Scenes
 		PrefabsSound();
 		PrefabsMenu();
 		PrefabsRanking();
+		PrefabsPunchText();
 		foreach (MethodInfo m in typeof(Scenes).GetMethods(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
 		{
 			MethodInfo method = m;

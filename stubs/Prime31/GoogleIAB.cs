@@ -36,8 +36,11 @@ public static class GoogleIAB
 			PluginCallbacks.Post(() => GoogleIABManager.OnQueryInventoryFailed("billing is not initialized"));
 			return;
 		}
+		// The store lists the game's products (each sku asked for), and what this client owns.
 		List<GooglePurchase> purchases = new List<GooglePurchase>(owned.Values);
-		PluginCallbacks.Post(() => GoogleIABManager.OnQueryInventorySucceeded(purchases, new List<GoogleSkuInfo>()));
+		List<GoogleSkuInfo> listings = new List<GoogleSkuInfo>();
+		foreach (string sku in skus) listings.Add(new GoogleSkuInfo());
+		PluginCallbacks.Post(() => GoogleIABManager.OnQueryInventorySucceeded(purchases, listings));
 	}
 
 	public static void purchaseProduct(string sku)

@@ -12,6 +12,7 @@ public static partial class Scenes
 	{
 		PrefabsSound();
 		PrefabsMenu();
+		PrefabsRace();
 		foreach (MethodInfo m in typeof(Scenes).GetMethods(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
 		{
 			MethodInfo method = m;

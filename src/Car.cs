@@ -2101,7 +2101,7 @@ public class Car : MonoBehaviour
 		{
 			GameModel.AddResultCar(this);
 			finishPosition = GameModel.ResultCar.IndexOf(this) + 1;
-			GameModel.OnFinish(this, finishPosition, false);
+			GameModel.OnFinish(this, finishPosition - 1, false);
 			if (IsMine())
 			{
 				if (finishPosition <= 3)

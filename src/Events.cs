@@ -48,10 +48,10 @@ public class event006:specificEvent {										// 까망이
 	}
 	
 	/// <summary>
-	/// Kills are paid only at finish; rank 0 doubles them, e.g. 3 kills become 6 points.
+	/// Kills are paid only at finish; rank 1 doubles them, e.g. 3 kills become 6 points.
 	/// </summary>
 	public override void OnFinish(Car car, int rank, bool winByKill) {
-		if(rank == 0){
+		if(rank == 1){
 			accumulatedScore *= 2;
 		}
 		

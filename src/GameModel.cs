@@ -1310,13 +1310,14 @@ public class GameModel : MonoBehaviour {
 			DailyMissionsManager.RunningMissions[i].OnReachedGoalLine(car);
 		}
 	}
+	// rank is the 0-based place in ResultCar; the hooks count places from 1.
 	public static void OnFinish (Car car, int rank, bool winByKill)
 	{
 		if (EventManager.IsPlayingInEvent) {
-			EventManager.CurrentEvent.OnFinish(car, rank, winByKill);
+			EventManager.CurrentEvent.OnFinish(car, rank + 1, winByKill);
 		}
 		for (int i = 0; i < DailyMissionsManager.RunningMissions.Count; i++) {
-			DailyMissionsManager.RunningMissions[i].OnFinish (car, rank, winByKill, MatchTime, GameManager.CurrentMapID);
+			DailyMissionsManager.RunningMissions[i].OnFinish (car, rank + 1, winByKill, MatchTime, GameManager.CurrentMapID);
 		}
 	}
 	public static void OnGrandPrixPerfectWin () {

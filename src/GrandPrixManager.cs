@@ -130,9 +130,8 @@ public class GrandPrixManager : MonoBehaviour {
         Debug.Log("GameModel.ResultCar.Count: " + GameModel.ResultCar.Count);
         for (int i = 0; i < GameModel.ResultCar.Count; i++) // Award scores to 5 first rankers
         {
-            // Stores the owner side in finishing order, so LastRanks[i] is the side that placed
-            // i+1, not a rank.
-            LastRanks[i] = GameModel.ResultCar[i].carController.ownerSide;
+            // Stores each side's 1-based place, the rank PlaceTanks reads for the next grid.
+            LastRanks[GameModel.ResultCar[i].carController.ownerSide] = i + 1;
             // ownerSide indexes GrandScores, so it must lie in 0 to 4, and at most five results
             // may be counted.
             GrandScores[GameModel.ResultCar[i].carController.ownerSide] += scoreAwards[i];

@@ -99,8 +99,8 @@ namespace UnityEngine
         {
             if (t.IsPrimitive || t.IsEnum || t == typeof(string)) return true;
             if (typeof(Object).IsAssignableFrom(t)) return true;
-            if (IsEngineType(t)) return t.IsValueType || t == typeof(GUIStyle) || t == typeof(GUIStyleState) || t == typeof(RectOffset) || t == typeof(GUIContent);
             if (t.IsArray) return t.GetArrayRank() == 1 && !t.GetElementType().IsArray && Serializable(t.GetElementType());
+            if (IsEngineType(t)) return t.IsValueType || t == typeof(GUIStyle) || t == typeof(GUIStyleState) || t == typeof(RectOffset) || t == typeof(GUIContent);
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Serializable(t.GetGenericArguments()[0]);
             return CustomSerializable(t);
         }

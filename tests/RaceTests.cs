@@ -1,0 +1,292 @@
+// Issue 5, races: started as the showroom's Play starts them (GameManager.StartNormalMode / StartGrandPrix
+// with a profile from CreateNewProfile), run by the frame loop, clicked through the HUD's GUI; no physics
+// runs, so a car entering a checkpoint or a pickup is the OnTriggerEnter call the physics engine would make.
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class RaceTests
+{
+	// A new profile on a fresh install, then the showroom's Play for a map scene (4-9, deathmatch 12).
+	static string StartRace(int scene)
+	{
+		string prefs = Game.Fresh();
+		PlayerPrefs.SetInt("hasPlayedNewTutorial", 1);
+		Game.Boot();
+		EngineHost.RunFrames(2);
+		GameManager.StaticSript.CreateNewProfile("alice");
+		GameManager.StartNormalMode(scene, 0);
+		EngineHost.RunFrames(2);
+		Assert.Equal(scene, Application.loadedLevel);
+		return prefs;
+	}
+
+	// The car drives into the object: it is there, and the physics engine calls its trigger callback.
+	static void Enter(Car car, string name)
+	{
+		GameObject target = GameObject.Find(name);
+		car.transform.position = target.transform.position;
+		car.gameObject.SendMessage("OnTriggerEnter", target.GetComponent<Collider>(), SendMessageOptions.RequireReceiver);
+		EngineHost.Step();
+	}
+
+	static void DriveLaps(Car car, int laps)
+	{
+		int checkpoints = GameObject.Find("CheckPoints").transform.childCount;
+		for (int lap = 0; lap < laps; lap++)
+			for (int i = 0; i < checkpoints; i++) Enter(car, "Checkpoint" + i);
+	}
+
+	// Clicks the control drawn last frame with this text or texture.
+	static void Click(string textOrTexture)
+	{
+		GuiEntry e = EngineHost.GuiRecord.Last(x => x.Text == textOrTexture || x.Texture == textOrTexture);
+		EngineHost.Click(e.Rect.center.x, e.Rect.center.y);
+		EngineHost.RunFrames(2);
+	}
+
+	static bool Drawn(string textOrTexture)
+	{
+		return EngineHost.GuiRecord.Any(x => x.Text == textOrTexture || x.Texture == textOrTexture);
+	}
+
+	static void RunUntil(Func<bool> done, int maxFrames)
+	{
+		for (int i = 0; i < maxFrames && !done(); i++) EngineHost.Step();
+		Assert.True(done());
+	}
+
+	static bool EngineStarted(Car car)
+	{
+		return (bool)typeof(Car).GetField("isEngineStarted", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(car);
+	}
+
+	// The pause button (its texture changes while it glows).
+	static void ClickPause()
+	{
+		GuiEntry e = EngineHost.GuiRecord.Last(x => x.Kind == "Button" && x.Texture != null && x.Texture.Contains("pause"));
+		EngineHost.Click(e.Rect.center.x, e.Rect.center.y);
+		EngineHost.RunFrames(2);
+	}
+
+	[Fact]
+	public void SingleRaceCountsLapsAndPaysByPlace()
+	{
+		string prefs = StartRace(4);
+		bool[] counted = new bool[3];
+		for (int i = 0; i < 400 && !GameModel.IsGameStarted; i++)
+		{
+			EngineHost.Step();
+			for (int n = 0; n < 3; n++) counted[n] |= Drawn("GamePresentation.countingNumberTexes" + n);
+		}
+		Assert.All(counted, Assert.True);                                  // 3, 2, 1
+		Assert.Equal(5, GameModel.AllCars.Count);
+		Assert.All(GameModel.AllCars, car => Assert.True(EngineStarted(car)));
+		DailyMissionsManager.RunningMissions.Add(GameManager.GetMissionByID(9));   // win a race on map 1
+
+		// Each AI steers toward its next way point: the side it holds follows where that point lies.
+		Car ai = GameModel.LivingAICars[0];
+		Vector3 toFirst = GameObject.Find("WayPoint0").transform.position - ai.transform.position;
+		ai.transform.forward = Quaternion.Euler(0f, 45f, 0f) * toFirst;      // the way point on its left
+		RunUntil(() => ai.carController.IsHoldingTurnLeft, 50);            // a car ahead of the player checks less often
+		Enter(ai, "WayPoint0");
+		Vector3 toNext = GameObject.Find("WayPoint1").transform.position - ai.transform.position;
+		ai.transform.forward = Quaternion.Euler(0f, -45f, 0f) * toNext;      // the next on its right
+		RunUntil(() => ai.carController.IsHoldingTurnRight, 50);
+
+		Car player = GameModel.PlayerCar;
+		Enter(player, "Checkpoint0");
+		Enter(player, "Checkpoint1");
+		Assert.Equal(0, player.currentRank);                               // ahead of the others
+		for (int i = 2; i < 6; i++) Enter(player, "Checkpoint" + i);
+		Assert.Equal(2, player.Lap);
+		DriveLaps(player, GameModel.LapNo - 1);
+		Assert.True(player.IsFinished);
+		Assert.Equal(player, GameModel.ResultCar[0]);
+		Assert.Equal(5, GameModel.ResultCar.Count);                        // the others' times are predicted
+
+		RunUntil(() => Drawn("Next"), 1500);
+		Assert.True(Drawn("alice"));
+		Click("Next");
+		Assert.Equal(Common.GoldWinBonus[0], GameManager.Gold);
+		Assert.True(GameManager.StarNumberForMaps[0] >= 1);
+		Assert.True(DailyMissionsManager.RunningMissions.Last().CanClaimedReward());
+		int time = player.FinishTime;
+
+		Game.Restart(prefs);
+		Game.Boot();
+		GameManager.ProfileID = "alice";
+		PlayerData.LoadProfile("alice");
+		Assert.Equal(Common.GoldWinBonus[0], GameManager.Gold);
+		Assert.True(GameManager.StarNumberForMaps[0] >= 1);
+		Assert.Equal(time, PlayerData.LoadMinTimeByMap(0));
+	}
+
+	[Fact]
+	public void PauseOptionsRestartAndExit()
+	{
+		StartRace(5);
+		RunUntil(() => GameModel.IsGameStarted, 400);
+		ClickPause();
+		Assert.Equal(0f, Time.timeScale);
+		float time = GameModel.MatchTime;
+		EngineHost.RunFrames(20);
+		Assert.Equal(time, GameModel.MatchTime);
+		Click("Resume");
+		Assert.Equal(1f, Time.timeScale);
+
+		ClickPause();
+		Click("Option");
+		Click("Textures/MainMenu/box/Control-Tilt");
+		GuiEntry bgm = EngineHost.GuiRecord.First(x => x.Kind == "Slider");
+		EngineHost.Click(bgm.Rect.x + 1f, bgm.Rect.center.y);               // the volume slider's low end
+		EngineHost.RunFrames(2);
+		Click("SAVE");
+		Assert.Equal(1, InputManager.ControlType);
+		Assert.Equal(1, PlayerPrefs.GetInt("TypeController"));
+		Assert.True(SoundManager.bgmVolume < 1f);
+		Assert.Equal(SoundManager.bgmVolume, PlayerPrefs.GetFloat("bgmSoundVolume"));
+
+		GameModel before = GameModel.StaticScript;
+		Click("Restart");
+		Click("Yes");
+		RunUntil(() => GameModel.StaticScript != before && GameModel.IsGameStarted, 500);
+		Assert.Equal(5, Application.loadedLevel);
+		Assert.Equal(1f, Time.timeScale);
+
+		ClickPause();
+		Click("Exit");
+		EngineHost.RunFrames(3);
+		Assert.Equal(1, Application.loadedLevel);
+		Assert.Equal(1f, Time.timeScale);
+	}
+
+	[Fact]
+	public void GrandPrixRunsFiveMapsThenThePodium()
+	{
+		Game.Fresh();
+		PlayerPrefs.SetInt("hasPlayedNewTutorial", 1);
+		Game.Boot();
+		EngineHost.RunFrames(2);
+		GameManager.StaticSript.CreateNewProfile("alice");
+		GameManager.StartGrandPrix(3, 0, 0);                               // the showroom's Play with map 0
+		int[] maps = (int[])GrandPrixManager.MapList.Clone();
+		for (int race = 0; race < 5; race++)
+		{
+			EngineHost.RunFrames(2);
+			Assert.Equal(maps[race] + 3, Application.loadedLevel);           // map n is scene n + 3
+			RunUntil(() => GameModel.IsGameStarted, 400);
+			// The AI cross the line in side order, the player last: side n places n.
+			foreach (Car car in GameModel.LivingAICars.OrderBy(c => c.ownerSide).ToList()) DriveLaps(car, GameModel.LapNo);
+			RunUntil(() => Drawn("Next"), 400);
+			EngineHost.Step();
+			GuiEntry next = EngineHost.GuiRecord.Last(x => x.Text == "Next");
+			EngineHost.Click(next.Rect.center.x, next.Rect.center.y);
+			EngineHost.Step();
+			Assert.Equal(new[] { 5, 1, 2, 3, 4 }, GrandPrixManager.LastRanks);   // each side's place, for the next grid
+			EngineHost.Step();
+			Click("Next");                                                  // this race's points added
+			Click("Next");                                                  // on to the next map
+		}
+		Assert.Equal(new[] { 0, 45, 30, 15, 5 }, GrandPrixManager.GrandScores);
+		Assert.Equal(new[] { 5, 1, 2, 3, 4 }, GrandPrixManager.GrandRanks);
+		Assert.True(GameModel.IsGameAwarded);
+		for (int side = 1; side <= 3; side++)                             // third, second and first on their steps
+			Assert.Equal("Step" + side, GameModel.AllCars.First(c => c.ownerSide == side).transform.parent.name);
+		Assert.False(GameModel.PlayerCar.gameObject.activeSelf);
+		RunUntil(() => Drawn("Next"), 400);
+		Click("Next");
+		EngineHost.RunFrames(2);
+		Assert.Equal(2, Application.loadedLevel);
+	}
+
+	[Fact]
+	public void DeathmatchKillsRespawnsHealsAndRanks()
+	{
+		Game.Fresh();
+		PlayerPrefs.SetInt("hasPlayedNewTutorial", 1);
+		Game.Boot();
+		EngineHost.RunFrames(2);
+		GameManager.StaticSript.CreateNewProfile("alice");
+		GameManager.IsDeathMap = true;
+		GameManager.StartNormalMode(12, 0);
+		RunUntil(() => GameModel.IsGameStarted, 450);
+		Assert.Equal(GAME_MODE.DEATHMATCH, GameModel.CurrentGameMode);
+
+		Car player = GameModel.PlayerCar;
+		Car victim = GameModel.LivingAICars[0];
+		player.OnTargetHit(victim, 10000f, BaseAmmunition.TypeAmmo.Normal);   // the shot's hit, as the ammunition reports it
+		Assert.Equal(5, player.DeathmathScore);
+		Assert.Equal(player, GameModel.RankCars[0]);
+		Assert.DoesNotContain(victim, GameModel.LivingAICars);
+		EngineHost.RunFrames(16 * 50);
+		Assert.DoesNotContain(victim, GameModel.LivingAICars);
+		EngineHost.RunFrames(2 * 50);
+		Assert.Contains(victim, GameModel.LivingAICars);                   // back 15 s after its wreck burnt out
+		Assert.Equal(victim.MaxHealth, victim.CurrentHealth);
+
+		// A car low on health heads for the heal point while it has a heal, then back to its way points.
+		Car hurt = GameModel.LivingAICars[1];
+		hurt.InflictDamage(hurt.MaxHealth * 0.8f);
+		Vector3 toHeal = TrackManager.HealPos.transform.position - hurt.transform.position;
+		Vector3 toWay = GameObject.Find("WayPoint0").transform.position - hurt.transform.position;
+		hurt.transform.forward = toHeal.normalized + toWay.normalized;     // the heal on its left, its way point on its right
+		RunUntil(() => hurt.carController.IsHoldingTurnLeft, 20);
+		Enter(player, "HealPoint");                                        // the player takes the heal
+		Assert.False(TrackManager.HealPos.HasHeal());
+		RunUntil(() => hurt.carController.IsHoldingTurnRight, 20);
+
+		// The match ends after 6.5 minutes: a coarser clock (half a second a frame) gets there in fewer frames.
+		float step = EngineHost.FrameTime;
+		try
+		{
+			EngineHost.FrameTime = 0.5f;
+			RunUntil(() => GameModel.IsEndMatch(), 800);
+		}
+		finally { EngineHost.FrameTime = step; }
+		Assert.Equal(player, GameModel.ResultCar[0]);
+		RunUntil(() => Drawn("Next"), 1500);
+		Assert.True(Drawn("SCORE"));
+		Click("Next");
+		Assert.Equal(Common.GoldWinBonus[0], GameManager.Gold);
+		EngineHost.RunFrames(2);
+		Assert.Equal(1, Application.loadedLevel);
+	}
+
+	[Fact]
+	public void CoinsAndPumpkinsAddToTheTake()
+	{
+		StartRace(6);
+		RunUntil(() => GameModel.IsGameStarted, 400);
+		Car player = GameModel.PlayerCar;
+		Enter(player, "MoneyEnter0");                                      // the group shows ahead
+		MoneyGroup group = (MoneyGroup)UnityEngine.Object.FindObjectsOfType(typeof(MoneyGroup))[0];
+		Assert.True(group.goldItems.All(item => item.gameObject.activeSelf));
+		int pumpkins = group.goldItems.Count(item => item.isPumkin), screws = GameManager.Screws;
+		foreach (MoneyItem item in group.goldItems) Enter(player, item.name);
+		Assert.Equal(2 * (5 - pumpkins), player.carGoldCollec);
+		Assert.Equal(screws + pumpkins, GameManager.Screws);
+		Assert.True(group.goldItems.All(item => !item.gameObject.activeSelf));
+		player.gameObject.SendMessage("OnTriggerExit", GameObject.Find("MoneyExit0").GetComponent<Collider>(), SendMessageOptions.RequireReceiver);
+		EngineHost.RunFrames(2);
+		Assert.False(group.gameObject.activeSelf);                          // handed back when the car leaves
+	}
+
+	[Fact]
+	public void ALapCountsOnlyInOrderAndPastEveryImportantCheckpoint()
+	{
+		StartRace(4);
+		RunUntil(() => GameModel.IsGameStarted, 400);
+		Car player = GameModel.PlayerCar;
+		Enter(player, "Checkpoint0");
+		Enter(player, "Checkpoint5");                                      // cutting across to the line
+		Assert.Equal(1, player.Lap);
+		Enter(player, "Checkpoint4");                                      // skipped the important ones
+		Enter(player, "Checkpoint5");
+		Assert.Equal(1, player.Lap);
+		for (int i = 0; i < 6; i++) Enter(player, "Checkpoint" + i);
+		Assert.Equal(2, player.Lap);
+	}
+}

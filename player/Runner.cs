@@ -69,6 +69,7 @@ public class Runner
 			if (slider == null) { output.WriteLine("no object " + w[1]); break; }
 			slider.GetComponent<UISlider>().sliderValue = F(w[2]);
 			break;
+		case "enter": Enter(w[1], w.Length > 2 ? w[2] : ""); break;
 		case "pref": PlayerPrefs.SetInt(w[1], int.Parse(w[2])); break;
 		case "restart": Restart(); break;
 		case "screen": Screen(); break;
@@ -76,6 +77,17 @@ public class Runner
 		default: output.WriteLine("unknown command: " + line); break;
 		}
 		return !EngineHost.QuitRequested;
+	}
+
+	// A car drives into an object (a checkpoint, a pickup): no physics runs here, so the car is put there and
+	// gets the trigger callback the physics engine would call with the object's collider.
+	void Enter(string carName, string objectName)
+	{
+		GameObject car = GameObject.Find(carName), thing = GameObject.Find(objectName);
+		if (car == null || thing == null) { output.WriteLine("no object " + (car == null ? carName : objectName)); return; }
+		car.transform.position = thing.transform.position;
+		car.SendMessage("OnTriggerEnter", thing.GetComponent<Collider>(), SendMessageOptions.RequireReceiver);
+		Frames(1);
 	}
 
 	// The player quit and launched again on the same PlayerPrefs file: every object gone, the file read again.

@@ -82,6 +82,8 @@ public class RaceTests
 			for (int n = 0; n < 3; n++) counted[n] |= Drawn("GamePresentation.countingNumberTexes" + n);
 		}
 		Assert.All(counted, Assert.True);                                  // 3, 2, 1
+		EngineHost.Step();
+		Assert.True(Drawn("GamePresentation.countingNumberTexes3"));       // GO
 		Assert.Equal(5, GameModel.AllCars.Count);
 		Assert.All(GameModel.AllCars, car => Assert.True(EngineStarted(car)));
 		DailyMissionsManager.RunningMissions.Add(GameManager.GetMissionByID(9));   // win a race on map 1

@@ -38,8 +38,7 @@ public static partial class Scenes
 			Shown("Spring", box.transform).tag = Common.modifierBoxSpringTag;
 			return box;
 		});
-		// The floating "+2 GOLD" and "+1 screw" texts.
-		EngineHost.RegisterPrefab(Common.pickupGoldPrefab, () => { GameObject t = Obj("GoldText"); t.AddComponent<TextMesh>(); return t; });
+		// The floating "+1 screw" text (PrefabsPunchText has the gold one).
 		EngineHost.RegisterPrefab(Common.pickupPumkinPrefab, () => { GameObject t = Obj("ScrewText"); t.AddComponent<TextMesh>(); return t; });
 	}
 

@@ -12,6 +12,8 @@ public static partial class Scenes
 	{
 		PrefabsSound();
 		PrefabsMenu();
+		PrefabsRanking();
+		PrefabsPunchText();
 		PrefabsRace();
 		foreach (MethodInfo m in typeof(Scenes).GetMethods(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
 		{

@@ -111,8 +111,9 @@ public class RaceTests
 
 		RunUntil(() => Drawn("Next"), 1500);
 		Assert.True(Drawn("alice"));
+		int gold = GameManager.Gold;                                       // with what achievements paid
 		Click("Next");
-		Assert.Equal(Common.GoldWinBonus[0], GameManager.Gold);
+		Assert.Equal(gold + Common.GoldWinBonus[0], GameManager.Gold);
 		Assert.True(GameManager.StarNumberForMaps[0] >= 1);
 		Assert.True(DailyMissionsManager.RunningMissions.Last().CanClaimedReward());
 		int time = player.FinishTime;
@@ -121,7 +122,7 @@ public class RaceTests
 		Game.Boot();
 		GameManager.ProfileID = "alice";
 		PlayerData.LoadProfile("alice");
-		Assert.Equal(Common.GoldWinBonus[0], GameManager.Gold);
+		Assert.Equal(gold + Common.GoldWinBonus[0], GameManager.Gold);
 		Assert.True(GameManager.StarNumberForMaps[0] >= 1);
 		Assert.Equal(time, PlayerData.LoadMinTimeByMap(0));
 	}
@@ -251,8 +252,9 @@ public class RaceTests
 		Assert.Equal(player, GameModel.ResultCar[0]);
 		RunUntil(() => Drawn("Next"), 1500);
 		Assert.True(Drawn("SCORE"));
+		int gold = GameManager.Gold;
 		Click("Next");
-		Assert.Equal(Common.GoldWinBonus[0], GameManager.Gold);
+		Assert.Equal(gold + Common.GoldWinBonus[0], GameManager.Gold);
 		EngineHost.RunFrames(2);
 		Assert.Equal(1, Application.loadedLevel);
 	}

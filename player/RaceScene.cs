@@ -9,7 +9,7 @@ public static partial class Scenes
 	class Track
 	{
 		public float radius = 60f;
-		public int checkpoints = 6;
+		public int checkpoints = 4;
 		public int boxes = 3;
 		public int moneyGroups = 1;
 		public bool deathmatch;

@@ -75,6 +75,7 @@ public class Runner
 			slider.GetComponent<UISlider>().sliderValue = F(w[2]);
 			break;
 		case "enter": Enter(w[1], w.Length > 2 ? w[2] : ""); break;
+		case "offline": EngineHost.HttpProxy = null; break;
 		case "pref": PlayerPrefs.SetInt(w[1], int.Parse(w[2])); break;
 		case "version": version = int.Parse(w[1]); break;
 		case "restart": Restart(); break;

@@ -102,7 +102,8 @@ public class RaceTests
 		Enter(player, "Checkpoint0");
 		Enter(player, "Checkpoint1");
 		Assert.Equal(0, player.currentRank);                               // ahead of the others
-		for (int i = 2; i < 6; i++) Enter(player, "Checkpoint" + i);
+		Enter(player, "Checkpoint2");
+		Enter(player, "Checkpoint3");                                      // the line
 		Assert.Equal(2, player.Lap);
 		DriveLaps(player, GameModel.LapNo - 1);
 		Assert.True(player.IsFinished);
@@ -285,12 +286,12 @@ public class RaceTests
 		RunUntil(() => GameModel.IsGameStarted, 400);
 		Car player = GameModel.PlayerCar;
 		Enter(player, "Checkpoint0");
-		Enter(player, "Checkpoint5");                                      // cutting across to the line
+		Enter(player, "Checkpoint3");                                      // cutting across to the line
 		Assert.Equal(1, player.Lap);
-		Enter(player, "Checkpoint4");                                      // skipped the important ones
-		Enter(player, "Checkpoint5");
+		Enter(player, "Checkpoint2");                                      // the important checkpoint 1 skipped
+		Enter(player, "Checkpoint3");
 		Assert.Equal(1, player.Lap);
-		for (int i = 0; i < 6; i++) Enter(player, "Checkpoint" + i);
+		for (int i = 0; i < 4; i++) Enter(player, "Checkpoint" + i);
 		Assert.Equal(2, player.Lap);
 	}
 }

@@ -1,6 +1,6 @@
-// Issue 5, races: started as the showroom's Play starts them (GameManager.StartNormalMode / StartGrandPrix
-// with a profile from CreateNewProfile), run by the frame loop, clicked through the HUD's GUI; no physics
-// runs, so a car entering a checkpoint or a pickup is the OnTriggerEnter call the physics engine would make.
+// Issue 5, races: a new profile's showroom, its Play (the map chosen as choose map leaves it), run by the
+// frame loop, clicked through the HUD's GUI; no physics runs, so a car entering a checkpoint or a pickup
+// is the OnTriggerEnter call the physics engine would make.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -9,17 +9,21 @@ using Xunit;
 
 public class RaceTests
 {
-	// A new profile on a fresh install, then the showroom's Play for a map scene (4-9, deathmatch 12).
-	static string StartRace(int scene)
+	// A new profile's showroom (tank 3), then its Play on Easy with the map choose map leaves (its index: 0
+	// the Grand Prix, 3 scene 4, 2 scene 5, 5 scene 6), or the deathmatch the menu's Deathmatch sets.
+	static string StartRace(int mapIndex, bool deathmatch = false)
 	{
 		string prefs = Game.Fresh();
 		PlayerPrefs.SetInt("hasPlayedNewTutorial", 1);
 		Game.Boot();
 		EngineHost.RunFrames(2);
 		GameManager.StaticSript.CreateNewProfile("alice");
-		GameManager.StartNormalMode(scene, 0);
-		EngineHost.RunFrames(2);
-		Assert.Equal(scene, Application.loadedLevel);
+		GameManager.CurrentMapIndex = mapIndex;
+		GameManager.IsDeathMap = deathmatch;
+		GameManager.LoadScene(Common.sceneShowroom);
+		EngineHost.RunFrames(5);
+		GameObject.Find("NextButton").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+		EngineHost.RunFrames(3);
 		return prefs;
 	}
 
@@ -74,7 +78,8 @@ public class RaceTests
 	[Fact]
 	public void SingleRaceCountsLapsAndPaysByPlace()
 	{
-		string prefs = StartRace(4);
+		string prefs = StartRace(3);
+		Assert.Equal(4, Application.loadedLevel);
 		bool[] counted = new bool[3];
 		for (int i = 0; i < 400 && !GameModel.IsGameStarted; i++)
 		{
@@ -131,7 +136,8 @@ public class RaceTests
 	[Fact]
 	public void PauseOptionsRestartAndExit()
 	{
-		StartRace(5);
+		StartRace(2);
+		Assert.Equal(5, Application.loadedLevel);
 		RunUntil(() => GameModel.IsGameStarted, 400);
 		ClickPause();
 		Assert.Equal(0f, Time.timeScale);
@@ -170,16 +176,10 @@ public class RaceTests
 	[Fact]
 	public void GrandPrixRunsFiveMapsThenThePodium()
 	{
-		Game.Fresh();
-		PlayerPrefs.SetInt("hasPlayedNewTutorial", 1);
-		Game.Boot();
-		EngineHost.RunFrames(2);
-		GameManager.StaticSript.CreateNewProfile("alice");
-		GameManager.StartGrandPrix(3, 0, 0);                               // the showroom's Play with map 0
+		StartRace(0);
 		int[] maps = (int[])GrandPrixManager.MapList.Clone();
 		for (int race = 0; race < 5; race++)
 		{
-			EngineHost.RunFrames(2);
 			Assert.Equal(maps[race] + 3, Application.loadedLevel);           // map n is scene n + 3
 			RunUntil(() => GameModel.IsGameStarted, 400);
 			// The AI cross the line in side order, the player last: side n places n.
@@ -193,6 +193,7 @@ public class RaceTests
 			EngineHost.Step();
 			Click("Next");                                                  // this race's points added
 			Click("Next");                                                  // on to the next map
+			EngineHost.RunFrames(2);
 		}
 		Assert.Equal(new[] { 0, 45, 30, 15, 5 }, GrandPrixManager.GrandScores);
 		Assert.Equal(new[] { 5, 1, 2, 3, 4 }, GrandPrixManager.GrandRanks);
@@ -209,13 +210,8 @@ public class RaceTests
 	[Fact]
 	public void DeathmatchKillsRespawnsHealsAndRanks()
 	{
-		Game.Fresh();
-		PlayerPrefs.SetInt("hasPlayedNewTutorial", 1);
-		Game.Boot();
-		EngineHost.RunFrames(2);
-		GameManager.StaticSript.CreateNewProfile("alice");
-		GameManager.IsDeathMap = true;
-		GameManager.StartNormalMode(12, 0);
+		StartRace(0, true);
+		Assert.Equal(12, Application.loadedLevel);
 		RunUntil(() => GameModel.IsGameStarted, 450);
 		Assert.Equal(GAME_MODE.DEATHMATCH, GameModel.CurrentGameMode);
 
@@ -263,7 +259,8 @@ public class RaceTests
 	[Fact]
 	public void CoinsAndPumpkinsAddToTheTake()
 	{
-		StartRace(6);
+		StartRace(5);
+		Assert.Equal(6, Application.loadedLevel);
 		RunUntil(() => GameModel.IsGameStarted, 400);
 		Car player = GameModel.PlayerCar;
 		Enter(player, "MoneyEnter0");                                      // the group shows ahead
@@ -282,7 +279,7 @@ public class RaceTests
 	[Fact]
 	public void ALapCountsOnlyInOrderAndPastEveryImportantCheckpoint()
 	{
-		StartRace(4);
+		StartRace(3);
 		RunUntil(() => GameModel.IsGameStarted, 400);
 		Car player = GameModel.PlayerCar;
 		Enter(player, "Checkpoint0");

@@ -420,7 +420,7 @@ public class GarageTests : IDisposable
 		for (int i = 0; i < 300 && !DailyMissionsManager.HasRunningMission(); i++) EngineHost.Step();
 		EngineHost.Click(215, 305);
 		EngineHost.RunFrames(3);
-		Assert.True(Shows("Marathon I") && Shows("Champion of City II") && Shows("Normal Hunter IV"));
+		Assert.True(Shows("Marathon I") && Shows("Champion of HP Dock II") && Shows("Normal Hunter IV"));
 		Assert.True(Shows("Travel 1000 meters"));
 		Assert.True(Shows("0/1000"));
 

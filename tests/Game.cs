@@ -17,6 +17,7 @@ public static class Game
 	public static string Fresh()
 	{
 		EngineHost.Reset();
+		PhotonNetwork.Disconnect();   // the Photon stand-in's connection is the process's: a fresh device starts offline
 		if (Server != null) Server.Stop();
 		Server = Backend.Start();
 		EngineHost.HttpProxy = Server.ProxyUrl;

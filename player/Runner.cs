@@ -75,6 +75,7 @@ public class Runner
 			slider.GetComponent<UISlider>().sliderValue = F(w[2]);
 			break;
 		case "enter": Enter(w[1], w.Length > 2 ? w[2] : ""); break;
+		case "drive": Drive(int.Parse(w[1])); break;
 		case "offline": EngineHost.HttpProxy = null; break;
 		case "pref": PlayerPrefs.SetInt(w[1], int.Parse(w[2])); break;
 		case "version": version = int.Parse(w[1]); break;
@@ -96,6 +97,21 @@ public class Runner
 		car.transform.position = thing.transform.position;
 		car.SendMessage("OnTriggerEnter", thing.GetComponent<Collider>(), SendMessageOptions.RequireReceiver);
 		Frames(1);
+	}
+
+	// `drive SIDE`: the car of that side of the race drives on to the line, into each checkpoint in turn (an AI
+	// fill-in's object name comes from the tank it was given; its side does not change).
+	void Drive(int side)
+	{
+		Car car = GameModel.AllCars.Find(c => c.ownerSide == side);
+		Transform points = GameObject.Find("CheckPoints").transform;
+		for (int i = 0; car != null && !car.IsFinished && i < points.childCount * 10; i++)
+		{
+			Transform point = points.GetChild(i % points.childCount);
+			car.transform.position = point.position;
+			car.gameObject.SendMessage("OnTriggerEnter", point.GetComponent<Collider>(), SendMessageOptions.RequireReceiver);
+			Frames(1);
+		}
 	}
 
 	// What the game's operator does on the server: `server week` closes the league week, `server push` sends

@@ -146,6 +146,7 @@ public class NetworkTests
 		EngineHost.RunFrames(100);
 		Assert.Equal(Common.sceneChooseMap, Application.loadedLevel);
 		Assert.False(Drawn("Cancel"));
+		Assert.Empty(EngineHost.Exceptions);
 	}
 
 	[Fact]
@@ -219,6 +220,7 @@ public class NetworkTests
 		network.RPCEndMatch(0, 1, ids);
 		Assert.True(GameModel.HadEndMatch);
 		Assert.Equal(cars.Reverse(), GameModel.ResultCar);
+		Assert.Empty(EngineHost.Exceptions);
 	}
 
 	[Fact]

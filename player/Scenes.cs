@@ -7,7 +7,7 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-	// Every method named Scene<N> builds scene N; every method named Prefab_<path with / as _> a prefab.
+	// Every method named Scene<N> builds scene N; every method named Prefabs<family> registers that family's prefabs.
 	public static void Register()
 	{
 		foreach (MethodInfo m in typeof(Scenes).GetMethods(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
@@ -15,6 +15,7 @@ public static partial class Scenes
 			MethodInfo method = m;
 			if (method.Name.StartsWith("Scene") && int.TryParse(method.Name.Substring(5), out int index))
 				EngineHost.RegisterScene(index, () => method.Invoke(null, null));
+			else if (method.Name.StartsWith("Prefabs")) method.Invoke(null, null);
 		}
 	}
 

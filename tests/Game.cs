@@ -17,6 +17,7 @@ public static class Game
 		EngineHost.HttpProxy = null;
 		string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N"));
 		EngineHost.PlayerPrefsPath = prefs;
+		Parse.ParseStore.Reset();   // the Parse server's data file and clock
 		return prefs;
 	}
 

@@ -1,4 +1,4 @@
-// Stand-in for the Parse Unity SDK's ParseCloud: calls a cloud function from a registry by name; "GetServerTime" answers the current UTC time as a DateTime; an unknown name faults.
+// Stand-in for the Parse Unity SDK's ParseCloud: calls a cloud function from a registry by name; "GetServerTime" answers the server's clock (ParseStore.Now) as a UTC DateTime; an unknown name faults.
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -9,7 +9,7 @@ namespace Parse
 	{
 		static readonly Dictionary<string, Func<IDictionary<string, object>, object>> functions = new Dictionary<string, Func<IDictionary<string, object>, object>>
 		{
-			{ "GetServerTime", parameters => DateTime.UtcNow },
+			{ "GetServerTime", parameters => ParseStore.Now },
 		};
 
 		// Host API: a backend stand-in may add or replace cloud functions.

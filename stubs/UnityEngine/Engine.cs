@@ -33,9 +33,11 @@ namespace UnityEngine
         // A prefab at a Resources path, built (as an asset, outside the scene) on its first load.
         public static void RegisterPrefab(string path, Func<GameObject> build) { s_prefabs[path] = build; s_assets.Remove(path); }
 
-        // Runs one frame: Start, FixedUpdate (per fixed step of game time), Update, coroutines, LateUpdate, OnGUI,
+        // Runs one frame: Start, FixedUpdate (per fixed step of game time), Update, coroutines, task continuations, LateUpdate, OnGUI,
         // then the end of the frame: WaitForEndOfFrame coroutines, destroys, a scene load, the PlayerPrefs file.
-        public static void Step()
+        public static void Step() { OnFrameScheduler(StepFrame); }
+
+        static void StepFrame()
         {
             if (s_inFrame) throw new InvalidOperationException("EngineHost.Step called inside a frame");
             s_inFrame = true;
@@ -55,6 +57,7 @@ namespace UnityEngine
                 }
                 Phase("Update");
                 Coroutines.Resume(false);
+                s_tasks.RunQueued();
                 Phase("LateUpdate");
                 GUI.BeginFrame();
                 Phase("OnGUI");
@@ -88,7 +91,7 @@ namespace UnityEngine
             s_objects.Clear(); s_behaviours.Clear(); s_startQueue.Clear(); s_destroys.Clear(); s_deferred.Clear();
             s_assets.Clear(); s_pendingOps.Clear();
             s_suspend = 0; s_assetDepth = 0; s_pendingLevel = -1; s_fixedAccum = 0f; s_loading = false;
-            Coroutines.Clear();
+            Coroutines.Clear(); s_tasks.Clear();
             Frame = 0; QuitRequested = false; Exceptions.Clear();
             Time.Reset(); Input.Reset(); GUI.Reset(); Application.Reset(); Camera.s_cameras.Clear();
             PlayerPrefs.ResetMemory();

@@ -1,0 +1,189 @@
+// Issue 11: the timed events over the Parse stand-in (seeded with a running race event and a running deathmatch event).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Parse;
+using UnityEngine;
+using Xunit;
+
+public class EventTests
+{
+	const string Race = "Many little makes a mickle", Deathmatch = "The strongest of them all";
+
+	// The event board's buttons, in screen coordinates (its 920x640 window is centred on the 1136x640 screen).
+	const float ButtonY = 597, BackX = 276, EnterX = 861, RankingX = 568, CollectY = 502;
+	static float TabX(int i) { return 444 + 145 * i; }
+	static float CollectX(int i) { return 298 + 170.75f * i; }
+
+	// A player on a fresh profile, past boot with the events loaded.
+	static void Boot(string profile)
+	{
+		PlayerPrefs.SetInt("hasPlayedNewTutorial", 1);
+		Game.Boot();
+		GameObject.Find("GameManager").GetComponent<GameManager>().CreateNewProfile(profile);
+		EngineHost.RunFrames(60);
+	}
+
+	static void Frames(int n) { EngineHost.RunFrames(n); }
+	static void Click(float x, float y) { EngineHost.Click(x, y); Frames(3); }
+	static void Scene(int index) { GameManager.LoadScene(index); Frames(5); }
+	static bool Drawn(string text) { return EngineHost.GuiRecord.Any(e => e.Text == text); }
+	static List<string> Names() { return EventManager.CurrentEventList.Select(e => e.eventName).ToList(); }
+
+	static List<ParseObject> Rows(string cls, string key, object value)
+	{
+		return ParseObject.GetQuery(cls).WhereEqualTo(key, value).FindAsync().Result.ToList();
+	}
+
+	static void Save(string cls, params (string key, object value)[] fields)
+	{
+		ParseObject o = new ParseObject(cls);
+		foreach (var f in fields) o.Add(f.key, f.value);
+		o.SaveAsync();
+	}
+
+	// An event as the game's admin would add it: its detail and its entry in event_list.
+	static void AddEvent(string name, int mode, string category, DateTime start, DateTime end)
+	{
+		Save("event_detail", ("eventName", name), ("eventDescription", "d"), ("progressLabel", "p"), ("gameMode", mode),
+			("eventCategory", category), ("goal", "1...2...3...4"), ("progressRewards", "GOLD:1...GOLD:2...GOLD:3...GOLD:4"),
+			("rankRanges", "1-1"), ("rankRewards", "GOLD:5"));
+		Save("event_list", ("eventName", name), ("timeMultiplier", 1), ("isRunning", true), ("startDate", start), ("endDate", end));
+	}
+
+	[Fact]
+	public void EventBoardShowsTheRunningEvents()
+	{
+		Game.Fresh();
+		Boot("alice");
+		Assert.Equal(new[] { Race, Deathmatch }, Names());
+		Scene(Common.sceneEvent);
+		Assert.True(Drawn("Race on any track and pick up every coin you can. All the gold you collect counts."));
+		foreach (string s in new[] { "Gold collected: 0", "1 days", "100", "300", "600", "1000", "200", "5", "500", "T301x1" })
+			Assert.True(Drawn(s), s);
+
+		Click(TabX(1), 20);
+		Assert.True(Drawn("Enter the deathmatch arena and be the last tank standing. Every win scores a point."));
+		foreach (string s in new[] { "Deathmatch wins: 0", "5 days", "2", "6", "10", "20", "600", "40", "T402x2" })
+			Assert.True(Drawn(s), s);   // timeMultiplier 2 doubles goals and gold/screw rewards
+	}
+
+	[Fact]
+	public void AnUnknownEventNameLeavesNoEvents()
+	{
+		Game.Fresh();
+		AddEvent("Bonus weekend", 0, "GOLD", new DateTime(2014, 12, 1, 0, 0, 0, DateTimeKind.Utc), new DateTime(2015, 1, 1, 0, 0, 0, DateTimeKind.Utc));
+		Boot("alice");
+		Assert.False(EventManager.HasEvent());
+		Assert.Equal(-1, EventManager.CurrentEventIndex);
+		Assert.Contains(EngineHost.Exceptions, e => e is NullReferenceException);
+	}
+
+	[Fact]
+	public void EnteringAnEventRacesAndSendsTheScore()
+	{
+		string prefs = Game.Fresh();
+		Boot("alice");
+		Scene(Common.sceneEvent);
+		Click(EnterX, ButtonY);
+		Assert.Equal(Common.sceneShowroom, Application.loadedLevel);
+		Assert.True(EventManager.IsPlayingInEvent);
+		Assert.Equal(GAME_MODE.RACE, EventManager.CurrentEvent.eventGameMode);
+
+		GameModel.OnPlayerCollectedGold(30);   // the race reports; event005 scores the gold
+		GameModel.OnPlayerDodgeSuccess();      // not this event's rule
+		Frames(800);
+		GameModel.OnPlayerCollectedGold(50);   // over 15 s since the last commit: sent
+		Frames(5);
+		Assert.Equal(80, EventManager.CurrentEvent.eventScore);
+		ParseObject row = Assert.Single(Rows("event_ranking", "name", "alice"));
+		Assert.Equal(80, row.Get<int>("score"));
+		Assert.Equal("rcEvent001", row.Get<string>("running_event_id"));
+
+		Game.Restart(prefs);
+		Game.Boot();
+		Frames(60);
+		Assert.Equal(80, EventManager.CurrentEvent.eventScore);
+	}
+
+	[Fact]
+	public void ReachedGoalsGrantTheirRewardsOnce()
+	{
+		Game.Fresh();
+		Boot("alice");
+		Scene(Common.sceneEvent);
+		Click(EnterX, ButtonY);
+		GameModel.OnPlayerCollectedGold(1000);
+		Scene(Common.sceneEvent);   // the showroom's back button in an event
+		int gold = GameManager.Gold, screws = GameManager.Screws, medals = GameManager.MedalCount;
+
+		for (int i = 0; i < 4; i++) Click(CollectX(i), CollectY);
+		Assert.Equal(gold + 200 + 500, GameManager.Gold);
+		Assert.Equal(screws + 5, GameManager.Screws);
+		Assert.Equal(1, GameManager.GetTokenForTank(3, 1));
+		Assert.Equal(medals + 1, GameManager.MedalCount);
+
+		Click(CollectX(0), CollectY);
+		Assert.Equal(gold + 700, GameManager.Gold);
+		Assert.True(PlayerData.GetClaimedStatus("rcEvent001", 0, "alice"));
+	}
+
+	[Fact]
+	public void RankingListsScoresAndTheEndGrantsTheRankRewardOnce()
+	{
+		string prefs = Game.Fresh();
+		Save("event_ranking", ("deviceID", "dev-bob"), ("name", "bob"), ("score", 500), ("running_event_id", "rcEvent001"), ("isReceiveReward", false));
+		Save("event_ranking", ("deviceID", "dev-carol"), ("name", "carol"), ("score", 80), ("running_event_id", "rcEvent001"), ("isReceiveReward", false));
+		Boot("alice");
+		Scene(Common.sceneEvent);
+		Click(EnterX, ButtonY);
+		Frames(800);
+		GameModel.OnPlayerCollectedGold(300);   // sent
+		Scene(Common.sceneMainMenu);            // back in the menu after 15 s the events are asked for again
+		Frames(5);
+		Scene(Common.sceneEvent);
+		Click(RankingX, 589);
+		List<string> texts = EngineHost.GuiRecord.Select(e => e.Text).Where(t => !string.IsNullOrEmpty(t)).ToList();
+		int bob = texts.IndexOf("bob"), alice = texts.IndexOf("alice", bob + 1), carol = texts.IndexOf("carol");
+		Assert.True(bob >= 0 && bob < alice && alice < carol, string.Join("|", texts));
+		Assert.Equal(2, EventManager.CurrentEvent.userRank);
+
+		// The player comes back after the event's end: rank 2 is in the range 2-3, whose reward is 600 gold.
+		Game.Restart(prefs);
+		ParseStore.ClockStart = new DateTime(2014, 12, 23, 0, 0, 0, DateTimeKind.Utc);
+		Game.Boot();
+		int gold = GameManager.Gold;
+		Frames(60);
+		Assert.Equal(gold + 600, GameManager.Gold);
+		Assert.True(Drawn("EVENT\n" + Race + " #2"));
+		Assert.True(Rows("event_ranking", "name", "alice")[0].Get<bool>("isReceiveReward"));
+
+		Game.Restart(prefs);
+		Game.Boot();
+		Frames(60);
+		Assert.Equal(gold + 600, GameManager.Gold);
+	}
+
+	[Fact]
+	public void ServerTimeKeepsEventStartAndEndInForce()
+	{
+		Game.Fresh();
+		AddEvent("Collect Santa Coin", 0, "SCREW", new DateTime(2014, 12, 21, 0, 0, 0, DateTimeKind.Utc), new DateTime(2014, 12, 31, 0, 0, 0, DateTimeKind.Utc));
+		Boot("alice");
+		Assert.Equal(new[] { Race, Deathmatch }, Names());
+		ParseStore.ClockStart = ParseStore.ClockStart.AddDays(2);   // the server's clock is two days on from the player's
+		float frameTime = EngineHost.FrameTime;
+		EngineHost.FrameTime = 0.5f;
+		try
+		{
+			Frames(50);
+			Assert.True(GameManager.CurrentParseTime < new DateTime(2014, 12, 21));   // not asked again yet
+			Frames(80);
+			Assert.True(GameManager.CurrentParseTime > new DateTime(2014, 12, 22, 12, 0, 0));
+			Scene(Common.sceneMainMenu);
+			Frames(10);
+		}
+		finally { EngineHost.FrameTime = frameTime; }
+		Assert.Equal(new[] { Deathmatch, "Collect Santa Coin" }, Names());
+	}
+}

@@ -7,15 +7,17 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-	// Every method named Scene<N> builds scene N; every method named Prefabs<family> registers that family's prefabs.
+	// Every method named Scene<N> builds scene N; each family's Prefabs... method registers its prefabs.
 	public static void Register()
 	{
+		PrefabsSound();
+		PrefabsMenu();
+		PrefabsEvent();
 		foreach (MethodInfo m in typeof(Scenes).GetMethods(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
 		{
 			MethodInfo method = m;
 			if (method.Name.StartsWith("Scene") && int.TryParse(method.Name.Substring(5), out int index))
 				EngineHost.RegisterScene(index, () => method.Invoke(null, null));
-			else if (method.Name.StartsWith("Prefabs")) method.Invoke(null, null);
 		}
 	}
 

@@ -15,14 +15,30 @@ public class EventTests
 	static float TabX(int i) { return 444 + 145 * i; }
 	static float CollectX(int i) { return 298 + 170.75f * i; }
 
-	// A player on a fresh profile, past boot with the events loaded.
-	static void Boot(string profile)
+	// Launched as a returning player (the tutorial played) and tapped through the title into the menu.
+	static void LaunchToMenu()
 	{
 		PlayerPrefs.SetInt("hasPlayedNewTutorial", 1);
 		Game.Boot();
-		GameObject.Find("GameManager").GetComponent<GameManager>().CreateNewProfile(profile);
-		EngineHost.RunFrames(60);
+		for (int i = 0; i < 600 && Application.loadedLevel != 1; i++) { Frames(1); if (i % 50 == 49) Click(568, 320); }
+		Frames(5);
 	}
+
+	// A new player: a profile made in the menu's Practice panel (which goes on to the showroom), then launched
+	// again to the menu, whose event button shows now; the events are loaded at boot.
+	static void NewPlayer(string prefs)
+	{
+		LaunchToMenu();
+		Click(902, 375);
+		GameObject.Find("MainMenu").SendMessage("NewContinue", SendMessageOptions.RequireReceiver);
+		GameObject.Find("UserName").GetComponent<UIInput>().text = "alice";
+		GameObject.Find("MainMenu").SendMessage("SubmitStartGame", SendMessageOptions.RequireReceiver);
+		Frames(3);
+		Game.Restart(prefs);
+		LaunchToMenu();
+	}
+
+	static void EventButton() { Click(233, 208); Frames(3); }
 
 	static void Frames(int n) { EngineHost.RunFrames(n); }
 	static void Click(float x, float y) { EngineHost.Click(x, y); Frames(3); }
@@ -52,12 +68,12 @@ public class EventTests
 	}
 
 	[Fact]
-	public void EventBoardShowsTheRunningEvents()
+	public void EventButtonShowsTheRunningEvents()
 	{
-		Game.Fresh();
-		Boot("alice");
+		NewPlayer(Game.Fresh());
 		Assert.Equal(new[] { Race, Deathmatch }, Names());
-		Scene(Common.sceneEvent);
+		EventButton();
+		Assert.Equal(Common.sceneEvent, Application.loadedLevel);
 		Assert.True(Drawn("Race on any track and pick up every coin you can. All the gold you collect counts."));
 		foreach (string s in new[] { "Gold collected: 0", "1 days", "100", "300", "600", "1000", "200", "5", "500", "T301x1" })
 			Assert.True(Drawn(s), s);
@@ -66,25 +82,27 @@ public class EventTests
 		Assert.True(Drawn("Enter the deathmatch arena and be the last tank standing. Every win scores a point."));
 		foreach (string s in new[] { "Deathmatch wins: 0", "5 days", "2", "6", "10", "20", "600", "40", "T402x2" })
 			Assert.True(Drawn(s), s);   // timeMultiplier 2 doubles goals and gold/screw rewards
+		Assert.Empty(EngineHost.Exceptions);
 	}
 
 	[Fact]
 	public void AnUnknownEventNameLeavesNoEvents()
 	{
-		Game.Fresh();
+		string prefs = Game.Fresh();
 		AddEvent("Bonus weekend", 0, "GOLD", new DateTime(2014, 12, 1, 0, 0, 0, DateTimeKind.Utc), new DateTime(2015, 1, 1, 0, 0, 0, DateTimeKind.Utc));
-		Boot("alice");
-		Assert.False(EventManager.HasEvent());
-		Assert.Equal(-1, EventManager.CurrentEventIndex);
-		Assert.Contains(EngineHost.Exceptions, e => e is NullReferenceException);
+		NewPlayer(prefs);
+		Assert.Contains(EngineHost.Exceptions, e => e is NullReferenceException);   // SetEvent finds no rule for it
+		EventButton();
+		Assert.Equal(Common.sceneMainMenu, Application.loadedLevel);
+		Assert.True(Drawn("Can't get any event at the moment"));
 	}
 
 	[Fact]
 	public void EnteringAnEventRacesAndSendsTheScore()
 	{
 		string prefs = Game.Fresh();
-		Boot("alice");
-		Scene(Common.sceneEvent);
+		NewPlayer(prefs);
+		EventButton();
 		Click(EnterX, ButtonY);
 		Assert.Equal(Common.sceneShowroom, Application.loadedLevel);
 		Assert.True(EventManager.IsPlayingInEvent);
@@ -101,17 +119,16 @@ public class EventTests
 		Assert.Equal("rcEvent001", row.Get<string>("running_event_id"));
 
 		Game.Restart(prefs);
-		Game.Boot();
-		Frames(60);
-		Assert.Equal(80, EventManager.CurrentEvent.eventScore);
+		LaunchToMenu();
+		EventButton();
+		Assert.True(Drawn("Gold collected: 80"));
 	}
 
 	[Fact]
 	public void ReachedGoalsGrantTheirRewardsOnce()
 	{
-		Game.Fresh();
-		Boot("alice");
-		Scene(Common.sceneEvent);
+		NewPlayer(Game.Fresh());
+		EventButton();
 		Click(EnterX, ButtonY);
 		GameModel.OnPlayerCollectedGold(1000);
 		Scene(Common.sceneEvent);   // the showroom's back button in an event
@@ -134,14 +151,16 @@ public class EventTests
 		string prefs = Game.Fresh();
 		Save("event_ranking", ("deviceID", "dev-bob"), ("name", "bob"), ("score", 500), ("running_event_id", "rcEvent001"), ("isReceiveReward", false));
 		Save("event_ranking", ("deviceID", "dev-carol"), ("name", "carol"), ("score", 80), ("running_event_id", "rcEvent001"), ("isReceiveReward", false));
-		Boot("alice");
-		Scene(Common.sceneEvent);
+		NewPlayer(prefs);
+		int gold = GameManager.Gold;
+		EventButton();
 		Click(EnterX, ButtonY);
 		Frames(800);
 		GameModel.OnPlayerCollectedGold(300);   // sent
-		Scene(Common.sceneMainMenu);            // back in the menu after 15 s the events are asked for again
-		Frames(5);
 		Scene(Common.sceneEvent);
+		Click(BackX, ButtonY);                  // back in the menu after 15 s, the events are asked for again
+		Frames(5);
+		EventButton();
 		Click(RankingX, 589);
 		List<string> texts = EngineHost.GuiRecord.Select(e => e.Text).Where(t => !string.IsNullOrEmpty(t)).ToList();
 		int bob = texts.IndexOf("bob"), alice = texts.IndexOf("alice", bob + 1), carol = texts.IndexOf("carol");
@@ -152,35 +171,33 @@ public class EventTests
 		Game.Restart(prefs);
 		ParseStore.ClockStart = new DateTime(2014, 12, 23, 0, 0, 0, DateTimeKind.Utc);
 		Game.Boot();
-		int gold = GameManager.Gold;
-		Frames(60);
-		Assert.Equal(gold + 600, GameManager.Gold);
+		Frames(60);   // on the title, the popup
 		Assert.True(Drawn("EVENT\n" + Race + " #2"));
+		Assert.Equal(gold + 600, GameManager.Gold);
 		Assert.True(Rows("event_ranking", "name", "alice")[0].Get<bool>("isReceiveReward"));
-
 		Game.Restart(prefs);
-		Game.Boot();
-		Frames(60);
+		LaunchToMenu();
 		Assert.Equal(gold + 600, GameManager.Gold);
 	}
 
 	[Fact]
 	public void ServerTimeKeepsEventStartAndEndInForce()
 	{
-		Game.Fresh();
+		string prefs = Game.Fresh();
 		AddEvent("Collect Santa Coin", 0, "SCREW", new DateTime(2014, 12, 21, 0, 0, 0, DateTimeKind.Utc), new DateTime(2014, 12, 31, 0, 0, 0, DateTimeKind.Utc));
-		Boot("alice");
+		NewPlayer(prefs);
 		Assert.Equal(new[] { Race, Deathmatch }, Names());
+		EventButton();
 		ParseStore.ClockStart = ParseStore.ClockStart.AddDays(2);   // the server's clock is two days on from the player's
 		float frameTime = EngineHost.FrameTime;
 		EngineHost.FrameTime = 0.5f;
 		try
 		{
 			Frames(50);
-			Assert.True(GameManager.CurrentParseTime < new DateTime(2014, 12, 21));   // not asked again yet
+			Assert.True(Drawn("1 days"));   // not asked again yet
 			Frames(80);
 			Assert.True(GameManager.CurrentParseTime > new DateTime(2014, 12, 22, 12, 0, 0));
-			Scene(Common.sceneMainMenu);
+			Click(BackX, ButtonY);
 			Frames(10);
 		}
 		finally { EngineHost.FrameTime = frameTime; }

@@ -107,6 +107,10 @@ public class EventTests
 		Assert.Equal(Common.sceneShowroom, Application.loadedLevel);
 		Assert.True(EventManager.IsPlayingInEvent);
 		Assert.Equal(GAME_MODE.RACE, EventManager.CurrentEvent.eventGameMode);
+		Frames(30);
+		GameObject.Find("NextButton").SendMessage("OnClick", SendMessageOptions.RequireReceiver);   // the showroom's NEXT: a race on a random map
+		Frames(5);
+		Assert.InRange(Application.loadedLevel, 4, 9);
 
 		GameModel.OnPlayerCollectedGold(30);   // the race reports; event005 scores the gold
 		GameModel.OnPlayerDodgeSuccess();      // not this event's rule
@@ -122,6 +126,13 @@ public class EventTests
 		LaunchToMenu();
 		EventButton();
 		Assert.True(Drawn("Gold collected: 80"));
+
+		Click(TabX(1), 20);   // the deathmatch event plays in the deathmatch arena
+		Click(EnterX, ButtonY);
+		Frames(30);
+		GameObject.Find("NextButton").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+		Frames(5);
+		Assert.Equal(Common.sceneDeathMap, Application.loadedLevel);
 	}
 
 	[Fact]

@@ -9,6 +9,7 @@ public class Runner
 {
 	readonly TextWriter output;
 	int scene = -1;
+	int version;   // `version N`: the build's GameManager.currentVersion (an inspector value), kept across restarts
 
 	public Runner(TextWriter output) { this.output = output; }
 
@@ -18,6 +19,7 @@ public class Runner
 	public void Start()
 	{
 		Application.LoadLevel(0);
+		if (version > 0) GameObject.Find("GameManager").GetComponent<GameManager>().currentVersion = version;
 		Report();
 		Frames(1);
 	}
@@ -73,6 +75,7 @@ public class Runner
 			slider.GetComponent<UISlider>().sliderValue = F(w[2]);
 			break;
 		case "pref": PlayerPrefs.SetInt(w[1], int.Parse(w[2])); break;
+		case "version": version = int.Parse(w[1]); break;
 		case "restart": Restart(); break;
 		case "server": Operate(w); break;
 		case "screen": Screen(); break;

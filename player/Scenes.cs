@@ -14,6 +14,7 @@ public static partial class Scenes
 		PrefabsMenu();
 		PrefabsRanking();
 		PrefabsPunchText();
+		PrefabsRace();
 		PrefabsEvent();
 		foreach (MethodInfo m in typeof(Scenes).GetMethods(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
 		{

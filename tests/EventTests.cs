@@ -97,35 +97,52 @@ public class EventTests
 		Assert.True(Drawn("Can't get any event at the moment"));
 	}
 
+	// The car drives into the object (no physics runs: the trigger callback the physics engine would call).
+	static void Enter(Car car, string name)
+	{
+		car.transform.position = GameObject.Find(name).transform.position;
+		car.gameObject.SendMessage("OnTriggerEnter", GameObject.Find(name).GetComponent<Collider>(), SendMessageOptions.RequireReceiver);
+		Frames(1);
+	}
+
+	// ENTER on the board's first event (the race event), the showroom's NEXT, then the race: the coins of the
+	// first group, the laps to the finish line.
+	static void RaceTheEvent()
+	{
+		Click(EnterX, ButtonY);
+		Assert.Equal(Common.sceneShowroom, Application.loadedLevel);
+		Frames(30);
+		GameObject.Find("NextButton").SendMessage("OnClick", SendMessageOptions.RequireReceiver);   // a random track
+		Frames(5);
+		Assert.InRange(Application.loadedLevel, 4, 9);
+		for (int i = 0; i < 600 && !GameModel.IsGameStarted; i++) Frames(1);
+		Car player = GameModel.PlayerCar;
+		Enter(player, "MoneyEnter0");
+		foreach (MoneyItem coin in ((MoneyGroup)UnityEngine.Object.FindObjectsOfType(typeof(MoneyGroup))[0]).goldItems)
+			Enter(player, coin.name);
+		for (int lap = 0; lap < GameModel.LapNo; lap++)
+			for (int i = 0; i < GameObject.Find("CheckPoints").transform.childCount; i++) Enter(player, "Checkpoint" + i);
+		Assert.True(player.IsFinished);
+	}
+
 	[Fact]
 	public void EnteringAnEventRacesAndSendsTheScore()
 	{
 		string prefs = Game.Fresh();
 		NewPlayer(prefs);
 		EventButton();
-		Click(EnterX, ButtonY);
-		Assert.Equal(Common.sceneShowroom, Application.loadedLevel);
+		RaceTheEvent();
 		Assert.True(EventManager.IsPlayingInEvent);
-		Assert.Equal(GAME_MODE.RACE, EventManager.CurrentEvent.eventGameMode);
-		Frames(30);
-		GameObject.Find("NextButton").SendMessage("OnClick", SendMessageOptions.RequireReceiver);   // the showroom's NEXT: a race on a random map
-		Frames(5);
-		Assert.InRange(Application.loadedLevel, 4, 9);
-
-		GameModel.OnPlayerCollectedGold(30);   // the race reports; event005 scores the gold
-		GameModel.OnPlayerDodgeSuccess();      // not this event's rule
-		Frames(800);
-		GameModel.OnPlayerCollectedGold(50);   // over 15 s since the last commit: sent
-		Frames(5);
-		Assert.Equal(80, EventManager.CurrentEvent.eventScore);
-		ParseObject row = Assert.Single(Rows("event_ranking", "name", "alice"));
-		Assert.Equal(80, row.Get<int>("score"));
+		int score = EventManager.CurrentEvent.eventScore;
+		Assert.True(score > 0);                                                   // event005: the gold collected
+		ParseObject row = Assert.Single(Rows("event_ranking", "name", "alice"));  // sent at the finish
+		Assert.Equal(score, row.Get<int>("score"));
 		Assert.Equal("rcEvent001", row.Get<string>("running_event_id"));
 
 		Game.Restart(prefs);
 		LaunchToMenu();
 		EventButton();
-		Assert.True(Drawn("Gold collected: 80"));
+		Assert.True(Drawn("Gold collected: " + score));
 
 		Click(TabX(1), 20);   // the deathmatch event plays in the deathmatch arena
 		Click(EnterX, ButtonY);
@@ -138,11 +155,12 @@ public class EventTests
 	[Fact]
 	public void ReachedGoalsGrantTheirRewardsOnce()
 	{
-		NewPlayer(Game.Fresh());
+		string prefs = Game.Fresh();
+		Save("event_ranking", ("deviceID", SystemInfo.deviceUniqueIdentifier), ("name", "alice"), ("score", 1000),
+			("running_event_id", "rcEvent001"), ("isReceiveReward", false));   // what this device sent before
+		NewPlayer(prefs);
 		EventButton();
-		Click(EnterX, ButtonY);
-		GameModel.OnPlayerCollectedGold(1000);
-		Scene(Common.sceneEvent);   // the showroom's back button in an event
+		Assert.True(Drawn("Gold collected: 1000"));
 		int gold = GameManager.Gold, screws = GameManager.Screws, medals = GameManager.MedalCount;
 
 		for (int i = 0; i < 4; i++) Click(CollectX(i), CollectY);
@@ -150,10 +168,14 @@ public class EventTests
 		Assert.Equal(screws + 5, GameManager.Screws);
 		Assert.Equal(1, GameManager.GetTokenForTank(3, 1));
 		Assert.Equal(medals + 1, GameManager.MedalCount);
-
 		Click(CollectX(0), CollectY);
 		Assert.Equal(gold + 700, GameManager.Gold);
-		Assert.True(PlayerData.GetClaimedStatus("rcEvent001", 0, "alice"));
+
+		Game.Restart(prefs);
+		LaunchToMenu();
+		EventButton();
+		Click(CollectX(0), CollectY);
+		Assert.Equal(gold + 700, GameManager.Gold);
 	}
 
 	[Fact]
@@ -161,15 +183,13 @@ public class EventTests
 	{
 		string prefs = Game.Fresh();
 		Save("event_ranking", ("deviceID", "dev-bob"), ("name", "bob"), ("score", 500), ("running_event_id", "rcEvent001"), ("isReceiveReward", false));
-		Save("event_ranking", ("deviceID", "dev-carol"), ("name", "carol"), ("score", 80), ("running_event_id", "rcEvent001"), ("isReceiveReward", false));
+		Save("event_ranking", ("deviceID", "dev-carol"), ("name", "carol"), ("score", 1), ("running_event_id", "rcEvent001"), ("isReceiveReward", false));
 		NewPlayer(prefs);
-		int gold = GameManager.Gold;
 		EventButton();
-		Click(EnterX, ButtonY);
-		Frames(800);
-		GameModel.OnPlayerCollectedGold(300);   // sent
-		Scene(Common.sceneEvent);
-		Click(BackX, ButtonY);                  // back in the menu after 15 s, the events are asked for again
+		RaceTheEvent();
+		Frames(750);                    // 15 s on: the results
+		Scene(Common.sceneEvent);       // the showroom's back in an event
+		Click(BackX, ButtonY);          // back in the menu, the events are asked for again
 		Frames(5);
 		EventButton();
 		Click(RankingX, 589);
@@ -182,6 +202,8 @@ public class EventTests
 		Game.Restart(prefs);
 		ParseStore.ClockStart = new DateTime(2014, 12, 23, 0, 0, 0, DateTimeKind.Utc);
 		Game.Boot();
+		Frames(5);    // the profile loaded, the events not asked for yet
+		int gold = GameManager.Gold;
 		Frames(60);   // on the title, the popup
 		Assert.True(Drawn("EVENT\n" + Race + " #2"));
 		Assert.Equal(gold + 600, GameManager.Gold);

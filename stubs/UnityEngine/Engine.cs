@@ -76,7 +76,7 @@ namespace UnityEngine
         }
 
         // For tests: destroys every object (also DontDestroyOnLoad ones and built prefabs) and clears
-        // time, input, the GUI record, the scheduled work and, unless a file backs them, PlayerPrefs.
+        // time, input, the GUI record, the scheduled work, the random sequence and, unless a file backs them, PlayerPrefs.
         // Scene and prefab registrations stay.
         public static void Reset()
         {
@@ -94,7 +94,7 @@ namespace UnityEngine
             Coroutines.Clear(); s_tasks.Clear();
             Frame = 0; QuitRequested = false; Exceptions.Clear();
             Time.Reset(); Input.Reset(); GUI.Reset(); Application.Reset(); Camera.s_cameras.Clear();
-            PlayerPrefs.ResetMemory();
+            PlayerPrefs.ResetMemory(); Random.seed = 0;
         }
 
         internal static void ReportException(Exception e)

@@ -15,6 +15,7 @@ public static partial class Scenes
 		PrefabsRanking();
 		PrefabsPunchText();
 		PrefabsRace();
+		PrefabsEvent();
 		foreach (MethodInfo m in typeof(Scenes).GetMethods(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
 		{
 			MethodInfo method = m;

@@ -16,6 +16,8 @@ public static partial class Scenes
 			if (method.Name.StartsWith("Scene") && int.TryParse(method.Name.Substring(5), out int index))
 				EngineHost.RegisterScene(index, () => method.Invoke(null, null));
 		}
+		PrefabsAmmunition();
+		PrefabsGadgets();
 	}
 
 	// The folder of the game's data files (src/Data, copied beside the build).

@@ -12,14 +12,14 @@ public static partial class Scenes
 	{
 		PrefabsSound();
 		PrefabsMenu();
+		PrefabsAmmunition();
+		PrefabsGadgets();
 		foreach (MethodInfo m in typeof(Scenes).GetMethods(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
 		{
 			MethodInfo method = m;
 			if (method.Name.StartsWith("Scene") && int.TryParse(method.Name.Substring(5), out int index))
 				EngineHost.RegisterScene(index, () => method.Invoke(null, null));
 		}
-		PrefabsAmmunition();
-		PrefabsGadgets();
 	}
 
 	// The folder of the game's data files (src/Data, copied beside the build).

@@ -1,6 +1,6 @@
 // The start (issue 3): from scene 0 to the title and the main menu, its buttons, profiles and settings,
-// driven through the player's scenes, the frame loop and scripted input, with the backend stand-in as
-// the player starts it.
+// driven through the player's scenes, the frame loop and scripted input, with the backend stand-in
+// (Game.Fresh starts one per test).
 using System;
 using System.Linq;
 using UnityEngine;
@@ -8,13 +8,9 @@ using Xunit;
 
 public class StartTests
 {
-	static readonly Backend backend = Backend.Start();
-
 	static string NewDevice()
 	{
-		string prefs = Game.Fresh();
-		EngineHost.HttpProxy = backend.ProxyUrl;
-		return prefs;
+		return Game.Fresh();
 	}
 
 	// Launches as a returning player (the tutorial played before) and taps the title once it says
@@ -98,10 +94,10 @@ public class StartTests
 		Send("CancelHelp");
 		Assert.False(PanelOpen("HelpCamera"));
 
-		Tap(208, 398);   // ranking: the backend has no table for it yet
+		Tap(208, 398);   // ranking: the league table, empty until someone has raced
 		EngineHost.RunFrames(1);
-		Assert.True(Shown("We can't get ranking data at the moment. Please check back later."));
-		Tap(568, 371);   // OK
+		Assert.True(Shown("SCORE") && Shown("BACK"));
+		Tap(930, 598);   // BACK
 		Assert.Equal(MainMenuState.main, MainMenuManager.ShowState);
 
 		Tap(883, 203);   // play online: the connection probe answered, so the profile list

@@ -98,4 +98,39 @@ public static partial class Scenes
 		}
 		return flames;
 	}
+
+	// The transforming tanks' two bodies, each with the animations the transformer plays (one second
+	// each): GB 106's tank and walking robot, GB 116's helicopter and rolling ball.
+	static void Transformer(GameObject tank, int upgrade)
+	{
+		Transform body = Part(tank.transform, "TankBody"), robot = Part(tank.transform, "RobotBody");
+		Animation bodyClips = Clips(body, "transform_to_tank", "tank_to_robot", "run");
+		Animation robotClips = Clips(robot, "robot_to_tank", "transform_to_robot", "run", "jump_start", "jump_end", "roll");
+		if (upgrade == 3)
+		{
+			GB26Transform gb = tank.AddComponent<GB26Transform>();
+			gb.tankTransform = body;
+			gb.robotTransform = robot;
+			gb.tankRenderers = new Renderer[] { body.gameObject.AddComponent<Renderer>() };
+			gb.robotRenderers = new Renderer[] { robot.gameObject.AddComponent<Renderer>() };
+			gb.robotLeftLeg = Part(robot, "LeftLeg");
+			gb.robotRightLeg = Part(robot, "RightLeg");
+		}
+		else
+		{
+			APHeliTransformer heli = tank.AddComponent<APHeliTransformer>();
+			heli.tankTransform = body;
+			heli.robotTransform = robot;
+			heli.tankRenderers = new Renderer[] { body.gameObject.AddComponent<Renderer>() };
+			heli.robotRenderers = new Renderer[] { robot.gameObject.AddComponent<Renderer>() };
+			Part(body, "Fan").gameObject.AddComponent<HeliFan>();
+		}
+	}
+
+	static Animation Clips(Transform part, params string[] names)
+	{
+		Animation animation = part.gameObject.AddComponent<Animation>();
+		foreach (string name in names) animation.AddClip(new AnimationClip(name, 1f), name);
+		return animation;
+	}
 }

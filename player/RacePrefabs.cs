@@ -56,6 +56,7 @@ public static partial class Scenes
 	{
 		GameObject tank = Obj(string.Format("Tank{0:00}{1:00}", number, upgrade));
 		tank.tag = Common.carTag;
+		tank.layer = 14;   // the layer the saw gadgets grab and look for
 		tank.AddComponent<Rigidbody>();
 		tank.AddComponent<BoxCollider>();
 		tank.AddComponent<PhotonView>();
@@ -64,12 +65,15 @@ public static partial class Scenes
 		Shown("AvatarMinimap", tank.transform);
 		Shown("ShadowPlane", tank.transform);
 		Obj("DisplayName", tank.transform).AddComponent<TextMesh>();
+		if (number == 5 && upgrade >= 3) Transformer(tank, upgrade);   // awake before the car that starts it
 		Car car = tank.AddComponent<Car>();
 		car.carNumber = number;
 		car.carUpgrade = upgrade;
 		car.carModel = model.transform;
 		car.carRenderers = new Renderer[] { model.GetComponent<Renderer>() };
 		car.centerOfMass = Obj("CenterOfMass", tank.transform).transform;
+		car.turretTransform = Obj("Turret", tank.transform).transform;   // the weapons fire from it
+		car.turretTransform.localPosition = Vector3.up;
 		car.lfWheelCollider = Wheel(tank, "WheelLF", -1f, 1f);
 		car.rfWheelCollider = Wheel(tank, "WheelRF", 1f, 1f);
 		car.lbWheelCollider = Wheel(tank, "WheelLB", -1f, -1f);

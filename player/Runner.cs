@@ -78,6 +78,7 @@ public class Runner
 		case "offline": EngineHost.HttpProxy = null; break;
 		case "pref": PlayerPrefs.SetInt(w[1], int.Parse(w[2])); break;
 		case "version": version = int.Parse(w[1]); break;
+		case "tilt": EngineHost.Tilt(new Vector3(F(w[1]), F(w[2]), F(w[3]))); break;
 		case "restart": Restart(); break;
 		case "server": Operate(w); break;
 		case "screen": Screen(); break;

@@ -16,7 +16,7 @@ public partial class Backend
 
 	public int Port { get { return ((IPEndPoint)listener.LocalEndpoint).Port; } }
 
-	// The value for the http_proxy setting that sends the game's requests here.
+	// The value for the proxy setting (EngineHost.HttpProxy) that sends the game's requests here.
 	public string ProxyUrl { get { return "http://127.0.0.1:" + Port; } }
 
 	public static Backend Start()

@@ -116,12 +116,11 @@ namespace UnityEngine
             m_done = true;
         }
 
-        // EngineHost.HttpProxy, else the standard http_proxy variable; none means no request leaves.
+        // EngineHost.HttpProxy, which the start and the tests point at the backend stand-in; none means no
+        // request leaves (the machine's own http_proxy is not used, so no request reaches another address).
         internal static Uri ProxyUri()
         {
             string p = EngineHost.HttpProxy;
-            if (string.IsNullOrEmpty(p)) p = Environment.GetEnvironmentVariable("http_proxy");
-            if (string.IsNullOrEmpty(p)) p = Environment.GetEnvironmentVariable("HTTP_PROXY");
             if (string.IsNullOrEmpty(p)) return null;
             if (!p.Contains("://")) p = "http://" + p;
             Uri u;

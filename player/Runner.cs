@@ -77,7 +77,6 @@ public class Runner
 		case "enter": Enter(w[1], w.Length > 2 ? w[2] : ""); break;
 		case "drive": Drive(int.Parse(w[1])); break;
 		case "offline": EngineHost.HttpProxy = null; break;
-		case "pref": PlayerPrefs.SetInt(w[1], int.Parse(w[2])); break;
 		case "version": version = int.Parse(w[1]); break;
 		case "tilt": EngineHost.Tilt(new Vector3(F(w[1]), F(w[2]), F(w[3]))); break;
 		case "restart": Restart(); break;

@@ -6,9 +6,7 @@ public static partial class Scenes
 {
 	static void Scene0()
 	{
-		GameObject cam = Obj("Main Camera");
-		cam.tag = "MainCamera";
-		cam.AddComponent<Camera>();
+		MainCamera();
 
 		GameObject root = Obj("GameManager");
 		Add<PlayerData>(root);            // installs the EncryptedPlayerPrefs keys

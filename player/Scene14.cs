@@ -6,9 +6,7 @@ public static partial class Scenes
 {
 	static void Scene14()
 	{
-		GameObject cam = Obj("Main Camera");
-		cam.tag = "MainCamera";
-		cam.AddComponent<Camera>();
+		MainCamera();
 
 		EventBoardPresentation board = Add<EventBoardPresentation>(Obj("EventBoard"));
 		board.bannerAtlasTexes = new Texture[10];

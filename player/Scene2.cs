@@ -6,9 +6,7 @@ public static partial class Scenes
 {
 	static void Scene2()
 	{
-		GameObject cam = Obj("Main Camera");
-		cam.tag = "MainCamera";
-		Camera camera = cam.AddComponent<Camera>();
+		Camera camera = MainCamera();
 
 		// Before the showroom, whose shop and unlock windows are drawn over the stat panel.
 		Add<TankUpgradeGUI>(Obj("TankUpgradeGUI"));

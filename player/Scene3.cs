@@ -6,9 +6,7 @@ public static partial class Scenes
 {
 	static void Scene3()
 	{
-		GameObject cam = Obj("Main Camera");
-		cam.tag = "MainCamera";
-		Camera camera = cam.AddComponent<Camera>();
+		Camera camera = MainCamera();
 
 		GameObject root = Obj("ChooseMapManager");
 		ChooseMapManager choose = Add<ChooseMapManager>(root);

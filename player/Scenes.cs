@@ -43,6 +43,14 @@ public static partial class Scenes
 		return go;
 	}
 
+	// The scene's camera, tagged as Camera.main finds it.
+	static Camera MainCamera()
+	{
+		GameObject cam = Obj("Main Camera");
+		cam.tag = "MainCamera";
+		return cam.AddComponent<Camera>();
+	}
+
 	static T Add<T>(GameObject go) where T : Component
 	{
 		T c = go.AddComponent<T>();

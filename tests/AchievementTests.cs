@@ -19,7 +19,6 @@ public class AchievementTests
 		return prefs;
 	}
 
-	static bool Drawn(string text) { return EngineHost.GuiRecord.Any(e => e.Text != null && e.Text.Contains(text)); }
 
 	// The car's own checks, as its Update and its finish call them (an idle car: no race runs here).
 	static Car IdleCar()
@@ -35,7 +34,7 @@ public class AchievementTests
 		Showroom();
 		PlayerData.UpdateMinTime(2, 130);   // a race's finish on map 2: under 150 s, 50 s under the first cap
 		EngineHost.RunFrames(2);
-		Assert.True(Drawn("Achievement Unlocked: Record Breaker I. Reward: 10 screw: HN Tower"));
+		Assert.True(Game.Shows("Achievement Unlocked: Record Breaker I. Reward: 10 screw: HN Tower"));
 		EngineHost.RunFrames(420);
 		Assert.Equal(10, GameManager.Screws);
 		Assert.Equal(500, GameManager.Gold);   // SELF_IMPROVEMENT 50 s, ten gold a second
@@ -45,7 +44,7 @@ public class AchievementTests
 
 		PlayerData.UpdateMinTime(2, 130);   // the same time again earns nothing
 		EngineHost.RunFrames(5);
-		Assert.False(Drawn("Achievement Unlocked"));
+		Assert.False(Game.Shows("Achievement Unlocked"));
 		Assert.Equal(10, GameManager.Screws);
 		Assert.Empty(EngineHost.Exceptions);
 	}
@@ -112,7 +111,7 @@ public class AchievementTests
 		EngineHost.RunFrames(60);    // the panel slides down in a second
 		Assert.True(AchievementHandler.IsShowingAchievement);
 		foreach (string line in GameManager.DescriptionAchievementText.text.Split('\n'))
-			Assert.True(Drawn(line.Split(';')[3]), line);
+			Assert.True(Game.Shows(line.Split(';')[3]), line);
 		Assert.All(AchievementHandler.nameAchievementList, title => Assert.Equal(title, Row(title)[0]));
 		Assert.Equal("Travel a long distance", Row("TRAVELLER")[1]);
 		Assert.Equal("500", Row("TRAVELLER")[4]);   // earned: tier 1 and its reward
@@ -122,7 +121,7 @@ public class AchievementTests
 		EngineHost.Key(KeyCode.Escape);   // the phone's back key closes it
 		EngineHost.RunFrames(60);
 		Assert.False(AchievementHandler.IsShowingAchievement);
-		Assert.False(Drawn("CONQUEROR"));
+		Assert.False(Game.Shows("CONQUEROR"));
 		Assert.Empty(EngineHost.Exceptions);
 	}
 

@@ -18,7 +18,6 @@ public class BackendTests
 		return prefs;
 	}
 
-	static bool Shows(string text) { return EngineHost.GuiRecord.Any(e => e.Text != null && e.Text.Contains(text)); }
 
 	// What another player's game sends at the end of its deathmatch.
 	static void OtherPlayerFinished(string device, string name, int position)
@@ -71,7 +70,7 @@ public class BackendTests
 		ToMainMenu();
 		EngineHost.Click(208, 398);
 		EngineHost.RunFrames(3);
-		Assert.True(Shows("We can't get ranking data at the moment"));
+		Assert.True(Game.Shows("We can't get ranking data at the moment"));
 	}
 
 	[Fact]
@@ -84,7 +83,7 @@ public class BackendTests
 		int screws = GameManager.Screws;
 		EngineHost.RunFrames(505);                               // the 10 s check, outside menu and race
 		Assert.Equal(screws + 150, GameManager.Screws);          // 1st in bronze
-		Assert.True(Shows("You have been rewarded"));
+		Assert.True(Game.Shows("You have been rewarded"));
 		EngineHost.RunFrames(505);
 		Assert.Equal(screws + 150, GameManager.Screws);
 	}
@@ -96,7 +95,7 @@ public class BackendTests
 		Game.Server.PublishVersion(103, "market://details?id=game", "Version 1.0.3 is out");
 		ToMainMenu();
 		Assert.True(GameManager.IsShowPopupUpdateVersion);
-		Assert.True(Shows("Version 1.0.3 is out"));
+		Assert.True(Game.Shows("Version 1.0.3 is out"));
 
 		Game.Restart(prefs);
 		Game.Boot();
@@ -113,7 +112,7 @@ public class BackendTests
 		Game.Server.PushChallenge();
 		EngineHost.RunFrames(260);                               // the 5 s poll
 		Assert.True(GameManager.IsShowPopupCallJoinMultil);
-		Assert.True(Shows("You've got a challenge"));
+		Assert.True(Game.Shows("You've got a challenge"));
 	}
 
 	// The shop's purchase call (ShowRoomManager.PurchaseProduct) for 1000 screws, paid by the test.

@@ -1,6 +1,7 @@
 // Shared by the tests: the player's scenes on a fresh engine, with PlayerPrefs in a file of the test's own.
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -34,6 +35,16 @@ public static class Game
 		EngineHost.Reset();
 		EngineHost.PlayerPrefsPath = prefs;
 	}
+
+	// Runs frames until done, at most maxFrames; fails if it never is.
+	public static void RunUntil(Func<bool> done, int maxFrames)
+	{
+		for (int i = 0; i < maxFrames && !done(); i++) EngineHost.Step();
+		Assert.True(done());
+	}
+
+	// Whether a text containing this was drawn in the last frame.
+	public static bool Shows(string text) { return EngineHost.GuiRecord.Any(e => e.Text != null && e.Text.Contains(text)); }
 
 	// Loads scene 0 as the player does (Awake of every boot object, no frame yet).
 	public static void Boot() { Application.LoadLevel(0); }

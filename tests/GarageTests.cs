@@ -54,7 +54,6 @@ public class GarageTests : IDisposable
 		return prefs;
 	}
 
-	static bool Shows(string text) { return EngineHost.GuiRecord.Any(e => e.Text != null && e.Text.Contains(text)); }
 
 	static GuiEntry Drawn(Func<GuiEntry, bool> match) { return EngineHost.GuiRecord.Last(e => match(e)); }
 
@@ -84,7 +83,7 @@ public class GarageTests : IDisposable
 		Transform pedestal = GameObject.Find("Pedestal").transform;
 		Assert.Equal(Common.GetFlexibleTankName(3, 0).ToLower(), Label("TankName"));
 		foreach (string stat in new[] { "HEALTH", "ATTACK", "HANDLING", "ACCEL", "WEAPON RELOAD" })
-			Assert.True(Shows(stat), stat);
+			Assert.True(Game.Shows(stat), stat);
 
 		Tap("ArrowRight");
 		EngineHost.RunFrames(60);
@@ -97,8 +96,8 @@ public class GarageTests : IDisposable
 		Assert.Equal(2, ShowRoomManager.selectedTankIndex);
 
 		Click(Drawn(e => e.Texture == "TankUpgradeGUI.infoIconTex"));
-		Assert.True(Shows(Common.tankSkillDescriptions[3][0]));
-		Assert.False(Shows("HEALTH"));
+		Assert.True(Game.Shows(Common.tankSkillDescriptions[3][0]));
+		Assert.False(Game.Shows("HEALTH"));
 		Tap("SkillButton");
 		Assert.True(GameObject.Find("SkillDescription").activeSelf);
 	}
@@ -109,13 +108,13 @@ public class GarageTests : IDisposable
 		string prefs = Showroom();
 		GameManager.Gold = 12000;
 		Tap("UpgradeBtn_2");
-		Assert.True(Shows(Common.UnlockPricesGold[2][2].ToString()));
-		Assert.True(Shows("TRIAL"));
+		Assert.True(Game.Shows(Common.UnlockPricesGold[2][2].ToString()));
+		Assert.True(Game.Shows("TRIAL"));
 		Press("BUY");
 		Assert.Equal(12000 - Common.UnlockPricesGold[2][2], GameManager.Gold);
 		Assert.True(GameManager.IsTankUnlocked(3, 2));
 		Assert.False(Room().LockTank.activeSelf);
-		Assert.False(Shows("BUY"));
+		Assert.False(Game.Shows("BUY"));
 
 		Showroom(prefs);
 		Assert.True(GameManager.IsTankUnlocked(3, 2));
@@ -130,10 +129,10 @@ public class GarageTests : IDisposable
 		GameManager.Screws = 2;
 		Tap("UpgradeBtn_2");
 		Press("BUY");
-		Assert.True(Shows("Buy the missing 25 Gold?"));
+		Assert.True(Game.Shows("Buy the missing 25 Gold?"));
 		GuiEntry screws = Drawn(e => e.Kind == "Label" && e.Text == "3");   // 25 gold needs 3 screws
 		Click(Drawn(e => e.Kind == "Button" && e.Rect.Contains(screws.Rect.center)));
-		Assert.True(Shows("Not enough Screw"));   // 2 screws are too few
+		Assert.True(Game.Shows("Not enough Screw"));   // 2 screws are too few
 		Assert.False(GameManager.IsTankUnlocked(3, 2));
 		Press("CANCEL");
 
@@ -157,7 +156,7 @@ public class GarageTests : IDisposable
 		GameManager.Screws = 1500;
 		Tap("UpgradeBtn_3");
 		Assert.False(Common.requireTokensToBuy[1][3]);
-		Assert.True(Shows(Common.UnlockPricesScrew[0][3].ToString()));
+		Assert.True(Game.Shows(Common.UnlockPricesScrew[0][3].ToString()));
 		Press("BUY");
 		Assert.True(GameManager.IsTankUnlocked(1, 3));
 		Assert.Equal(1500 - Common.UnlockPricesScrew[0][3], GameManager.Screws);
@@ -169,9 +168,9 @@ public class GarageTests : IDisposable
 		Showroom();
 		GameManager.Gold = 3000;
 		Tap("UpgradeBtn_1");   // tank 3 upgrade 1: Common.requireTokensToBuy
-		Assert.True(Shows("T301"));
-		Assert.True(Shows("0/5"));
-		Assert.False(Shows("BUY"));
+		Assert.True(Game.Shows("T301"));
+		Assert.True(Game.Shows("0/5"));
+		Assert.False(Game.Shows("BUY"));
 
 		GameManager.SetTokenForTank(3, 1, 5);
 		EngineHost.RunFrames(1);
@@ -197,8 +196,8 @@ public class GarageTests : IDisposable
 
 		Showroom(prefs);
 		Tap("UpgradeBtn_2");
-		Assert.False(Shows("TRIAL"));
-		Assert.True(Shows("BUY"));
+		Assert.False(Game.Shows("TRIAL"));
+		Assert.True(Game.Shows("BUY"));
 	}
 
 	[Fact]
@@ -209,13 +208,13 @@ public class GarageTests : IDisposable
 		TankStat stat = GameManager.UserTankStats[3, 0];
 		int before = stat.currentMaxHP + stat.currentAttack + stat.currentCooldownReduction;
 		Click(Drawn(e => e.Text == "UPGRADE"));   // the button under the label
-		Assert.True(Shows("Do you want to upgrade tank for 100 Gold"));
+		Assert.True(Game.Shows("Do you want to upgrade tank for 100 Gold"));
 		Press("OK");
 		EngineHost.RunFrames(130);   // the 2.5 s blink
 		Assert.Equal(900, GameManager.Gold);
 		Assert.Equal(1, stat.upgradeTimes);
 		Assert.Equal(before + 10, stat.currentMaxHP + stat.currentAttack + stat.currentCooldownReduction);
-		Assert.True(Shows("HEALTH + 1") || Shows("ATTACK + 1") || Shows("WEAPON RELOAD + 1"));
+		Assert.True(Game.Shows("HEALTH + 1") || Game.Shows("ATTACK + 1") || Game.Shows("WEAPON RELOAD + 1"));
 	}
 
 	[Fact]
@@ -255,9 +254,9 @@ public class GarageTests : IDisposable
 			Click(Drawn(e => e.Kind == "Button" && e.Rect.x == 48 && e.Rect.y == 48));   // the gold corner
 			Click(Drawn(e => e.Texture == "ShowRoomManager." + item));
 			EngineHost.RunFrames(20);
-			Assert.True(Shows("purchase not completed"), item);
+			Assert.True(Game.Shows("purchase not completed"), item);
 			Press("OK");
-			Assert.False(Shows("purchase not completed"));
+			Assert.False(Game.Shows("purchase not completed"));
 		}
 		Assert.Equal(0, GameManager.Screws);
 		Assert.True(GameManager.IsAdEnabled);
@@ -279,14 +278,14 @@ public class GarageTests : IDisposable
 		Click(Drawn(e => e.Kind == "Button" && e.Rect.x == 48 && e.Rect.y == 48));
 		Click(Drawn(e => e.Texture == "ShowRoomManager._1000ScrewTex"));
 		EngineHost.RunFrames(20);
-		Assert.True(Shows("press Retry"));
+		Assert.True(Game.Shows("press Retry"));
 		Press("RETRY");
 		EngineHost.RunFrames(2);
 		Assert.False(GameManager.IsRequestingProduct);
 		Press("CANCEL");
 		Click(Drawn(e => e.Texture == "ShowRoomManager._1000ScrewTex"));
 		EngineHost.RunFrames(20);
-		Assert.True(Shows("purchase not completed"));
+		Assert.True(Game.Shows("purchase not completed"));
 	}
 
 	[Fact]
@@ -356,9 +355,9 @@ public class GarageTests : IDisposable
 		TotalProgressManager.GainProgress(1000);
 		EngineHost.RunFrames(100);
 		Assert.Equal(progress + 1000, PlayerData.LoadProgress());
-		Assert.True(Shows((progress + 1000) / 1000f + "%"));
+		Assert.True(Game.Shows((progress + 1000) / 1000f + "%"));
 		EngineHost.RunFrames(200);
-		Assert.False(Shows("%"));
+		Assert.False(Game.Shows("%"));
 	}
 
 	static DateTime PickTime()
@@ -415,19 +414,19 @@ public class GarageTests : IDisposable
 		});
 		EngineHost.Click(215, 305);   // the Daily button, before the mission file is read (5 s after the start)
 		EngineHost.RunFrames(3);
-		Assert.True(Shows("Loading missions"));
+		Assert.True(Game.Shows("Loading missions"));
 		Press("OK");
 		for (int i = 0; i < 300 && !DailyMissionsManager.HasRunningMission(); i++) EngineHost.Step();
 		EngineHost.Click(215, 305);
 		EngineHost.RunFrames(3);
-		Assert.True(Shows("Marathon I") && Shows("Champion of HP Dock II") && Shows("Normal Hunter IV"));
-		Assert.True(Shows("Travel 1000 meters"));
-		Assert.True(Shows("0/1000"));
+		Assert.True(Game.Shows("Marathon I") && Game.Shows("Champion of HP Dock II") && Game.Shows("Normal Hunter IV"));
+		Assert.True(Game.Shows("Travel 1000 meters"));
+		Assert.True(Game.Shows("0/1000"));
 
 		GameModel.OnPlayerTravelled(600.5f);   // what a race reports as the player drives
 		GameModel.OnPlayerTravelled(400f);
 		EngineHost.RunFrames(2);
-		Assert.True(Shows("1000/1000"));
+		Assert.True(Game.Shows("1000/1000"));
 		int gold = GameManager.Gold;
 		GuiEntry collect = Drawn(e => e.Kind == "Button" && string.IsNullOrEmpty(e.Text) && e.Rect.y < 200);
 		Click(collect);

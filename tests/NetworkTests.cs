@@ -8,12 +8,6 @@ using Xunit;
 
 public class NetworkTests
 {
-	static void RunUntil(Func<bool> done, int maxFrames)
-	{
-		for (int i = 0; i < maxFrames && !done(); i++) EngineHost.Step();
-		Assert.True(done());
-	}
-
 	// A coarser clock (a tenth of a second a frame, or what is given) for the long animations and match clocks.
 	static void Coarse(Func<bool> done, int maxFrames, float frameTime = 0.1f)
 	{
@@ -21,7 +15,7 @@ public class NetworkTests
 		try
 		{
 			EngineHost.FrameTime = frameTime;
-			RunUntil(done, maxFrames);
+			Game.RunUntil(done, maxFrames);
 		}
 		finally { EngineHost.FrameTime = step; }
 	}
@@ -48,16 +42,16 @@ public class NetworkTests
 		Game.Fresh();
 		PlayerPrefs.SetInt("hasPlayedNewTutorial", 1);
 		Game.Boot();
-		RunUntil(() => TouchScreen.staticScript != null && TouchScreen.staticScript.touchToStart.activeSelf, 600);
+		Game.RunUntil(() => TouchScreen.staticScript != null && TouchScreen.staticScript.touchToStart.activeSelf, 600);
 		EngineHost.Click(568, 320);
-		RunUntil(() => Application.loadedLevel == 1 && GameObject.Find("MainMenu") != null, 50);
+		Game.RunUntil(() => Application.loadedLevel == 1 && GameObject.Find("MainMenu") != null, 50);
 		EngineHost.RunFrames(2);
 		EngineHost.Click(x, y);
 		EngineHost.RunFrames(3);
 		Send("MainMenu", "NewContinue");
 		GameObject.Find("UserName").GetComponent<UIInput>().text = "bob";
 		Send("MainMenu", "SubmitStartGame");
-		RunUntil(() => Application.loadedLevel == scene, 50);
+		Game.RunUntil(() => Application.loadedLevel == scene, 50);
 		Assert.True(GameManager.IsMultiplay);
 		NetworkControllerManager.staticScript.timeFindingMatch = 1f;      // the inspector's waits, shortened
 		NetworkControllerManager.staticScript.timeAutoChooseTank = 1f;
@@ -68,15 +62,15 @@ public class NetworkTests
 	{
 		FromTheMenu(883, 203, Common.sceneChooseMap);
 		Send("ChooseMapManager", "PlayGame");
-		RunUntil(() => NetworkControllerManager.HaveConnected(), 10);
+		Game.RunUntil(() => NetworkControllerManager.HaveConnected(), 10);
 		Assert.True(NetworkControllerManager.IsFindingMatch);
 		EngineHost.Step();
 		Assert.True(Drawn("Finding players... 1/5"));
-		RunUntil(() => Application.loadedLevel == Common.sceneShowroom, 100);
+		Game.RunUntil(() => Application.loadedLevel == Common.sceneShowroom, 100);
 		Assert.True(NetworkControllerManager.IsChoosingTank);
 		Assert.False(PhotonNetwork.room.open);
-		RunUntil(() => GameManager.IsIngameScene(), 100);                 // the auto-choose timer locks the shown tank
-		RunUntil(() => GameModel.IsGameStarted, 500);
+		Game.RunUntil(() => GameManager.IsIngameScene(), 100);                 // the auto-choose timer locks the shown tank
+		Game.RunUntil(() => GameModel.IsGameStarted, 500);
 	}
 
 	// The cars drive through every checkpoint of every lap (moving, so none is reset as stuck).
@@ -127,7 +121,7 @@ public class NetworkTests
 		FromTheMenu(883, 203, Common.sceneChooseMap);
 		UILabel play = GameObject.Find("PlayLabel").GetComponent<UILabel>();
 		Send("ChooseMapManager", "PlayGame");
-		RunUntil(() => NetworkControllerManager.HaveConnected(), 10);
+		Game.RunUntil(() => NetworkControllerManager.HaveConnected(), 10);
 		EngineHost.Step();
 		Click("Cancel");                                                   // the finding dialog's button
 		Assert.False(PhotonNetwork.connected);
@@ -154,8 +148,8 @@ public class NetworkTests
 	{
 		FromTheMenu(896, 293, Common.sceneShowroom);                      // Deathmatch: the showroom, then map 12
 		Send("ShowRoomManager", "PlayGame");
-		RunUntil(() => Application.loadedLevel == Common.sceneDeathMap, 50);
-		RunUntil(() => GameModel.IsGameStarted, 500);
+		Game.RunUntil(() => Application.loadedLevel == Common.sceneDeathMap, 50);
+		Game.RunUntil(() => GameModel.IsGameStarted, 500);
 		Assert.True(NetworkControllerManager.HaveConnected());
 		Assert.Equal(5, GameModel.AllCars.Count);
 		Assert.All(GameModel.LivingAICars, ai => Assert.IsType<DeadmatchAIController>(ai.carController));
@@ -184,20 +178,20 @@ public class NetworkTests
 		EngineHost.RunFrames(2);
 		Assert.Equal(1f, Time.timeScale);                                  // online the match goes on
 		Click("Exit");
-		RunUntil(() => Application.loadedLevel == Common.sceneChooseMap, 10);
+		Game.RunUntil(() => Application.loadedLevel == Common.sceneChooseMap, 10);
 		Assert.False(PhotonNetwork.connected);
 
 		Send("ChooseMapManager", "PlayGame");
-		RunUntil(() => GameManager.IsIngameScene(), 200);
-		RunUntil(() => GameModel.IsGameStarted, 500);
+		Game.RunUntil(() => GameManager.IsIngameScene(), 200);
+		Game.RunUntil(() => GameModel.IsGameStarted, 500);
 		PhotonNetwork.LoseConnection();                                    // the network drops this client
 		Assert.True(NetworkControllerManager.ReconnectingToServer);        // it tries to get back into its room,
-		RunUntil(() => NetworkControllerManager.IsShowingDialog(), 10);    // which closed with it
+		Game.RunUntil(() => NetworkControllerManager.IsShowingDialog(), 10);    // which closed with it
 		Assert.False(NetworkControllerManager.ReconnectingToServer);
 		Assert.True(NetworkControllerManager.DisconnectToServer);
 		EngineHost.Step();
 		Click("OK");
-		RunUntil(() => Application.loadedLevel == Common.sceneChooseMap, 10);
+		Game.RunUntil(() => Application.loadedLevel == Common.sceneChooseMap, 10);
 		Assert.False(NetworkControllerManager.IsShowingDialog());
 		Assert.False(NetworkControllerManager.DisconnectToServer);
 		Assert.Empty(EngineHost.Exceptions);
@@ -232,7 +226,7 @@ public class NetworkTests
 		EngineHost.RunFrames(2);
 		GameManager.StaticSript.CreateNewProfile("alice");
 		GameManager.StartNormalMode(Common.sceneInGame1, 0);
-		RunUntil(() => GameModel.IsGameStarted, 500);
+		Game.RunUntil(() => GameModel.IsGameStarted, 500);
 		Assert.False(NetworkControllerManager.HaveConnected());
 		Assert.False(NetworkControllerManager.IsShowingDialog());
 		Assert.Equal(ConnectionState.Disconnected, PhotonNetwork.connectionState);

@@ -56,12 +56,6 @@ public class RaceTests
 		return EngineHost.GuiRecord.Any(x => x.Text == textOrTexture || x.Texture == textOrTexture);
 	}
 
-	static void RunUntil(Func<bool> done, int maxFrames)
-	{
-		for (int i = 0; i < maxFrames && !done(); i++) EngineHost.Step();
-		Assert.True(done());
-	}
-
 	static bool EngineStarted(Car car)
 	{
 		return (bool)typeof(Car).GetField("isEngineStarted", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(car);
@@ -97,11 +91,11 @@ public class RaceTests
 		Car ai = GameModel.LivingAICars[0];
 		Vector3 toFirst = GameObject.Find("WayPoint0").transform.position - ai.transform.position;
 		ai.transform.forward = Quaternion.Euler(0f, 45f, 0f) * toFirst;      // the way point on its left
-		RunUntil(() => ai.carController.IsHoldingTurnLeft, 50);            // a car ahead of the player checks less often
+		Game.RunUntil(() => ai.carController.IsHoldingTurnLeft, 50);            // a car ahead of the player checks less often
 		Enter(ai, "WayPoint0");
 		Vector3 toNext = GameObject.Find("WayPoint1").transform.position - ai.transform.position;
 		ai.transform.forward = Quaternion.Euler(0f, -45f, 0f) * toNext;      // the next on its right
-		RunUntil(() => ai.carController.IsHoldingTurnRight, 50);
+		Game.RunUntil(() => ai.carController.IsHoldingTurnRight, 50);
 
 		Car player = GameModel.PlayerCar;
 		Enter(player, "Checkpoint0");
@@ -115,7 +109,7 @@ public class RaceTests
 		Assert.Equal(player, GameModel.ResultCar[0]);
 		Assert.Equal(5, GameModel.ResultCar.Count);                        // the others' times are predicted
 
-		RunUntil(() => Drawn("Next"), 1500);
+		Game.RunUntil(() => Drawn("Next"), 1500);
 		Assert.True(Drawn("alice"));
 		int gold = GameManager.Gold;                                       // with what achievements paid
 		Click("Next");
@@ -138,7 +132,7 @@ public class RaceTests
 	{
 		StartRace(2);
 		Assert.Equal(5, Application.loadedLevel);
-		RunUntil(() => GameModel.IsGameStarted, 400);
+		Game.RunUntil(() => GameModel.IsGameStarted, 400);
 		ClickPause();
 		Assert.Equal(0f, Time.timeScale);
 		float time = GameModel.MatchTime;
@@ -162,7 +156,7 @@ public class RaceTests
 		GameModel before = GameModel.StaticScript;
 		Click("Restart");
 		Click("Yes");
-		RunUntil(() => GameModel.StaticScript != before && GameModel.IsGameStarted, 500);
+		Game.RunUntil(() => GameModel.StaticScript != before && GameModel.IsGameStarted, 500);
 		Assert.Equal(5, Application.loadedLevel);
 		Assert.Equal(1f, Time.timeScale);
 
@@ -181,10 +175,10 @@ public class RaceTests
 		for (int race = 0; race < 5; race++)
 		{
 			Assert.Equal(maps[race] + 3, Application.loadedLevel);           // map n is scene n + 3
-			RunUntil(() => GameModel.IsGameStarted, 400);
+			Game.RunUntil(() => GameModel.IsGameStarted, 400);
 			// The AI cross the line in side order, the player last: side n places n.
 			foreach (Car car in GameModel.LivingAICars.OrderBy(c => c.ownerSide).ToList()) DriveLaps(car, GameModel.LapNo);
-			RunUntil(() => Drawn("Next"), 400);
+			Game.RunUntil(() => Drawn("Next"), 400);
 			EngineHost.Step();
 			GuiEntry next = EngineHost.GuiRecord.Last(x => x.Text == "Next");
 			EngineHost.Click(next.Rect.center.x, next.Rect.center.y);
@@ -201,7 +195,7 @@ public class RaceTests
 		for (int side = 1; side <= 3; side++)                             // third, second and first on their steps
 			Assert.Equal("Step" + side, GameModel.AllCars.First(c => c.ownerSide == side).transform.parent.name);
 		Assert.False(GameModel.PlayerCar.gameObject.activeSelf);
-		RunUntil(() => Drawn("Next"), 400);
+		Game.RunUntil(() => Drawn("Next"), 400);
 		Click("Next");
 		EngineHost.RunFrames(2);
 		Assert.Equal(2, Application.loadedLevel);
@@ -212,7 +206,7 @@ public class RaceTests
 	{
 		StartRace(0, true);
 		Assert.Equal(12, Application.loadedLevel);
-		RunUntil(() => GameModel.IsGameStarted, 450);
+		Game.RunUntil(() => GameModel.IsGameStarted, 450);
 		Assert.Equal(GAME_MODE.DEATHMATCH, GameModel.CurrentGameMode);
 
 		Car player = GameModel.PlayerCar;
@@ -233,21 +227,21 @@ public class RaceTests
 		Vector3 toHeal = TrackManager.HealPos.transform.position - hurt.transform.position;
 		Vector3 toWay = GameObject.Find("WayPoint0").transform.position - hurt.transform.position;
 		hurt.transform.forward = toHeal.normalized + toWay.normalized;     // the heal on its left, its way point on its right
-		RunUntil(() => hurt.carController.IsHoldingTurnLeft, 20);
+		Game.RunUntil(() => hurt.carController.IsHoldingTurnLeft, 20);
 		Enter(player, "HealPoint");                                        // the player takes the heal
 		Assert.False(TrackManager.HealPos.HasHeal());
-		RunUntil(() => hurt.carController.IsHoldingTurnRight, 20);
+		Game.RunUntil(() => hurt.carController.IsHoldingTurnRight, 20);
 
 		// The match ends after 6.5 minutes: a coarser clock (half a second a frame) gets there in fewer frames.
 		float step = EngineHost.FrameTime;
 		try
 		{
 			EngineHost.FrameTime = 0.5f;
-			RunUntil(() => GameModel.IsEndMatch(), 800);
+			Game.RunUntil(() => GameModel.IsEndMatch(), 800);
 		}
 		finally { EngineHost.FrameTime = step; }
 		Assert.Equal(player, GameModel.ResultCar[0]);
-		RunUntil(() => Drawn("Next"), 1500);
+		Game.RunUntil(() => Drawn("Next"), 1500);
 		Assert.True(Drawn("SCORE"));
 		int gold = GameManager.Gold;
 		Click("Next");
@@ -261,7 +255,7 @@ public class RaceTests
 	{
 		StartRace(5);
 		Assert.Equal(6, Application.loadedLevel);
-		RunUntil(() => GameModel.IsGameStarted, 400);
+		Game.RunUntil(() => GameModel.IsGameStarted, 400);
 		Car player = GameModel.PlayerCar;
 		Enter(player, "MoneyEnter0");                                      // the group shows ahead
 		MoneyGroup group = (MoneyGroup)UnityEngine.Object.FindObjectsOfType(typeof(MoneyGroup))[0];
@@ -280,7 +274,7 @@ public class RaceTests
 	public void ALapCountsOnlyInOrderAndPastEveryImportantCheckpoint()
 	{
 		StartRace(3);
-		RunUntil(() => GameModel.IsGameStarted, 400);
+		Game.RunUntil(() => GameModel.IsGameStarted, 400);
 		Car player = GameModel.PlayerCar;
 		Enter(player, "Checkpoint0");
 		Enter(player, "Checkpoint3");                                      // cutting across to the line

@@ -25,13 +25,7 @@ public class SkillTests
 		ShowRoomManager.selectedTankIndex = tank - 1;
 		ShowRoomManager.selectedTankUpgradeNumber = upgrade;
 		GameObject.Find("NextButton").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
-		RunUntil(() => GameModel.IsGameStarted, 500);
-	}
-
-	static void RunUntil(Func<bool> done, int maxFrames)
-	{
-		for (int i = 0; i < maxFrames && !done(); i++) EngineHost.Step();
-		Assert.True(done());
+		Game.RunUntil(() => GameModel.IsGameStarted, 500);
 	}
 
 	// The car stands some way ahead of another, facing the same way.
@@ -174,7 +168,7 @@ public class SkillTests
 		// A gun box brings out the machine gun: its rounds slow the car they meet.
 		player.GainItem(ModifierBoxType.gun, null);
 		Func<AmmoGun> round = () => Live<AmmoGun>().FirstOrDefault(a => a.Shooter == player);
-		RunUntil(() => round() != null, 100);
+		Game.RunUntil(() => round() != null, 100);
 		Ahead(other, player, 5f);
 		Hit(round(), other);
 		Assert.True(other.ContainsAilment(AilmentEnum.Slow));
@@ -202,7 +196,7 @@ public class SkillTests
 		ai.SkillFormList.Add(SkillForm.Homing);
 		Assert.True(ai.CurrentSkill.AIScore(out form) > 0);
 		Assert.Equal(SkillForm.Homing, form);
-		RunUntil(() => Shots(ai).Any(), 40);
+		Game.RunUntil(() => Shots(ai).Any(), 40);
 		Assert.All(Shots(ai), shot => Assert.Equal(BaseAmmunition.TypeAmmo.Homing, shot.TypeAmmunition));
 		Assert.Empty(ai.SkillFormList);
 		Assert.True(ai.CurrentMana < 1f);
@@ -275,7 +269,7 @@ public class SkillTests
 		// The transforming tanks turn robot (helicopter) once their energy is full, and fire that form's skill.
 		Car gb = Join(5, 3, 21), heli = Join(5, 4, 22);
 		gb.maxTransformEnergy = heli.maxTransformEnergy = 0.2f;
-		RunUntil(() => gb.currentCarForm == CarFormEnum.Robot && heli.currentCarForm == CarFormEnum.Robot, 30);
+		Game.RunUntil(() => gb.currentCarForm == CarFormEnum.Robot && heli.currentCarForm == CarFormEnum.Robot, 30);
 		Assert.Equal(6, gb.CurrentSkill.skillNumber);
 		Assert.Equal(9, heli.CurrentSkill.skillNumber);
 
@@ -311,16 +305,16 @@ public class SkillTests
 		Car player = GameModel.PlayerCar, shooter = Join(1, 0, 5);
 		int map = GameManager.CurrentMapID;
 		Cast(shooter, ModifierBoxType._global);                            // a ball dives at every car, the player too
-		RunUntil(() => GamePresentation.HaveDrawDodgeButton, 100);
+		Game.RunUntil(() => GamePresentation.HaveDrawDodgeButton, 100);
 		Assert.Equal(0f, GamePresentation.AngleDir);                       // it comes from straight above: no side is right
 		EngineHost.Swipe(300f, 300f, 500f, 300f, 5);                       // so a first swipe fails
 		EngineHost.RunFrames(6);
 		Assert.True(Shown("Dodge Fail"));
 		Assert.Equal(0, GameManager.NumberOfMapDodgeSuccess[map]);
-		RunUntil(() => !GamePresentation.HaveDrawDodgeButton, 100);
+		Game.RunUntil(() => !GamePresentation.HaveDrawDodgeButton, 100);
 
 		Cast(shooter, ModifierBoxType._global);
-		RunUntil(() => GamePresentation.HaveDrawDodgeButton, 100);
+		Game.RunUntil(() => GamePresentation.HaveDrawDodgeButton, 100);
 		GlobalCannonBall ball = Shots(shooter).OfType<GlobalCannonBall>().Where(b => b.TargetEnemy == player).OrderBy(b => b.NetworkUniqueID).Last();
 		ClickAt(GamePresentation.DodgeAmmoLeft);                           // the button: the car's roll decides
 		if (GameManager.NumberOfMapDodgeSuccess[map] == 1)

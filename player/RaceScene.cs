@@ -51,6 +51,12 @@ public static partial class Scenes
 		GamePresentation hud = Add<GamePresentation>(Obj("GamePresentation"));
 		hud.resultBetweenBoardButtonHeight = 30f;   // the gap above the results' buttons: a thirtieth of the board
 
+		// The ground under the loop, its top at the track's height, on the layer the code's ground rays look for.
+		GameObject ground = Obj("Ground");
+		ground.layer = 12;
+		ground.transform.position = new Vector3(0f, -0.5f, 0f);
+		ground.AddComponent<BoxCollider>().size = new Vector3(2f * t.radius + 20f, 1f, 2f * t.radius + 20f);
+
 		GameObject root = Obj("TrackManager");
 		root.tag = Common.trackManagerTag;
 		TrackManager track = root.AddComponent<TrackManager>();
@@ -70,8 +76,9 @@ public static partial class Scenes
 		for (int i = 0; i < t.checkpoints; i++)
 		{
 			GameObject cp = Trigger("Checkpoint" + i, Common.checkPointTag, track.checkPointParent);
-			cp.AddComponent<Checkpoint>();
+			Checkpoint point = cp.AddComponent<Checkpoint>();
 			OnLoop(cp.transform, t, (i + 1f) / t.checkpoints - 0.5f / t.checkpoints);
+			point.eulerReset = cp.transform.eulerAngles;   // a car reset here faces the way of the track
 			if (i % 2 == 1 || i == t.checkpoints - 1) important.Add(cp.transform);
 		}
 		track.importantCheckPoint = important.ToArray();

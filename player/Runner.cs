@@ -78,6 +78,7 @@ public class Runner
 		case "drive": Drive(int.Parse(w[1])); break;
 		case "offline": EngineHost.HttpProxy = null; break;
 		case "version": version = int.Parse(w[1]); break;
+		case "focus": EngineHost.Focus(w[1] == "in"); Frames(1); break;   // `focus out`: the home key; `focus in`: back
 		case "tilt": EngineHost.Tilt(new Vector3(F(w[1]), F(w[2]), F(w[3]))); break;
 		case "restart": Restart(); break;
 		case "server": Operate(w); break;

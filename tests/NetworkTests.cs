@@ -58,7 +58,7 @@ public class NetworkTests
 	}
 
 	// From ChooseMap: Play finds a room (this client creates it), then the tank choice, then the map.
-	static void MatchToTheRace()
+	internal static void MatchToTheRace()
 	{
 		FromTheMenu(883, 203, Common.sceneChooseMap);
 		Send("ChooseMapManager", "PlayGame");
@@ -73,10 +73,9 @@ public class NetworkTests
 		Game.RunUntil(() => GameModel.IsGameStarted, 500);
 	}
 
-	// The cars drive through every checkpoint of every lap (moving, so none is reset as stuck).
+	// The cars drive through every checkpoint of every lap.
 	static void DriveToTheLine(Car car)
 	{
-		car.rigidbody.velocity = car.transform.forward * 20f;
 		int checkpoints = GameObject.Find("CheckPoints").transform.childCount;
 		for (int lap = 0; lap < GameModel.LapNo; lap++)
 			for (int i = 0; i < checkpoints; i++)

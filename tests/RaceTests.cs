@@ -127,6 +127,72 @@ public class RaceTests
 		Assert.Equal(time, PlayerData.LoadMinTimeByMap(0));
 	}
 
+	// The HUD's reset button puts the car back 2 units over its last checkpoint, facing the track, and restarts
+	// its engine; an AI car standing still for 2 s is put back the same way; both take ailments afterwards. In
+	// the deathmatch the button's self reset leaves the car where it stands.
+	[Fact]
+	public void ResetPutsTheCarBackOverItsCheckpoint()
+	{
+		StartRace(3);
+		Game.RunUntil(() => GameModel.IsGameStarted, 400);
+		Car player = GameModel.PlayerCar, ai = GameModel.LivingAICars[0];
+		Enter(player, "Checkpoint0");
+		Enter(player, "Checkpoint1");
+		player.transform.position = new Vector3(0f, 0f, 0f);               // off the track, inside the loop
+		Click("Textures/Ingame/reset_button");
+		foreach (Car car in new[] { player, ai })
+		{
+			Checkpoint checkpoint = car.CurrentCheckPointTranform;
+			Vector3 back = checkpoint.transform.position + new Vector3(0f, 2f, 0f);
+			Game.RunUntil(() => (car.transform.position - back).sqrMagnitude < 1e-4f, 200);
+			Assert.True(Vector3.Angle(Quaternion.Euler(checkpoint.eulerReset) * Vector3.forward, car.transform.forward) < 0.1f);
+			Game.RunUntil(() => !car.IsReseting && EngineStarted(car), 200);
+			Ailment stun = new Ailment((int)AilmentEnum.Stun);
+			stun.EffectDuration = 1f;
+			car.AddAilment(stun);
+			Assert.True(car.ContainsAilment(AilmentEnum.Stun));
+		}
+		Assert.Equal("Checkpoint1", player.CurrentCheckPointTranform.name);
+
+		StartRace(3, true);
+		Game.RunUntil(() => GameModel.IsGameStarted, 400);
+		player = GameModel.PlayerCar;
+		Vector3 stands = player.transform.position;
+		Click("Textures/Ingame/reset_button");
+		Game.RunUntil(() => !player.IsReseting && EngineStarted(player), 200);
+		Assert.Equal(stands, player.transform.position);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	// The home key and the return: an offline race under way pauses (time stopped, the pause menu) and an
+	// online one keeps running. On return GameManager asks the backend for ad rewards; none are owed.
+	[Fact]
+	public void ComingBackToTheAppPausesAnOfflineRaceButNotAnOnlineOne()
+	{
+		StartRace(3);
+		Game.RunUntil(() => GameModel.IsGameStarted, 400);
+		int asked = Game.Server.Received("/rewardv14.php").Count, gold = GameManager.Gold;
+		EngineHost.Focus(false);
+		EngineHost.Focus(true);
+		EngineHost.RunFrames(2);
+		Assert.Equal(0f, Time.timeScale);
+		Assert.True(Drawn("Resume"));
+		float time = GameModel.MatchTime;
+		EngineHost.RunFrames(20);
+		Assert.Equal(time, GameModel.MatchTime);
+		Game.RunUntil(() => Game.Server.Received("/rewardv14.php").Count > asked, 100);
+		EngineHost.RunFrames(5);
+		Assert.Equal(gold, GameManager.Gold);
+
+		NetworkTests.MatchToTheRace();
+		EngineHost.Focus(false);
+		EngineHost.Focus(true);
+		time = GameModel.MatchTime;
+		EngineHost.RunFrames(20);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.True(GameModel.MatchTime > time);
+	}
+
 	[Fact]
 	public void PauseOptionsRestartAndExit()
 	{

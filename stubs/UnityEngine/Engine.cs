@@ -23,7 +23,7 @@ namespace UnityEngine
         static readonly List<KeyValuePair<Object, float>> s_destroys = new List<KeyValuePair<Object, float>>();
         static readonly List<GameObject> s_deferred = new List<GameObject>();
         static int s_suspend, s_assetDepth;
-        static bool s_inFrame, s_inFixed, s_resetting, s_loading;
+        static bool s_inFrame, s_inFixed, s_resetting, s_loading, s_focusSent;
         static int s_pendingLevel = -1;
         static readonly List<AsyncOperation> s_pendingOps = new List<AsyncOperation>();
         static float s_fixedAccum;
@@ -47,6 +47,7 @@ namespace UnityEngine
                 Time.Advance(FrameTime);
                 Input.BeginFrame(Frame);
                 RunStarts();
+                if (!s_focusSent) { s_focusSent = true; Focus(true); }
                 s_fixedAccum += FrameTime * Time.timeScale;
                 for (int n = 0; n < 10 && Time.fixedDeltaTime > 0f && s_fixedAccum >= Time.fixedDeltaTime - 1e-6f; n++)
                 {
@@ -92,7 +93,7 @@ namespace UnityEngine
             s_assets.Clear(); s_pendingOps.Clear();
             s_suspend = 0; s_assetDepth = 0; s_pendingLevel = -1; s_fixedAccum = 0f; s_loading = false;
             Coroutines.Clear(); s_tasks.Clear();
-            Frame = 0; QuitRequested = false; Exceptions.Clear();
+            Frame = 0; QuitRequested = false; Exceptions.Clear(); s_focusSent = false;
             Time.Reset(); Input.Reset(); GUI.Reset(); Application.Reset(); Camera.s_cameras.Clear();
             PlayerPrefs.ResetMemory(); Random.seed = 0;
         }
@@ -354,6 +355,14 @@ namespace UnityEngine
             else o = Resources.Placeholder(path, type);
             s_assets[path] = o;
             return o;
+        }
+
+        // The app gains or loses the focus (the phone's home key, and the return to the app): OnApplicationFocus to
+        // every script on an active object. It is sent (true) once the first scene has started.
+        public static void Focus(bool focused)
+        {
+            foreach (MonoBehaviour mb in s_behaviours.ToArray())
+                if (!mb.m_destroyed && mb.m_awoken && mb.m_go.activeInHierarchy) Messages.Lifecycle(mb, "OnApplicationFocus", focused);
         }
 
         internal static void Quit()

@@ -328,9 +328,7 @@ namespace UnityEngine
             try { if (build != null) build(); }
             catch (Exception e) { ReportException(e); }
             finally { Resume(); }
-            foreach (MonoBehaviour mb in s_behaviours.ToArray())
-                if (!mb.m_destroyed && mb.m_awoken && mb.m_go.activeInHierarchy)
-                    Messages.Lifecycle(mb, "OnLevelWasLoaded", index);
+            SendToActive("OnLevelWasLoaded", index);
             if (s_pendingLevel < 0)
             {
                 foreach (AsyncOperation op in s_pendingOps) op.m_done = true;
@@ -359,10 +357,13 @@ namespace UnityEngine
 
         // The app gains or loses the focus (the phone's home key, and the return to the app): OnApplicationFocus to
         // every script on an active object. It is sent (true) once the first scene has started.
-        public static void Focus(bool focused)
+        public static void Focus(bool focused) { SendToActive("OnApplicationFocus", focused); }
+
+        // A message with one argument to every awoken script on an active object.
+        static void SendToActive(string method, object arg)
         {
             foreach (MonoBehaviour mb in s_behaviours.ToArray())
-                if (!mb.m_destroyed && mb.m_awoken && mb.m_go.activeInHierarchy) Messages.Lifecycle(mb, "OnApplicationFocus", focused);
+                if (!mb.m_destroyed && mb.m_awoken && mb.m_go.activeInHierarchy) Messages.Lifecycle(mb, method, arg);
         }
 
         internal static void Quit()

@@ -166,6 +166,7 @@ public class APHeliTransformer : BaseTransformer
 		}
 		
 		SoundManager.PlayClipEnum(SoundClipEnum.transform_heli_to_ball,0,carScript.carTransform);
+		tankAnimations[tank_to_robot].speed = animationScale;
 		tankAnimations.Play(tank_to_robot);
 		
 		yield return new WaitForSeconds(tankAnimations.GetClip(tank_to_robot).length / animationScale);
@@ -231,11 +232,10 @@ public class APHeliTransformer : BaseTransformer
 			singleRenderer.enabled = false;
 
 		#region temporary code to play from last running frame
-		// Flipping the speed around Play makes the tank_to_robot clip play backwards from its
+		// A negative speed set before Play makes the tank_to_robot clip play backwards from its
 		// current frame, then queue the run loop.
-		tankAnimations[tank_to_robot].speed *= -1;
+		tankAnimations[tank_to_robot].speed = -animationScale;
 		tankAnimations.Play(tank_to_robot);
-		tankAnimations[tank_to_robot].speed *= -1;
 		tankAnimations.CrossFadeQueued(run);
 		#endregion
 		

@@ -495,7 +495,7 @@ public class AchievementHandler : MonoBehaviour {
 				}
 				else if (achievValue == 4)
 				{
-					GameManager.Screws += 200 ;
+					GameManager.Screws += 400 ;
 				}
 				break ;
 			
@@ -695,8 +695,7 @@ public class AchievementHandler : MonoBehaviour {
 				break ;
 			
 			case AchievementIDEnum.WIN_WITH_ALL_TANKS:
-				GameManager.Gold += 1000 ;
-				GameManager.ForCheckGold += 1000 ;
+				GameManager.Screws += 1000 ;
 				break ;
 			
 			case AchievementIDEnum.DESTROY_BY_MACHINEGUN_COUNT:

@@ -44,7 +44,7 @@ public class AnimatedImagesManager : MonoBehaviour
             timeSinceLastChangeImage += Time.deltaTime;
             if (timeSinceLastChangeImage >= changeImageInterval)
             {
-                timeSinceLastChangeImage -= changeImageInterval;
+                timeSinceLastChangeImage %= changeImageInterval;
 
                 currentImageIndex++;
                 if (currentImageIndex == currentImages.Length)
@@ -99,6 +99,7 @@ public class AnimatedImagesManager : MonoBehaviour
 
         AnimatedImagesManager.staticScript.currentImageRect = _imageRect;
         AnimatedImagesManager.staticScript.currentImageIndex = 0;
+        AnimatedImagesManager.staticScript.timeSinceLastChangeImage = 0;
         AnimatedImagesManager.staticScript.isPlaying = true;
         AnimatedImagesManager.staticScript.currentRotateAngle = rotate;
 

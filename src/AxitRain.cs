@@ -15,6 +15,17 @@ public class AxitRain : MonoBehaviour {
 			TIMEDISAPPEAR -= Time.deltaTime;
 			if(TIMEDISAPPEAR <= 0)
 			{
+				foreach(Car car in affectedCarList)
+				{
+					if(car == null)
+						continue;
+					for(int i = car.ailmentList.Count - 1;i >= 0;i--)
+					{
+						if(car.ailmentList[i].ailmentNumber == (int)AilmentLibrary.AilmentNumber.BURN)
+							car.RemoveAilment(car.ailmentList[i]);
+					}
+				}
+				affectedCarList.Clear();
 				gameObject.SetActive(false);
 			}
 		}						

@@ -229,6 +229,7 @@ public class BaseAmmunition : MonoBehaviour
 			targetHitPoint		= null;
 			TargetEnemy			= null;
 			Debug.LogError ("Lack target " + name);
+			return;
 		}
 		// If targetHitPoint does not exists, move towards target instead
 		if (targetHitPoint == null)
@@ -338,10 +339,12 @@ public class BaseAmmunition : MonoBehaviour
 						if (TargetEnemy == null)
 						{
 							Debug.LogError ("Null target enemy: " + name);
+							StartedFlying = false;
+							EffectManager.Hide (gameObject, 0);
 						}
 						// Snaps to the target and counts the hit once, and only if that car asks
 						// for the direct hit calculation.
-						if (TargetEnemy.NeedDirectAmmoCalculate && !hittedCharacters.Contains (Target.gameObject))
+						else if (TargetEnemy.NeedDirectAmmoCalculate && !hittedCharacters.Contains (Target.gameObject))
 						{
 							CheckHitCar (TargetEnemy);
 						}
@@ -725,7 +728,7 @@ public class BaseAmmunition : MonoBehaviour
 						if (hittedTarget.IsDying || hittedTarget.IsDied)
 						{
 							GamePresentation.staticScript.AddNotifications (Shooter.carName + " has been destroy by reflected ammunition", true);
-							Shooter.RewardGold (50);
+							if (hittedTarget != Shooter)	Shooter.RewardGold (50);
 						}
 					}
 					else if (Shooter != null && TargetEnemy != null && TargetEnemy == hittedTarget)

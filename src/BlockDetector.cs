@@ -14,6 +14,8 @@ public class BlockDetector : MonoBehaviour {
 
     List<Transform> tanksInDetector = new List<Transform>();//The tanks entered detector
 
+    Dictionary<Transform, int> colliderCounts = new Dictionary<Transform, int>();//Colliders of each tank inside detector
+
 	// Use this for initialization
 	void Start () {
 
@@ -36,6 +38,9 @@ public class BlockDetector : MonoBehaviour {
         // The root is used so several colliders on one car count as one entry.
         if (other.tag == "Car")
         {
+            int count;
+            colliderCounts.TryGetValue(other.transform.root, out count);
+            colliderCounts[other.transform.root] = count + 1;
             //Add tank transform to list
             if (!tanksInDetector.Contains(other.transform.root))
             {
@@ -51,6 +56,14 @@ public class BlockDetector : MonoBehaviour {
     {
         if (other.tag == "Car")
         {
+            int count;
+            colliderCounts.TryGetValue(other.transform.root, out count);
+            if (count > 1)
+            {
+                colliderCounts[other.transform.root] = count - 1;
+                return;
+            }
+            colliderCounts.Remove(other.transform.root);
             //Remove tank transform from list
             if (tanksInDetector.Contains(other.transform.root))
             {

@@ -35,9 +35,10 @@ public class BlockEvent : MonoBehaviour
         // Radius 1 around the hit point; physics then lets the block fall open.
         myTransform.rigidbody.AddExplosionForce(2000f, hitPoint, 1);
 
-        // Each hit adds the block again without a duplicate check; ResetTransform removes only one
+        // The block is listed once however often it is hit; ResetTransform removes that one
         // entry.
-        TrackManager.OpenedBlocks.Add(this);
+        if (!TrackManager.OpenedBlocks.Contains(this))
+            TrackManager.OpenedBlocks.Add(this);
 
         //Block opened, the tanks must reassign way point 
         blockDetectorScript.OnBlockOpen();

@@ -72,9 +72,11 @@ public class CauVuotTrigger : MonoBehaviour {
 	
 	IEnumerator MoveToPoint(Car obj)
 	{
+		Vector3 savedPosition = oldPosition;
 		yield return new WaitForSeconds(2f);
 		
 			
+			oldPosition = savedPosition;
 			onCompleteITween(obj);
 	}
 }

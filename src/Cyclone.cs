@@ -136,7 +136,7 @@ public class Cyclone : MonoBehaviour {
 				
 				// Random rotate
 				timeSinceLastRotate[tankOwner] += dt;
-				if(timeSinceLastRotate[tankOwner] > randomRotateInterval)
+				if(victimTank[tankOwner] != null && timeSinceLastRotate[tankOwner] > randomRotateInterval)
 				{
 					timeSinceLastRotate[tankOwner] = 0;
 					AddRandomRotate(tankOwner);

@@ -45,7 +45,7 @@ public class DeadmatchAIController : AIController
 		for (int i = 0; i < GameModel.AllCars.Count; i++)
 		{
 			// The car never holds a grudge against itself.
-			if (GameModel.AllCars[i] != carScript)
+			if (GameModel.AllCars[i] != carScript && !VengeanceValues.ContainsKey(GameModel.AllCars[i]))
 			{
 				VengeanceValues.Add(GameModel.AllCars[i], 0);
 			}

@@ -262,6 +262,24 @@ public class EffectManager : MonoBehaviour {
 		List<GameObject> listObj = new List<GameObject>();
 
 		switch(effect){
+			case GraphicalEffect.AirplaneBombSignal:
+				listObj = staticScript.airplaneBombSignalEffectObj;
+				break;
+			case GraphicalEffect.DustTrailLong:
+				listObj = staticScript.dustTrailLongObj;
+				break;
+			case GraphicalEffect.GlobalHelicopter:
+				listObj = staticScript.globalHelicopterObj;
+				break;
+			case GraphicalEffect.GroundHit:
+				listObj = staticScript.groundHitObj;
+				break;
+			case GraphicalEffect.HelicopterRocket:
+				listObj = staticScript.helicopterRocketObj;
+				break;
+			case GraphicalEffect.WindRipples:
+				listObj = staticScript.windRipplesObj;
+				break;
 			case GraphicalEffect.AudioLoopPlayer:
 				listObj = staticScript.audioLoopPlayerObj;
 				break;

@@ -156,9 +156,9 @@ public class EventBoardPresentation : MonoBehaviour {
 			 // so the reference stored here stays usable.
 			 bannerAtlasTexes[batchNumber] = eventBannerWWW.assetBundle.mainAsset as Texture;
 			eventBannerWWW.assetBundle.Unload(false);
-			// The banner and name coordinates are built only when batch 0 arrives. Until then
+			// The banner and name coordinates are built when the first batch arrives. Until then
 			// bannerAtlasCoors and eventNameAtlasCoors are null.
-			if(batchNumber==0)
+			if(bannerAtlasCoors == null)
 				InitBannerAtlasCoors();
 		}
 	}
@@ -297,7 +297,7 @@ public class EventBoardPresentation : MonoBehaviour {
 		descriptionRect.x = (14)*unit;
 		descriptionRect.y = 210*unit;
 		descriptionRect.width = 881*unit;
-		descriptionRect.height = 72;
+		descriptionRect.height = 72*unit;
 		
 		// goal label rect
 		goalLabelRect.x = (14)*unit;

@@ -534,7 +534,7 @@ public class EventBoardPresentation : MonoBehaviour {
 		GUI.Label(eventLabelRect, "EVENTS", eventLabelStyle);
 		
 		// Event banner
-		int bannerID = Common.eventBannerIDs[EventManager.CurrentEvent.eventNumber];  
+		int bannerID = Common.eventBannerIDs[Mathf.Max(EventManager.CurrentEvent.eventNumber, 0)];  
 		int batchNumber = GetBannerBatchNumber(ref bannerID);
 		Texture bannerTex = bannerAtlasTexes[batchNumber];
 		
@@ -544,7 +544,7 @@ public class EventBoardPresentation : MonoBehaviour {
 			GUI.DrawTextureWithTexCoords(bannerRect,bannerTex,bannerAtlasCoors[bannerID]);
 
 		// Event Name
-		int eventNameImageID = Common.eventTextImageIDs[EventManager.CurrentEvent.eventNumber];	
+		int eventNameImageID = Common.eventTextImageIDs[Mathf.Max(EventManager.CurrentEvent.eventNumber, 0)];	
 		// The name image is cut from the same texture as the event's banner.
 		if(eventNameImageID >= 0 && bannerTex != null)
 			GUI.DrawTextureWithTexCoords(eventNameRects[eventNameImageID],bannerTex,eventNameAtlasCoors[eventNameImageID]);

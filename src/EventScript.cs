@@ -115,10 +115,12 @@ public class EventScript {
 			break;
 		}
 		
-		// An unknown number leaves specifiedEvent null, so this line and every forwarding method
-		// throw.
-		specifiedEvent.parent = this;
-		specifiedEvent.Init();
+		// An unknown number leaves specifiedEvent null; the handler setup and every forwarding
+		// method are then skipped.
+		if (specifiedEvent != null) {
+			specifiedEvent.parent = this;
+			specifiedEvent.Init();
+		}
 		
 		this.timeMultiplier = _timeMultiplier;
 	}
@@ -237,51 +239,51 @@ public class EventScript {
 
 	//specific event
 	public void OnKillStreak () {
-		specifiedEvent.OnKillStreak();
+		if (specifiedEvent != null) specifiedEvent.OnKillStreak();
 	}
 	
 	public void OnEnemyKill () {
-		specifiedEvent.OnEnemyKill ();
+		if (specifiedEvent != null) specifiedEvent.OnEnemyKill ();
 	}
 
 	public void OnEnemyKill (int tankNumber, int tankUpgrade) {
-		specifiedEvent.OnEnemyKill (tankNumber, tankUpgrade);
+		if (specifiedEvent != null) specifiedEvent.OnEnemyKill (tankNumber, tankUpgrade);
 	}
 	
 	public void OnDodge () {
-		specifiedEvent.OnDodge ();
+		if (specifiedEvent != null) specifiedEvent.OnDodge ();
 	}
 	
 	public void OnDodgeDrop () {
-		specifiedEvent.OnDodgeDrop ();
+		if (specifiedEvent != null) specifiedEvent.OnDodgeDrop ();
 	}
 	
 	public void OnDodgeStreak () {
-		specifiedEvent.OnDodgeStreak();
+		if (specifiedEvent != null) specifiedEvent.OnDodgeStreak();
 	}
 	
 	public void OnMeterTravelled (float amount) {
-		specifiedEvent.OnMeterTravelled (amount);
+		if (specifiedEvent != null) specifiedEvent.OnMeterTravelled (amount);
 	}
 	
 	public void OnGoldCollected (int amount) {
-		specifiedEvent.OnGoldCollected (amount);
+		if (specifiedEvent != null) specifiedEvent.OnGoldCollected (amount);
 	}
 	
 	public void OnScrewCollected (int amount) {
-		specifiedEvent.OnScrewCollected (amount);
+		if (specifiedEvent != null) specifiedEvent.OnScrewCollected (amount);
 	}
 	
 	public void OnNitroUsed () {
-		specifiedEvent.OnNitroUsed ();
+		if (specifiedEvent != null) specifiedEvent.OnNitroUsed ();
 	}
 
 	public void OnReachedGoalLine (Car car) {
-		specifiedEvent.OnReachedGoalLine(car);
+		if (specifiedEvent != null) specifiedEvent.OnReachedGoalLine(car);
 	}
 	
 	public void OnFinish (Car car, int rank, bool winByKill) {
-		specifiedEvent.OnFinish (car, rank, winByKill);
+		if (specifiedEvent != null) specifiedEvent.OnFinish (car, rank, winByKill);
 
 		if (car.IsMine()) {
 			CommitScore();
@@ -289,7 +291,7 @@ public class EventScript {
 	}
 
 	public void OnFinishDeathmatch (int playerRank) {
-		specifiedEvent.OnFinishDeathmatch (playerRank);
+		if (specifiedEvent != null) specifiedEvent.OnFinishDeathmatch (playerRank);
 		CommitScore();
 	}
 	

@@ -86,15 +86,17 @@ public class EventTests
 	}
 
 	[Fact]
-	public void AnUnknownEventNameLeavesNoEvents()
+	public void AnUnknownEventNameLoadsBesideTheOthers()
 	{
 		string prefs = Game.Fresh();
 		AddEvent("Bonus weekend", 0, "GOLD", new DateTime(2014, 12, 1, 0, 0, 0, DateTimeKind.Utc), new DateTime(2015, 1, 1, 0, 0, 0, DateTimeKind.Utc));
 		NewPlayer(prefs);
-		Assert.Contains(EngineHost.Exceptions, e => e is NullReferenceException);   // SetEvent finds no rule for it
+		Assert.Equal(new[] { Race, Deathmatch, "Bonus weekend" }, Names());   // SetEvent finds no rule for it
 		EventButton();
-		Assert.Equal(Common.sceneMainMenu, Application.loadedLevel);
-		Assert.True(Drawn("Can't get any event at the moment"));
+		Click(TabX(2), 20);
+		Assert.Equal(Common.sceneEvent, Application.loadedLevel);
+		Assert.True(Drawn("d"));
+		Assert.Empty(EngineHost.Exceptions);
 	}
 
 	// The car drives into the object (no physics runs: the trigger callback the physics engine would call).

@@ -620,6 +620,14 @@ public class FacebookManager : MonoBehaviour
 				}
 			}
 			
+			if (string.IsNullOrEmpty(uidStr)) {
+				if(QueryFriendOnlineCallback != null) {
+					QueryFriendOnlineCallback(0);
+					QueryFriendOnlineCallback = null;
+				}
+				return;
+			}
+			
 			FB.API("/fql?q=SELECT+name,uid+FROM+user+WHERE+online_presence+IN+('active','idle')+AND+uid+IN+(" + uidStr + ")", HttpMethod.GET, QueryUserOnlineCallback);
 		}
 	}
@@ -651,8 +659,8 @@ public class FacebookManager : MonoBehaviour
 	void APICallback(FBResult result) {
 		Debug.Log ("APICallback");
 		if (result.Error != null) {
-			// On error the same request is sent again, repeating until one succeeds.
-			FB.API("/me?fields=id,first_name,friends.limit(100).fields(first_name,id)", HttpMethod.GET, APICallback);
+			// On error the request is logged; it is sent again on the next login.
+			Debug.LogError(result.Error);
 		}
 		else {
 			_profile = FacebookUtils.DeserializeJSONProfile(result.Text);
@@ -665,8 +673,7 @@ public class FacebookManager : MonoBehaviour
 		Debug.Log ("MyPictureCallback");
 		if (result.Error != null) {
 			Debug.LogError(result.Error);
-			// A failed avatar request is re-sent in the same way until it succeeds.
-			FB.API(FacebookUtils.GetPictureURL("me", 128, 128), HttpMethod.GET, MyPictureCallback);
+			// A failed avatar request is sent again on the next login.
 			return;
 		}
 
@@ -723,10 +730,11 @@ public class FacebookManager : MonoBehaviour
 	void UpdateScoresFBPerMapCallback (FBResult result) {
 		if (result.Error != null) {
 			Debug.Log ("ERROR: " + result.Error);
+			isUpdatingScoreMyself = false;
 			return;
 		}
 		
-		// The updating flag is cleared only on success; after an error it stays true.
+		// The updating flag is cleared on success and on error.
 		isUpdatingScoreMyself = false;
 	}
 
@@ -775,6 +783,7 @@ public class FacebookManager : MonoBehaviour
 		Debug.Log ("ScoresCallback");
 		if (results.Error != null) {
 			Debug.LogError(results.Error);
+			isLoadingScore = false;
 			return;
 		}
 		
@@ -886,7 +895,7 @@ public class FacebookManager : MonoBehaviour
 	private void OnChallengedClicked(string hostName) {
 		Debug.Log("HostName: " + hostName);
 		string strFriendID = "";
-		for(int i = 0; i < _friendsInstalled.Count; i++) {
+		for(int i = 0; _friendsInstalled != null && i < _friendsInstalled.Count; i++) {
 			strFriendID += FacebookUtils.GetIDFromEntryFriend(_friendsInstalled[i]) + ((i < _friendsInstalled.Count - 1) ? "," : "");
 		}
 		string strData = "{$name$: $Playing$, $user_ids$: [" + strFriendID + "]}, $app_users$]";
@@ -988,7 +997,7 @@ public class FacebookManager : MonoBehaviour
 		Debug.Log ("_GetObjectHighscorePerMap");
 		isLoadingObjectHighscorePerMap = true;
 		// The previous object is cleared first so a stale map entry is never reused. The loading
-		// flag stays true if the request fails.
+		// flag is cleared when the request completes, even if it fails.
 		objectHighscorePerMapPlayer = null;
 		FB.API("/" + FB.UserId + "/objects/tankhero:" + queryStringObj[_mapIndex] , HttpMethod.GET, _GetObjectHighscorePerMapCallback);
 	}
@@ -997,6 +1006,7 @@ public class FacebookManager : MonoBehaviour
 		Debug.Log("_GetObjectHighscorePerMapCallback");
 		if (results.Error != null) {
 			Debug.LogError(results.Error);
+			isLoadingObjectHighscorePerMap = false;
 			return;
 		}
 		Debug.Log(results.Text);

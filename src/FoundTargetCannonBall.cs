@@ -46,10 +46,10 @@ public class FoundTargetCannonBall : BaseAmmunition
 
         // A shell is registered with a locally owned car, either the main target or the second
         // target, so that car's dodge and warning logic can see it.
-        if (TargetEnemy.IsMine())
+        if (TargetEnemy != null && TargetEnemy.IsMine())
             TargetEnemy.AddTargetingAmmunitions(this);
         else if (secondTarget != null && secondTarget.GetComponent<Car>().IsMine())
-            TargetEnemy.AddTargetingAmmunitions(this);
+            secondTarget.GetComponent<Car>().AddTargetingAmmunitions(this);
     }
 
     void LaunchFly(Car _shooter , Transform _target)
@@ -160,6 +160,7 @@ public class FoundTargetCannonBall : BaseAmmunition
             StartedFlying = false;
             FlyDuration = 0f;
             HideRocket();
+            return;
         }
         if (Target == null && this.secondTarget == null)
         {

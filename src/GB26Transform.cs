@@ -52,6 +52,8 @@ public class GB26Transform : BaseTransformer
 		
 		robotAnimations[robot_to_tank].speed = animationScale;
 		tankAnimations[transform_to_tank].speed = animationScale;
+		tankAnimations[tank_to_robot].speed = animationScale;
+		robotAnimations[transform_to_robot].speed = animationScale;
 	}
 	
 	// Use this for initialization

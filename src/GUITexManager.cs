@@ -43,11 +43,12 @@ public class GUITexManager : MonoBehaviour {
 		if(rotateDelay <= 0) {
 			if(isClockwise){
 				currentDegree += (rotateSpeed*Time.fixedDeltaTime);
-				if(!isLoop) if(currentDegree > endDegree) currentDegree = endDegree;
+				if(!isLoop) if(currentDegree > endDegree && (endDegree >= startDegree || currentDegree < startDegree)) currentDegree = endDegree;
+				if(currentDegree > 360) currentDegree -= 360;
 			}else{
 				currentDegree -= (rotateSpeed*Time.fixedDeltaTime);
 				if(currentDegree < 0) currentDegree += 360;
-				if(!isLoop) if(currentDegree < endDegree) currentDegree = endDegree;
+				if(!isLoop) if(currentDegree < endDegree && (endDegree <= startDegree || currentDegree > startDegree)) currentDegree = endDegree;
 			}
 		}
 		else	rotateDelay -= Time.fixedDeltaTime;

@@ -822,6 +822,11 @@ public class GameModel : MonoBehaviour {
 	{
 		bool forceSendTrigger = false;
 		if (RankCars.Count != AllCars.Count || CurrentGameMode == GAME_MODE.DEATHMATCH) {
+			for (int i = 1; i < RankCars.Count; ++i) {
+				if (RankCars [i] != null && RankCars [i] != PlayerCar) {
+					RankCars [i].ModifierMaxSpeed -= maxSpeedBoostCheat * StarCurrentMap /3f;
+				}
+			}
 			FillRankCars();
 			forceSendTrigger = true;
 			if (OnRankChange != null) {

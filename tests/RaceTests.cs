@@ -9,9 +9,9 @@ using Xunit;
 
 public class RaceTests
 {
-	// A new profile's showroom (tank 3), then its Play on Easy with the map choose map leaves (its index: 0
+	// A new profile's showroom (tank 3), then its Play with the map and difficulty choose map leaves (map: 0
 	// the Grand Prix, 3 scene 4, 2 scene 5, 5 scene 6), or the deathmatch the menu's Deathmatch sets.
-	static string StartRace(int mapIndex, bool deathmatch = false)
+	static string StartRace(int mapIndex, bool deathmatch = false, int difficulty = 0)
 	{
 		string prefs = Game.Fresh();
 		PlayerPrefs.SetInt("hasPlayedNewTutorial", 1);
@@ -20,6 +20,7 @@ public class RaceTests
 		GameManager.StaticSript.CreateNewProfile("alice");
 		GameManager.CurrentMapIndex = mapIndex;
 		GameManager.IsDeathMap = deathmatch;
+		GameManager.Difficulty = difficulty;
 		GameManager.LoadScene(Common.sceneShowroom);
 		EngineHost.RunFrames(5);
 		GameObject.Find("NextButton").SendMessage("OnClick", SendMessageOptions.RequireReceiver);
@@ -270,7 +271,7 @@ public class RaceTests
 	[Fact]
 	public void DeathmatchKillsRespawnsHealsAndRanks()
 	{
-		StartRace(0, true);
+		StartRace(0, true, 3);   // the hard difficulty an earlier race left
 		Assert.Equal(12, Application.loadedLevel);
 		Game.RunUntil(() => GameModel.IsGameStarted, 450);
 		Assert.Equal(GAME_MODE.DEATHMATCH, GameModel.CurrentGameMode);
@@ -281,6 +282,7 @@ public class RaceTests
 		Assert.Equal(5, player.DeathmathScore);
 		Assert.Equal(player, GameModel.RankCars[0]);
 		Assert.DoesNotContain(victim, GameModel.LivingAICars);
+		Assert.All(GameModel.LivingAICars, car => Assert.Equal(1f, car.ModifierMaxSpeed));   // trailing AI cars hold one bonus (difficulty / 3), however often the ranks are redone
 		EngineHost.RunFrames(16 * 50);
 		Assert.DoesNotContain(victim, GameModel.LivingAICars);
 		EngineHost.RunFrames(2 * 50);

@@ -4268,6 +4268,10 @@ public class GamePresentation : MonoBehaviour
             }
             else
             {
+                if (NetworkControllerManager.HaveConnected())
+                {
+                    GameModel.PlayerCar.StartEngine();
+                }
                 Utility.ChangeTimeScale(1);
                 isGamePaused = false;
             }

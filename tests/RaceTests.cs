@@ -166,7 +166,8 @@ public class RaceTests
 	}
 
 	// The home key and the return: an offline race under way pauses (time stopped, the pause menu) and an
-	// online one keeps running. On return GameManager asks the backend for ad rewards; none are owed.
+	// online one keeps running. On return GameManager asks the backend for ad rewards; none are owed. An online
+	// pause resumed by the back key restarts the engine.
 	[Fact]
 	public void ComingBackToTheAppPausesAnOfflineRaceButNotAnOnlineOne()
 	{
@@ -192,6 +193,12 @@ public class RaceTests
 		EngineHost.RunFrames(20);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.True(GameModel.MatchTime > time);
+
+		ClickPause();                                                      // online the pause button stops the engine
+		Assert.False(EngineStarted(GameModel.PlayerCar));
+		EngineHost.Key(KeyCode.Escape);                                    // and the back key's resume starts it again
+		EngineHost.RunFrames(2);
+		Assert.True(EngineStarted(GameModel.PlayerCar));
 	}
 
 	[Fact]

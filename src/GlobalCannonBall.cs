@@ -139,7 +139,10 @@ public class GlobalCannonBall : BaseAmmunition {
 			}
 		} else{
 			if (myRender.enabled) {
-				myParticle.SetActive (false);
+				if (myParticle != null)
+				{
+					myParticle.SetActive (false);
+				}
 				myRender.enabled = false;
 			}
 		}

@@ -42,9 +42,21 @@ public class IPChecker {
     private static bool IsIPInRange(string startIPString, string endIPString, int[] ipNumbers) {
         int[] start = FromStringToIpNumber(startIPString);
         int[] end = FromStringToIpNumber(endIPString);
+        bool aboveStart = false;
+        bool belowEnd = false;
         for (int i = 0; i < ipNumbers.Length; i++) {
-            if (ipNumbers[i] > end[i] || ipNumbers[i] < start[i])
-                return false;
+            if (!aboveStart) {
+                if (ipNumbers[i] < start[i])
+                    return false;
+                if (ipNumbers[i] > start[i])
+                    aboveStart = true;
+            }
+            if (!belowEnd) {
+                if (ipNumbers[i] > end[i])
+                    return false;
+                if (ipNumbers[i] < end[i])
+                    belowEnd = true;
+            }
         }
         return true;
     }

@@ -50,15 +50,17 @@ public class InputChooseManager : MonoBehaviour {
 					else if(Input.touches[i].phase == TouchPhase.Moved && isDragging){
 						destination = Input.touches[i].position;
 						// A swipe counts only if it stays within 30 pixels vertically. Past 20
-						// pixels sideways it fires on every Moved frame, so one long swipe can
-						// call the delegate many times.
+						// pixels sideways it fires once and ends the drag, so one long swipe
+						// calls the delegate once.
 						if(Mathf.Abs(origional.y - destination.y) < 30){
 							if(origional.x + 20 < destination.x){
 								// Both delegates are called without a null check, so something
 								// must assign them before a swipe arrives.
+								isDragging = false;
 								_SlideRight();
 							}
 							else if(origional.x - 20 > destination.x){
+								isDragging = false;
 								_SlideLeft();
 							}
 						}

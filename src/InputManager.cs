@@ -90,16 +90,17 @@ public class InputManager : MonoBehaviour
         {
             for (int i = 0; i < Input.touchCount; i++)
             {
+                Vector2 converted = new Vector2(Input.touches[i].position.x, Screen.height - Input.touches[i].position.y);
                 if (!GamePresentation.isHoldingLeftBrake)
                 {
-                    if (GamePresentation.DPadLeftRect.Contains(Input.touches[i].position))
+                    if (GamePresentation.DPadLeftRect.Contains(converted))
                     {
                         hasTouchLeft = true;
                     }
                 }
                 if (!GamePresentation.isHoldingRightBrake)
                 {
-                    if (GamePresentation.DPadRightRect.Contains(Input.touches[i].position))
+                    if (GamePresentation.DPadRightRect.Contains(converted))
                     {
                         hasTouchRight = true;
                     }

@@ -35,6 +35,7 @@ public class Laser_Drop : BaseAmmunition {
 		left.transform.localPosition = new Vector3(0,0,0);
 		gameObject.rigidbody.isKinematic = false;
 		isStarting = false;
+		TIMEDESTROY = 0;
 		hittedCharacters.Clear();
 		cantBeReflected = true;
 	}

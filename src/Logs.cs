@@ -360,6 +360,13 @@ public class Logs : MonoBehaviour
                 log += play + ",,,";
             }
 
+            //multi play map
+            string multiPlay = GetString("multi_play_map_"+Common.mapNames[i]);
+            if (!string.IsNullOrEmpty(multiPlay))
+            {
+                log += multiPlay + ",,,";
+            }
+
             //finish map
             string finish = GetString("finish_map_"+Common.mapNames[i]);
             if (!string.IsNullOrEmpty(finish))

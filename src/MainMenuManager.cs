@@ -887,24 +887,24 @@ public class MainMenuManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Outside setting, Application.Quit is called before the other checks, so the help, continue
-	/// and startgame branches are reached only after CancelSetting has set showState back to main.
+	/// The setting, help, continue and startgame panels are closed by their cancel handlers; in
+	/// any other state Application.Quit is called.
 	/// </summary>
 	private void ClickedPhoneBackButton()
 	{
 		justClickedPhoneBack = true;
 		if(!isShowingPopup)
 		{
-			if(showState != MainMenuState.setting)
-				Application.Quit();
-			else
+			if(showState == MainMenuState.setting)
 				CancelSetting();
-			if(showState == MainMenuState.help)
+			else if(showState == MainMenuState.help)
 				CancelHelp();
-			if(showState == MainMenuState._continue)
+			else if(showState == MainMenuState._continue)
 				CancelContinue();
-			if(showState == MainMenuState.startgame)
+			else if(showState == MainMenuState.startgame)
 				CancelStartGame();
+			else
+				Application.Quit();
 		}
 	}
 	

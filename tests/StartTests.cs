@@ -109,6 +109,10 @@ public class StartTests
 		Tap(902, 375);   // practice
 		Assert.True(PanelOpen("ContinueCamera") && PanelOpen("ListLoadCamera") && !GameManager.IsMultiplay);
 		Send("CancelContinue");
+		Tap(228, 479);   // about again: the back key closes it
+		EngineHost.Key(KeyCode.Escape);
+		EngineHost.RunFrames(2);
+		Assert.False(PanelOpen("HelpCamera") || EngineHost.QuitRequested);
 		Tap(877, 454);   // settings
 		Assert.True(PanelOpen("SettingCamera"));
 		Send("CancelSetting");

@@ -75,8 +75,9 @@ public class MovedImagesManager : MonoBehaviour {
 		imageShowList.Add (_imageMove);
 		completeImageList.Add (false);
 		imageShowRect.Add (_imageFromRect);
-		// Each call replaces the shared callback, with null when the overload without one is used.
-		_callBack = _callBackComplete;
+		// Each call that supplies a callback replaces the shared one; the overload without one keeps it.
+		if (_callBackComplete != null)
+			_callBack = _callBackComplete;
 	}
 
 	public static void PlayMoveImages (Texture _imageMove, Rect _imageFromRect, Rect _imageToRect, float _imageMoveCountdown) {

@@ -39,6 +39,7 @@ public class PHPHandler : MonoBehaviour
         string recommitLogs = PlayerPrefs.GetString("recommitlogs");
         if (!string.IsNullOrEmpty(recommitLogs))
         {
+            PlayerPrefs.DeleteKey("recommitlogs");
             CommitAllLogs(recommitLogs);
         }
     }

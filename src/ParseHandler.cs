@@ -125,6 +125,10 @@ public class ParseHandler : MonoBehaviour {
 				}
 				yield return new WaitForEndOfFrame();
 			}
+			if (newTask.IsFaulted || newTask.IsCanceled) {
+				Debug.LogError("Event detail not loaded: " + eventName);
+				continue;
+			}
 
 			EventScript newEvent = new EventScript();
 			newEvent.startDate = eventStartDate;
@@ -308,7 +312,7 @@ public class ParseHandler : MonoBehaviour {
 									if (playerRank <= rankRanges[i][1]) {
 										string[] keyAndValue = rankRewardsString[i].Split(new string[]{":"}, System.StringSplitOptions.RemoveEmptyEntries);
 										RewardEnum rewardType = (RewardEnum)System.Enum.Parse(typeof(RewardEnum), keyAndValue[0], true);
-										int rewardValue = timeMultiplier * int.Parse(keyAndValue[1]);
+										int rewardValue = rewardType != RewardEnum.TANK ? timeMultiplier * int.Parse(keyAndValue[1]) : int.Parse(keyAndValue[1]);
 										EventManager.GetUnclaimedReward(eventDetailPO.Get<string>("eventName"), rewardType, rewardValue, playerRank, eventID, eventScore);
 										eventRankingPO["isReceiveReward"] = true;
 										Debug.Log(eventRankingPO.ObjectId);

@@ -86,10 +86,12 @@ public class EventTests
 	}
 
 	[Fact]
-	public void AnUnknownEventNameLoadsBesideTheOthers()
+	public void AnUnknownEventNameLoadsBesideTheOthersAndOneWithoutDetailIsSkipped()
 	{
 		string prefs = Game.Fresh();
-		AddEvent("Bonus weekend", 0, "GOLD", new DateTime(2014, 12, 1, 0, 0, 0, DateTimeKind.Utc), new DateTime(2015, 1, 1, 0, 0, 0, DateTimeKind.Utc));
+		DateTime start = new DateTime(2014, 12, 1, 0, 0, 0, DateTimeKind.Utc), end = new DateTime(2015, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+		Save("event_list", ("eventName", "No detail"), ("timeMultiplier", 1), ("isRunning", true), ("startDate", start), ("endDate", end));
+		AddEvent("Bonus weekend", 0, "GOLD", start, end);
 		NewPlayer(prefs);
 		Assert.Equal(new[] { Race, Deathmatch, "Bonus weekend" }, Names());   // SetEvent finds no rule for it
 		EventButton();

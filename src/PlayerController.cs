@@ -203,11 +203,11 @@ public class PlayerController : Controller
 				
 				float xAccelAbsValue = Mathf.Abs (accelValue.x);
 				
-				// Tilt above 1 counts as a full right turn, below 0.05 as none; in between the raw
+				// Tilt above 1 counts as a full turn to that side, below 0.05 as none; in between the raw
 				// x value is passed on.
 				if (xAccelAbsValue > accelerometerSensitivityMax)
 				{
-					result = 1;
+					result = Mathf.Sign(accelValue.x);
 				} 
 				else if (xAccelAbsValue > accelerometerSensitivity)
 				{
@@ -446,12 +446,12 @@ public class PlayerController : Controller
 				lastCheckTime = DateTime.Now;
 				// The turn length scales with handling; with an interval of 0.2, a step of 0.02
 				// and handling 3, it lasts 0.18 * 30 / 3 = 1.8 seconds.
-				turningLeftDurationRemain = (TurnCheckInterval - deltaTime) * 30f / handlingValue;
+				turningLeftDurationRemain = Mathf.Max(TurnCheckInterval - deltaTime, deltaTime) * 30f / handlingValue;
 				break;
 			case 2: // Turn right
 				forwardVectorBeforeTurn = carScript.carTransform.forward;
 				lastCheckTime = DateTime.Now;
-				turningRightDurationRemain = (TurnCheckInterval - deltaTime) * 30f / handlingValue;
+				turningRightDurationRemain = Mathf.Max(TurnCheckInterval - deltaTime, deltaTime) * 30f / handlingValue;
 				break;
 		}
 		// The avoid point is used for a single decision only; the next check must find the

@@ -644,6 +644,7 @@ public class RankingTableGUI : MonoBehaviour
 				}
 				// timeTouchPhaseEnded is only written here.
 				timeTouchPhaseEnded = Time.time;
+				lastTouchDeltaY = 0;
 			}
 		}
 		

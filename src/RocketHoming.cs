@@ -179,6 +179,7 @@ public class RocketHoming : BaseAmmunition {
                 StartedFlying = false;
                 FlyDuration = 0;
                 HideRocket();
+                return;
             }
 
             // UpdateLastTargetPos runs even after HideRocket above; the rest of this step still

@@ -241,7 +241,7 @@ public class RollingSnowball : BaseAmmunition
             {
                 // Once slowing down, speed drops by 50 per second, so from 50 it reaches zero
                 // after 1 s.
-                this.FlyHorizontalSpeed -= _deltaTime * 50;
+                this.FlyHorizontalSpeed = Mathf.Max(0f, this.FlyHorizontalSpeed - _deltaTime * 50);
 
             }            
         }

@@ -45,6 +45,15 @@ public class RotateGUITex : MonoBehaviour {
         {
             endDegree += 360;
         }
+        // Places the end angle on the side the rotation turns towards.
+        if (isClockwise && endDegree < startDegree)
+        {
+            endDegree += 360f;
+        }
+        if (!isClockwise && endDegree > startDegree)
+        {
+            endDegree -= 360f;
+        }
         currentDegree = startDegree;
     }
 
@@ -65,7 +74,7 @@ public class RotateGUITex : MonoBehaviour {
             else
             {
                 currentDegree -= rotateSpeed * Time.fixedDeltaTime;
-                if (currentDegree < 0)
+                if (isLoop && currentDegree < 0)
                 {
                     currentDegree += 360;
                 }

@@ -151,6 +151,7 @@ public class SoundManager : MonoBehaviour
 			// queued.
 			if(voiceReenableCountdown > 0f)
 			{
+				audio.volume = oldVolume;
 				yield break;
 			}
 			else
@@ -182,8 +183,8 @@ public class SoundManager : MonoBehaviour
 			}
 		}
 		
-		// Waits as many seconds as the cache has slots (300) before restoring the volume.
-		yield return new WaitForSeconds (audioClips.Length);
+		// Waits for the length of the clip before restoring the volume.
+		yield return new WaitForSeconds (audioClip.length);
 		audio.volume = oldVolume;
 	}
 	
@@ -222,8 +223,6 @@ public class SoundManager : MonoBehaviour
 		{
 			if (staticScript.voiceReenableCountdown > 0f)
 				return;
-			else
-				staticScript.voiceReenableCountdown = 5f;
 		}
         // For game versions up to 102 the clips numbered 49 to 99 are not played.
         if (GameManager.CurrentVersion <= 102 && (enumNum >= 49 && enumNum < 100))
@@ -256,9 +255,9 @@ public class SoundManager : MonoBehaviour
 			aSource.volume = bgmVolume / 10;
 			return loopPlayer;
 		} else{
-			// A one-shot track plays on the camera at full volume scaled by the effects setting,
-			// since bgmVolume times sfxVolume / 10 is passed.
-			PlayClipEnum(enumClip, delay, CameraControl.ParentCamera.transform, bgmVolume);
+			// A one-shot track plays on the camera at the music volume scaled by the effects setting,
+			// since bgmVolume / 10 times sfxVolume / 10 is used.
+			PlayClipEnum(enumClip, delay, CameraControl.ParentCamera.transform, bgmVolume / 10);
 			return null;
 		}
 	}
@@ -314,16 +313,16 @@ public class SoundManager : MonoBehaviour
 		{
 			if (staticScript.loopClipPlayers[i].name == objectID)
 			{
-				// Only a player whose clip is still cached gets stopped; its cache slot is also
+				// The player is stopped; if its clip is still cached, the cache slot is also
 				// cleared so the clip reloads next time.
 				int arrayIndex = Array.IndexOf(staticScript.audioClips, staticScript.loopClipPlayers[i].audio.clip);
 				if(arrayIndex >= 0)
 				{
 					staticScript.audioClips[arrayIndex] = null;
-					staticScript.loopClipPlayers[i].audio.clip = null;
-					EffectManager.HideImmediately(staticScript.loopClipPlayers[i].gameObject);
-					staticScript.loopClipPlayers.RemoveAt(i);
 				}
+				staticScript.loopClipPlayers[i].audio.clip = null;
+				EffectManager.HideImmediately(staticScript.loopClipPlayers[i].gameObject);
+				staticScript.loopClipPlayers.RemoveAt(i);
 				break;
 			}
 		}

@@ -113,8 +113,10 @@ public class Tank0203Gadget : TankGadgetBase
         if(other.transform.root.CompareTag("Car"))
         {
             carScriptCollider = other.transform.root.GetComponent<Car>();
-            // The indexer throws if the car has no entry, such as before the dictionary is filled.
-            if(invulCountdown[carScriptCollider] <= 0f)
+            // Before the dictionary is filled cars are skipped; a car that came later gets its entry now.
+            if(invulCountdown != null && carScriptCollider != parent && !invulCountdown.ContainsKey(carScriptCollider))
+                invulCountdown.Add(carScriptCollider, 0f);
+            if(invulCountdown != null && carScriptCollider != parent && invulCountdown[carScriptCollider] <= 0f)
             {
                 // Stuns for 3 s and pushes the other car away from a point one unit ahead of this
                 // car. It then cannot be hit again for 3 s.
@@ -155,8 +157,8 @@ public class Tank0203Gadget : TankGadgetBase
 
 	public override void OnSnowBallHitMultiplay (bool haveBlock)
 	{
-		// This writes HasBlockSnowGlobal, not HasBlockSnowBall as OnSnowBallHit does.
-		parent.HasBlockSnowGlobal = haveBlock;
+		// This writes HasBlockSnowBall, as OnSnowBallHit does.
+		parent.HasBlockSnowBall = haveBlock;
 
 		if(haveBlock)
 		{

@@ -26,6 +26,7 @@ public class Tank0303Gadget : TankGadgetBase {
 	private int				texCount;
 
 	private float			timeSinceLastBlockRocket;
+	private bool			hasBlockWindow;
 
 	// Use this for initialization
 	private void Start () {
@@ -91,11 +92,12 @@ public class Tank0303Gadget : TankGadgetBase {
 
 	public override void OnAnythingHit (out bool isBlocked) {
 		// Inside the block window every hit is blocked without starting a new cycle.
-		if (timeSinceLastBlockRocket < blockGlobalDuration) {
+		if (hasBlockWindow && timeSinceLastBlockRocket < blockGlobalDuration) {
 			isBlocked					= true;
 		} else if (isActive) {
 			isBlocked					= true;
 			isActive					= false;
+			hasBlockWindow				= true;
 			timeSinceLastBlockRocket	= 0f;
 			for (int i = 0; i < shieldTransform.Length; i++) {
 				shieldTransform[i].renderer.enabled	= true;
@@ -113,6 +115,7 @@ public class Tank0303Gadget : TankGadgetBase {
 		// Ignores remote notices during an active window so the timer is not restarted.
 		if (timeSinceLastBlockRocket >= blockGlobalDuration) {
 			isActive					= false;
+			hasBlockWindow				= true;
 			timeSinceLastBlockRocket	= 0f;
 			
 			for (int i = 0; i < shieldTransform.Length; i++) {

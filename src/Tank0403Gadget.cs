@@ -30,7 +30,7 @@ public class Tank0403Gadget : TankGadgetBase {
 
 	/// <summary>
 	/// Per-car cooldown in seconds before the rear shield can hit that car again; stays null until
-	/// cars exist, so triggers before then would throw.
+	/// cars exist, so triggers before then are ignored.
 	/// </summary>
 	private Dictionary<Car, float> invulCountdown;
 
@@ -203,7 +203,10 @@ public class Tank0403Gadget : TankGadgetBase {
 			
 			carScriptCollider = other.transform.root.GetComponent<Car>();
 			
-			if (!carScriptCollider.IsDying && invulCountdown[carScriptCollider] <= 0) {
+			if (invulCountdown != null && carScriptCollider != parent && !invulCountdown.ContainsKey(carScriptCollider)) {
+				invulCountdown.Add(carScriptCollider, 0f);
+			}
+			if (!carScriptCollider.IsDying && invulCountdown != null && carScriptCollider != parent && invulCountdown[carScriptCollider] <= 0) {
 				// Offline, damage is applied here; online only the client that owns the hit car
 				// applies it, while cooldown and effects run on every client.
 				if (!NetworkControllerManager.HaveConnected() || (NetworkControllerManager.HaveConnected() && carScriptCollider.IsMyNetwork())) {

@@ -745,6 +745,8 @@ public class TankTextureManager : MonoBehaviour {
             try
             {
                 AssetBundle mapModelBundle = wwwBundle.assetBundle;
+                if (mapNumber >= mapModelObj.Length)
+                    Array.Resize(ref mapModelObj, mapNumber + 1);
                 mapModelObj[mapNumber] = mapModelBundle.mainAsset as GameObject;
 
                 // When already in a game scene the model is placed at the origin immediately.

@@ -198,7 +198,7 @@ public class TotalProgressManager : MonoBehaviour {
 		string len = showingPercent + "%";
 		// Non-integer percents show one decimal. For example, 12.34 gives "12.3%".
 		if(showingPercent - Mathf.RoundToInt(showingPercent) != 0) {
-			len = Mathf.RoundToInt(showingPercent) + "." + Mathf.RoundToInt((showingPercent*10))%10 + "%";
+			len = Mathf.FloorToInt(showingPercent) + "." + Mathf.FloorToInt((showingPercent*10))%10 + "%";
 		}
 		
 		indicatorLabelRect.x = indicatorBG.x + indicatorBG.width;

@@ -61,11 +61,12 @@ public class WeaponsBarrel : BaseAmmunition
 
         List<Car> targetCars = new List<Car>();
 
-        targetCars.Add(GameModel.PlayerCar);
+        if (GameModel.PlayerCar != null)
+            targetCars.Add(GameModel.PlayerCar);
         targetCars.AddRange(GameModel.LivingAICars);
 
-        // The player car is added to the list without a null check, so a null PlayerCar would
-        // throw here.
+        // The player car is added to the list only when it exists, so every entry here is
+        // non-null.
         for (int i = 0; i < targetCars.Count; i++)
         {
             if (Vector3.Distance(myTransform.position, targetCars[i].carTransform.position) < 20)

@@ -691,7 +691,7 @@ public class AchievementHandler : MonoBehaviour {
 				break ;
 			
 			case AchievementIDEnum.DESTROY_BY_MACHINEGUN:
-				GameManager.Screws += 20 ;
+				GameManager.Screws += 10 ;
 				break ;
 			
 			case AchievementIDEnum.WIN_WITH_ALL_TANKS:

@@ -57,10 +57,12 @@ public class AchievementTests
 		{
 			AchievementHandler.AddAchivement(AchievementIDEnum.NITROCEPTION);
 			AchievementHandler.AddAchivement(AchievementIDEnum.DESTROY_BY_MACHINEGUN);
+			AchievementHandler.AddAchivement(AchievementIDEnum.WIN_WITH_ALL_TANKS);
+			AchievementHandler.AddAchivement(AchievementIDEnum.BUY_EACH_UPGRADE, 4, 0);
 		}
-		EngineHost.RunFrames(620);
-		Assert.Equal(50, GameManager.Gold);
-		Assert.Equal(40, GameManager.Screws);
+		EngineHost.RunFrames(1100);
+		Assert.Equal(50, GameManager.Gold);                  // each pays what its banner says
+		Assert.Equal(2 * 10 + 1000 + 400, GameManager.Screws);
 		Assert.True(AchievementHandler.HasAchievementDone(AchievementIDEnum.NITROCEPTION, 0, 0));
 		Assert.False(AchievementHandler.HasAchievementDone(AchievementIDEnum.DESTROY_BY_MACHINEGUN, 0, 0));
 		Assert.Empty(EngineHost.Exceptions);

@@ -33,9 +33,9 @@ public class JumpingCannonBall : BaseAmmunition {
 		
 		IsNetworkHit = false;
 		
-		// LaunchFly sets TargetEnemy; a null Target leaves it unset and the next line would fail.
+		// LaunchFly sets TargetEnemy; a null Target leaves it unset, and then no car is told.
 		LaunchFly (Shooter, Target);
-		if (TargetEnemy.IsMine()) {
+		if (TargetEnemy != null && TargetEnemy.IsMine()) {
 			TargetEnemy.AddTargetingAmmunitions (this);
 		}
 	}

@@ -1,4 +1,4 @@
-// Issue 10: the game's backend through the loopback stand-in (ranking, rewards, popups, purchase check, logs).
+// The game's backend through the loopback stand-in (ranking, rewards, popups, purchase check, logs).
 using System.Linq;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Issue 11: the timed events over the Parse stand-in (seeded with a running race event and a running deathmatch event).
+// The timed events over the Parse stand-in (seeded with a running race event and a running deathmatch event).
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Issue 4, the garage: the showroom (browse, unlock, stat upgrade, shop), choose map, daily missions, the
+// The garage: the showroom (browse, unlock, stat upgrade, shop), choose map, daily missions, the
 // currency and progress panels, driven through the player's scenes, the frame loop and scripted input.
 using System;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Issue 8, online play: NetworkControllerManager over the Photon stand-in (one local room, this client its
+// Online play: NetworkControllerManager over the Photon stand-in (one local room, this client its
 // master), from the main menu's Play online and Deathmatch as a returning player. What the master sends to
 // Others reaches nobody here; a client's side is the [RPC] call the network would make.
 using System;

@@ -1,4 +1,4 @@
-// Issue 5, races: a new profile's showroom, its Play (the map chosen as choose map leaves it), run by the
+// Races: a new profile's showroom, its Play (the map chosen as choose map leaves it), run by the
 // frame loop, clicked through the HUD's GUI; no physics runs, so a car entering a checkpoint or a pickup
 // is the OnTriggerEnter call the physics engine would make.
 using System;

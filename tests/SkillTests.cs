@@ -1,4 +1,4 @@
-// Issue 6, the weapon system: races started from the showroom's Play as the race tests do, the fire button
+// The weapon system: races started from the showroom's Play as the race tests do, the fire button
 // clicked on the HUD, the AI left to its own checks. No physics runs: a shot reaching a car is the
 // OnTriggerEnter call the physics engine would make with the car's collider. The gauge is filled with
 // RestoreMana, as the tutorial fills it.

@@ -1,4 +1,4 @@
-// The start (issue 3): from scene 0 to the title and the main menu, its buttons, profiles and settings,
+// The start: from scene 0 to the title and the main menu, its buttons, profiles and settings,
 // driven through the player's scenes, the frame loop and scripted input, with the backend stand-in
 // (Game.Fresh starts one per test).
 using System;

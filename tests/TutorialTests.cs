@@ -1,4 +1,4 @@
-// The tutorial (issue 7): a first launch plays the in-game tutorial (scene 10) on a fresh PlayerPrefs
+// The tutorial: a first launch plays the in-game tutorial (scene 10) on a fresh PlayerPrefs
 // file; each phase opens on its own input; the replays; END TUTORIAL's flags and where it leads.
 // Coordinates are of the 1136x640 screen: the race HUD's buttons as GamePresentation lays them out.
 using System;

@@ -180,11 +180,11 @@ public class InGameTutorialManager : MonoBehaviour {
         this.fullscreenBtnRect = new Rect(0, 0, Screen.width, Screen.height);
         // The box is half the screen height with a 3:2 width. On a 1080-pixel-high screen it is
         // 540 tall and 810 wide, centred horizontally and 108 pixels from the top.
-        this.parentGroupHeight = ((float)Screen.height) * 0.5f;
+        this.parentGroupHeight = Screen.height * 0.5f;
         this.parentGroupWidth = (this.parentGroupHeight * 3f) / 2f;
         this.parentGroupStartRect = new Rect(
-			((float)Screen.width) / 2f - this.parentGroupWidth / 2f, 
-			((float)Screen.height) * 0.1f, 
+			Screen.width / 2f - this.parentGroupWidth / 2f, 
+			Screen.height * 0.1f, 
 			this.parentGroupWidth, 
 			this.parentGroupHeight);
         // The box sits above and slightly right of the right steer pad, so the left-hand arrow of
@@ -230,14 +230,14 @@ public class InGameTutorialManager : MonoBehaviour {
 			this.parentGroupHeight);
         // The nitro box is smaller, at 0.4 of the screen height, still 3:2. On a 1080-pixel screen
         // it is 432 by 648. It ends at the nitro button's top-left corner.
-        this.parentGroupNitroHeight = ((float)Screen.height) * 0.4f;
+        this.parentGroupNitroHeight = Screen.height * 0.4f;
         this.parentGroupNitroWidth = (this.parentGroupNitroHeight * 3f) / 2f;
         this.parentGroupNitroRect = new Rect(
 			GamePresentation.NitroSkillRect.x - this.parentGroupNitroWidth, 
 			GamePresentation.NitroSkillRect.y - this.parentGroupNitroHeight, 
 			this.parentGroupNitroWidth, 
 			this.parentGroupNitroHeight);
-        this.parentGroupDodgeHeight = ((float)Screen.height) * 0.5f;
+        this.parentGroupDodgeHeight = Screen.height * 0.5f;
         this.parentGroupDodgeWidth = (this.parentGroupDodgeHeight * 3f) / 2f;
         // The dodge box is centred horizontally on DodgeAmmoRight's x and starts just below
         // DodgeAmmoRect.
@@ -256,13 +256,13 @@ public class InGameTutorialManager : MonoBehaviour {
         this.UpdateDetailsBoxRect(this.parentGroupWidth, this.parentGroupHeight);
         // The end-tutorial button is 10% of the screen height with a 285:84 aspect. At 1080 high
         // it is 108 by about 366, centred, 15% down the screen.
-        float v0 = ((float)Screen.height) * 0.1f;
-        float v1 = (v0 * 285f) / 84f;
-        this.endTutorialRect = new Rect(((float)Screen.width) / 2f - v1 / 2f, ((float)Screen.height) * 0.15f, v1, v0);
+        float endButtonHeight = Screen.height * 0.1f;
+        float endButtonWidth = (endButtonHeight * 285f) / 84f;
+        this.endTutorialRect = new Rect(Screen.width / 2f - endButtonWidth / 2f, Screen.height * 0.15f, endButtonWidth, endButtonHeight);
         // The two replay buttons sit side by side under the end button and meet at the screen
         // centre.
-        this.tiltTutorialRect = new Rect(((float)Screen.width) / 2f - v1, this.endTutorialRect.y + v0, v1, v0);
-        this.noButtonTutorialRect = new Rect(((float)Screen.width) / 2f, this.endTutorialRect.y + v0, v1, v0);
+        this.tiltTutorialRect = new Rect(Screen.width / 2f - endButtonWidth, this.endTutorialRect.y + endButtonHeight, endButtonWidth, endButtonHeight);
+        this.noButtonTutorialRect = new Rect(Screen.width / 2f, this.endTutorialRect.y + endButtonHeight, endButtonWidth, endButtonHeight);
         return;
     }
     
@@ -273,45 +273,44 @@ public class InGameTutorialManager : MonoBehaviour {
     /// </summary>
     private void UpdateDetailsBoxRect(float _parentGroupWidth, float _parentGroupHeight) {
         this.fullSceneRect = new Rect(0, 0, Screen.width, Screen.height);
-        float v0 = _parentGroupWidth * 0.8f;
+        float bgWidth = _parentGroupWidth * 0.8f;
         // The background keeps a 503:234 aspect from the full group width but is 80% as wide. For
         // an 810-wide group it is 648 wide and about 377 tall.
-        float v1 = (_parentGroupWidth * 234f) / 503f;
-        this.bgTextRect = new Rect(_parentGroupWidth / 2f - v0 / 2f, 0f, v0, v1);
-        float v2 = this.bgTextRect.width * 0.8f;
+        float bgHeight = (_parentGroupWidth * 234f) / 503f;
+        this.bgTextRect = new Rect(_parentGroupWidth / 2f - bgWidth / 2f, 0f, bgWidth, bgHeight);
+        float textWidth = this.bgTextRect.width * 0.8f;
         // The text area is 80% of the background width with a 512:333 aspect, inset 10% from the
         // left edge and 5% of the height from the top.
-        float v3 = (v2 * 333f) / 512f;
-        float v4 = this.bgTextRect.height * 0.05f;
-        this.boxTextRect = new Rect(this.bgTextRect.x + this.bgTextRect.width * 0.1f, v4, v2, v3);
-        // v5 is half of the height left below the background. The buttons straddle the
+        float textHeight = (textWidth * 333f) / 512f;
+        float textTop = this.bgTextRect.height * 0.05f;
+        this.boxTextRect = new Rect(this.bgTextRect.x + this.bgTextRect.width * 0.1f, textTop, textWidth, textHeight);
+        // The buttons are as high as half the height left below the background. They straddle the
         // background's bottom edge by that amount.
-        float v5 = (_parentGroupHeight - v1) / 2f;
-        this.confirmBtnRect = new Rect(_parentGroupWidth / 2f - v5 * 2f, v1 - v5, (v5 * 196f) / 56f, v5);
-        this.skipBtnRect = new Rect(_parentGroupWidth / 2f, v1 - v5, v5 * 2f, v5);
+        float buttonHeight = (_parentGroupHeight - bgHeight) / 2f;
+        this.confirmBtnRect = new Rect(_parentGroupWidth / 2f - buttonHeight * 2f, bgHeight - buttonHeight, (buttonHeight * 196f) / 56f, buttonHeight);
+        this.skipBtnRect = new Rect(_parentGroupWidth / 2f, bgHeight - buttonHeight, buttonHeight * 2f, buttonHeight);
         // The arrows fill the space below the background, with a 161:148 aspect. The left arrow is
         // at the left edge and the right arrow at the right edge of the group.
-        float v6 = _parentGroupHeight - v1;
-        float v7 = (v6 * 148f) / 161f;
-        this.arrow1Rect = new Rect(0f, v1, v7, v6);
-        this.arrow2Rect = new Rect(_parentGroupWidth - v7, v1, v7, v6);
-        float v8 = _parentGroupHeight * 0.2f;
-        float v9 = v8;
+        float arrowHeight = _parentGroupHeight - bgHeight;
+        float arrowWidth = (arrowHeight * 148f) / 161f;
+        this.arrow1Rect = new Rect(0f, bgHeight, arrowWidth, arrowHeight);
+        this.arrow2Rect = new Rect(_parentGroupWidth - arrowWidth, bgHeight, arrowWidth, arrowHeight);
+        float resetIconSize = _parentGroupHeight * 0.2f;
         // The reset icon is a square of 20% of the group height, raised 2.5 icon heights above the
         // confirm row so it lands inside the text box.
-        this.resetBtnTexRect = new Rect(_parentGroupWidth / 2f - v9 / 2f, this.confirmBtnRect.y - v8 * 2.5f, v9, v8);
-        float v10 = _parentGroupHeight * 0.3f;
-        float v11 = (v10 * 130f) / 160f;
+        this.resetBtnTexRect = new Rect(_parentGroupWidth / 2f - resetIconSize / 2f, this.confirmBtnRect.y - resetIconSize * 2.5f, resetIconSize, resetIconSize);
+        float brakeIconHeight = _parentGroupHeight * 0.3f;
+        float brakeIconWidth = (brakeIconHeight * 130f) / 160f;
         // The brake icon uses the reset icon's x and y, so both icons share one spot. It is 30% of
         // the group height with a 160:130 aspect.
-        this.brakeBtnRect = new Rect(_parentGroupWidth / 2f - v9 / 2f, this.confirmBtnRect.y - v8 * 2.5f, v11, v10);
+        this.brakeBtnRect = new Rect(_parentGroupWidth / 2f - resetIconSize / 2f, this.confirmBtnRect.y - resetIconSize * 2.5f, brakeIconWidth, brakeIconHeight);
         return;
     }
     
     private void InitStyles() {
         this.boxTextStyle = new GUIStyle(this.skin.GetStyle("NoBGTutorial"));
-        // 0x2d0 is 720. Screens wider than 720 pixels get the larger font.
-        if (Screen.width > 0x2d0) {
+        // Screens wider than 720 pixels get the larger font.
+        if (Screen.width > 720) {
             this.boxTextStyle.fontSize = 18;
         } else {
             this.boxTextStyle.fontSize = 12;
@@ -521,11 +520,11 @@ public class InGameTutorialManager : MonoBehaviour {
             Utility.ChangeTimeScale(1f);
             // Reads the flag before overwriting it. A player's first completion goes to scene 11,
             // and later ones go to scene 1.
-            int v0 = PlayerPrefs.GetInt("hasPlayedNewTutorial");
+            int hadPlayedTutorial = PlayerPrefs.GetInt("hasPlayedNewTutorial");
             PlayerPrefs.SetInt("hasPlayedNewTutorial", 1);
             PlayerPrefs.SetInt("ShowTutorial", 0);
             GameManager.StopSoundLoop();
-            if (v0 != 0) {
+            if (hadPlayedTutorial != 0) {
                 GameManager.LoadScene(1);
             } else {
                 GameManager.LoadScene(11);
@@ -877,115 +876,115 @@ public class InGameTutorialManager : MonoBehaviour {
     /// Returns the text for each phase. A phase missing from this switch shows an empty box.
     /// </summary>
     private string GetShowMessage() {
-        string v0 = string.Empty;
+        string message = string.Empty;
         switch (this.inGameTutorialCurPhase) {
             case InGameTutorialManager.InGameTutorialEnum.StartPhase: {
-                v0 = "Welcome to the tutorial. Tap anywhere to continue";
+                message = "Welcome to the tutorial. Tap anywhere to continue";
                 break;
             }
             case InGameTutorialManager.InGameTutorialEnum.TurnRight: {
-                v0 = "Press right arrow to steer right";
+                message = "Press right arrow to steer right";
                 break;
             }
             case InGameTutorialManager.InGameTutorialEnum.TurnLeft: {
-                v0 = "Press left arrow to steer left";
+                message = "Press left arrow to steer left";
                 break;
             }
             case InGameTutorialManager.InGameTutorialEnum.NormalFire: {
-                v0 = "Press fire button to shoot. Normally, you will fire the default weapon of tank.";
+                message = "Press fire button to shoot. Normally, you will fire the default weapon of tank.";
                 break;
             }
             case InGameTutorialManager.InGameTutorialEnum.NormalFire_1: {
-                v0 = "After fired, the skill bar will be depleted then it\'ll restore overtime. You will have to wait until it full again.";
+                message = "After fired, the skill bar will be depleted then it\'ll restore overtime. You will have to wait until it full again.";
                 break;
             }
             case InGameTutorialManager.InGameTutorialEnum.NormalFire_2: {
-                v0 = "Hold Left and Right simulately will also act as shoot function";
+                message = "Hold Left and Right simulately will also act as shoot function";
                 break;
             }
             case InGameTutorialManager.InGameTutorialEnum.IntroItem: {
-                v0 = "You can collect items to kill your opponents faster but it might also harm you. Items have 5 type: " +
+                message = "You can collect items to kill your opponents faster but it might also harm you. Items have 5 type: " +
                      "drop , homing, global, nitro, trap.";
                 break;
             }
             case InGameTutorialManager.InGameTutorialEnum.LaunchDrop: {
-                v0 = "Press drop bomb button to enable drop weapon type.";
+                message = "Press drop bomb button to enable drop weapon type.";
                 break;
             }
             case InGameTutorialManager.InGameTutorialEnum.DropFire: {
-                v0 = "Press fire button to release drop ammo. Drop ammo will activate when tanks collide with it.";
+                message = "Press fire button to release drop ammo. Drop ammo will activate when tanks collide with it.";
                 break;
             }
             case InGameTutorialManager.InGameTutorialEnum.LaunchHoming: {
-                v0 = "Press homing weapon button to enable homing weapon.";
+                message = "Press homing weapon button to enable homing weapon.";
                 break;
             }
             case InGameTutorialManager.InGameTutorialEnum.HomingFire: {
-                v0 = "Press fire button to shoot homing weapon. Homing weapon will chase enemies automatically.";
+                message = "Press fire button to shoot homing weapon. Homing weapon will chase enemies automatically.";
                 break;
             }
             case InGameTutorialManager.InGameTutorialEnum.LaunchGlobal: {
-                v0 = "Press global weapon button to enable global weapon.";
+                message = "Press global weapon button to enable global weapon.";
                 break;
             }
             case InGameTutorialManager.InGameTutorialEnum.GlobalFire: {
-                v0 = "Press fire button to shoot global weapon. Global weapon will chase all enemies.";
+                message = "Press fire button to shoot global weapon. Global weapon will chase all enemies.";
                 break;
             }
             case InGameTutorialManager.InGameTutorialEnum.LaunchNitro: {
-                v0 = "When nitro icon appear, you can click it to launch nitro";
+                message = "When nitro icon appear, you can click it to launch nitro";
                 break;
             }
             case InGameTutorialManager.InGameTutorialEnum.NitroFire: {
-                v0 = "Press nitro icon to boost your speed";
+                message = "Press nitro icon to boost your speed";
                 break;
             }
             case InGameTutorialManager.InGameTutorialEnum.LaunchDodge: {
-                v0 = "When dodge icon appear, you could click left or right to dodge weapon.";
+                message = "When dodge icon appear, you could click left or right to dodge weapon.";
                 break;
             }
             case InGameTutorialManager.InGameTutorialEnum.DodgeAmmo: {
-                v0 = "Click left or right to dodge";
+                message = "Click left or right to dodge";
                 break;
             }
             case InGameTutorialManager.InGameTutorialEnum.IntroReset: {
-                v0 = "When you are stuck, you can click the reset button to bring you back on track";
+                message = "When you are stuck, you can click the reset button to bring you back on track";
                 break;
             }
             case InGameTutorialManager.InGameTutorialEnum.TitlControlIntro: {
-                v0 = "You are using tilt control. To drive, you have to tilt device.";
+                message = "You are using tilt control. To drive, you have to tilt device.";
                 break;
             }
             case InGameTutorialManager.InGameTutorialEnum.TitlControlLeft: {
-                v0 = "To drive left, tilt the device to the left.";
+                message = "To drive left, tilt the device to the left.";
                 break;
             }
             case InGameTutorialManager.InGameTutorialEnum.TitlControlRight: {
-                v0 = "To drive Right, tilt the device to the Right.";
+                message = "To drive Right, tilt the device to the Right.";
                 break;
             }
             case InGameTutorialManager.InGameTutorialEnum.NoButtonControlIntro: {
-                v0 = "You are using two fingers control. To drive, you only have to touch one side of the monitor.";
+                message = "You are using two fingers control. To drive, you only have to touch one side of the monitor.";
                 break;
             }
             case InGameTutorialManager.InGameTutorialEnum.NoButtonControlLeft: {
-                v0 = "To drive left, touch the left side of the monitor.";
+                message = "To drive left, touch the left side of the monitor.";
                 break;
             }
             case InGameTutorialManager.InGameTutorialEnum.NoButtonControlRight: {
-                v0 = "To drive right, touch to the right side of the monitor.";
+                message = "To drive right, touch to the right side of the monitor.";
                 break;
             }
             case InGameTutorialManager.InGameTutorialEnum.IntroBrake: {
-                v0 = "When you want to brake, you can click brake button";
+                message = "When you want to brake, you can click brake button";
                 break;
             }
             case InGameTutorialManager.InGameTutorialEnum.EndPhase: {
-                v0 = "Congratulations! You have completed the tutorial";
+                message = "Congratulations! You have completed the tutorial";
                 break;
             }
         }
-        return v0;
+        return message;
     }
     
     /// <summary>
@@ -1405,13 +1404,13 @@ public class InGameTutorialManager : MonoBehaviour {
     /// checkpoints and the player at 5: 5 − 15 = −10, giving 100 − 10 − 1 = 89.
     /// </summary>
     private void PlaceEnemyForLaunchDodge() {
-        int v0 = GameModel.PlayerCar.CurrentCheckPointTranform.index - 15;
-        if (v0 < 0) {
-            v0 = TrackManager.checkPointTransforms.Length - Mathf.Abs(v0) - 1;
+        int checkPointIndex = GameModel.PlayerCar.CurrentCheckPointTranform.index - 15;
+        if (checkPointIndex < 0) {
+            checkPointIndex = TrackManager.checkPointTransforms.Length - Mathf.Abs(checkPointIndex) - 1;
         }
-        GameModel.LivingAICars[0].CurrentCheckPointTranform = TrackManager.checkPointTransforms[v0].GetComponent<Checkpoint>();
+        GameModel.LivingAICars[0].CurrentCheckPointTranform = TrackManager.checkPointTransforms[checkPointIndex].GetComponent<Checkpoint>();
         // The car is lifted 2 up and shifted 2 along z from the checkpoint.
-        GameModel.LivingAICars[0].carTransform.position = TrackManager.checkPointTransforms[v0].position
+        GameModel.LivingAICars[0].carTransform.position = TrackManager.checkPointTransforms[checkPointIndex].position
                                                           + new Vector3(0f, 2f, 2f);
         GameModel.LivingAICars[0].TransformToTank();
         return;
@@ -1424,16 +1423,16 @@ public class InGameTutorialManager : MonoBehaviour {
     /// </summary>
     private bool GetAccelation(bool isLeft) {
         if ((Application.platform == RuntimePlatform.IPhonePlayer) || (Application.platform == RuntimePlatform.Android)) {
-            Vector3 v0 = Input.acceleration;
-            if ((v0.x > this.accelerometerSensitivity) && !isLeft) {
-                this.valueAccel += v0.x;
+            Vector3 acceleration = Input.acceleration;
+            if ((acceleration.x > this.accelerometerSensitivity) && !isLeft) {
+                this.valueAccel += acceleration.x;
                 if (this.valueAccel >= this.accelerometerSensitivityMax) {
                     return true;
                 }
                 return false;
             }
-            if ((v0.x < -this.accelerometerSensitivity) && isLeft) {
-                this.valueAccel += v0.x;
+            if ((acceleration.x < -this.accelerometerSensitivity) && isLeft) {
+                this.valueAccel += acceleration.x;
                 if (this.valueAccel <= -this.accelerometerSensitivityMax) {
                     return true;
                 }

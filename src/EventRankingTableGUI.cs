@@ -254,7 +254,8 @@ public class EventRankingTableGUI : RankingTableGUI {
 		// update league index
 		int leagueIndex = 0;
 		// Rank 0 means the user is not on the board and keeps league 0; otherwise the scan from
-		// the last range picks the lowest index whose upper bound still covers the rank.
+		// the last range picks the highest index whose upper bound still covers the rank. The
+		// ranges are stored best last (ParseHandler reverses them), so that is the rank's own range.
 		if (userRank > 0) {
 			for (int i = EventManager.CurrentEvent.rankRanges.Count - 1; i >= 0; i--) {
 				if (userRank <= EventManager.CurrentEvent.rankRanges[i][1]) {

@@ -112,15 +112,13 @@ public class EventScript {
 			break;
 			default:
 			Debug.LogError ("Didn't set event for number " + eventNumber + " , name: " + eventName);
+			// An unknown number gets the base handler, whose hooks score nothing.
+			specifiedEvent = new specificEvent ();
 			break;
 		}
 		
-		// An unknown number leaves specifiedEvent null; the handler setup and every forwarding
-		// method are then skipped.
-		if (specifiedEvent != null) {
-			specifiedEvent.parent = this;
-			specifiedEvent.Init();
-		}
+		specifiedEvent.parent = this;
+		specifiedEvent.Init();
 		
 		this.timeMultiplier = _timeMultiplier;
 	}
@@ -239,51 +237,51 @@ public class EventScript {
 
 	//specific event
 	public void OnKillStreak () {
-		if (specifiedEvent != null) specifiedEvent.OnKillStreak();
+		specifiedEvent.OnKillStreak();
 	}
 	
 	public void OnEnemyKill () {
-		if (specifiedEvent != null) specifiedEvent.OnEnemyKill ();
+		specifiedEvent.OnEnemyKill ();
 	}
 
 	public void OnEnemyKill (int tankNumber, int tankUpgrade) {
-		if (specifiedEvent != null) specifiedEvent.OnEnemyKill (tankNumber, tankUpgrade);
+		specifiedEvent.OnEnemyKill (tankNumber, tankUpgrade);
 	}
 	
 	public void OnDodge () {
-		if (specifiedEvent != null) specifiedEvent.OnDodge ();
+		specifiedEvent.OnDodge ();
 	}
 	
 	public void OnDodgeDrop () {
-		if (specifiedEvent != null) specifiedEvent.OnDodgeDrop ();
+		specifiedEvent.OnDodgeDrop ();
 	}
 	
 	public void OnDodgeStreak () {
-		if (specifiedEvent != null) specifiedEvent.OnDodgeStreak();
+		specifiedEvent.OnDodgeStreak();
 	}
 	
 	public void OnMeterTravelled (float amount) {
-		if (specifiedEvent != null) specifiedEvent.OnMeterTravelled (amount);
+		specifiedEvent.OnMeterTravelled (amount);
 	}
 	
 	public void OnGoldCollected (int amount) {
-		if (specifiedEvent != null) specifiedEvent.OnGoldCollected (amount);
+		specifiedEvent.OnGoldCollected (amount);
 	}
 	
 	public void OnScrewCollected (int amount) {
-		if (specifiedEvent != null) specifiedEvent.OnScrewCollected (amount);
+		specifiedEvent.OnScrewCollected (amount);
 	}
 	
 	public void OnNitroUsed () {
-		if (specifiedEvent != null) specifiedEvent.OnNitroUsed ();
+		specifiedEvent.OnNitroUsed ();
 	}
 
 	public void OnReachedGoalLine (Car car) {
-		if (specifiedEvent != null) specifiedEvent.OnReachedGoalLine(car);
+		specifiedEvent.OnReachedGoalLine(car);
 	}
 	
 	public void OnFinish (Car car, int rank, bool winByKill) {
-		if (specifiedEvent != null) specifiedEvent.OnFinish (car, rank, winByKill);
+		specifiedEvent.OnFinish (car, rank, winByKill);
 
 		if (car.IsMine()) {
 			CommitScore();
@@ -291,7 +289,7 @@ public class EventScript {
 	}
 
 	public void OnFinishDeathmatch (int playerRank) {
-		if (specifiedEvent != null) specifiedEvent.OnFinishDeathmatch (playerRank);
+		specifiedEvent.OnFinishDeathmatch (playerRank);
 		CommitScore();
 	}
 	

@@ -17,13 +17,8 @@ public class AxitRain : MonoBehaviour {
 			{
 				foreach(Car car in affectedCarList)
 				{
-					if(car == null)
-						continue;
-					for(int i = car.ailmentList.Count - 1;i >= 0;i--)
-					{
-						if(car.ailmentList[i].ailmentNumber == (int)AilmentLibrary.AilmentNumber.BURN)
-							car.RemoveAilment(car.ailmentList[i]);
-					}
+					if(car != null)
+						RemoveBurn(car);
 				}
 				affectedCarList.Clear();
 				gameObject.SetActive(false);
@@ -61,15 +56,20 @@ public class AxitRain : MonoBehaviour {
 		Car carComponent = other.transform.root.GetComponent<Car>();
 		if(carComponent != null && affectedCarList.Contains(carComponent))
 		{
-			// Walks backwards because RemoveAilment shrinks ailmentList while it is being
-			// iterated.
-			for(int i = carComponent.ailmentList.Count - 1;i >= 0;i--)
-			{
-				if(carComponent.ailmentList[i].ailmentNumber == (int)AilmentLibrary.AilmentNumber.BURN)
-					carComponent.RemoveAilment(carComponent.ailmentList[i]);	
-			}
+			RemoveBurn(carComponent);
 					
 			affectedCarList.Remove(carComponent);
 		}
 	}	
+	
+	private void RemoveBurn(Car carComponent)
+	{
+		// Walks backwards because RemoveAilment shrinks ailmentList while it is being
+		// iterated.
+		for(int i = carComponent.ailmentList.Count - 1;i >= 0;i--)
+		{
+			if(carComponent.ailmentList[i].ailmentNumber == (int)AilmentLibrary.AilmentNumber.BURN)
+				carComponent.RemoveAilment(carComponent.ailmentList[i]);	
+		}
+	}
 }

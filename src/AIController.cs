@@ -47,10 +47,11 @@ public class AIController : Controller
         {
             if (GameModel.CurrentGameMode == GAME_MODE.RACE)
             {
-                // In race mode the interval shrinks with speed above 25 and with better rank (0.01
-                // s per rank step), and grows by up to 0.5 s while this car leads the player.
-                // Example: speed 50, rank 2, no extra gives 0.1/2 - 0.02 = 0.03 s.
-                return _turnCheckInterval / Mathf.Max(1, carScript.CurrentSpeed / 25f) - 0.01f * carScript.currentRank + additionalTurnCheckInterval;
+                // In race mode the interval shrinks with speed above 25 and with each rank further
+                // back (0.01 s per rank step), and grows by up to 0.5 s while this car leads the
+                // player. Example: speed 50, rank 2, no extra gives 0.1/2 - 0.02 = 0.03 s. It never
+                // drops below two physics ticks, so each turn is still held for at least one.
+                return Mathf.Max(2 * Time.fixedDeltaTime, _turnCheckInterval / Mathf.Max(1, carScript.CurrentSpeed / 25f) - 0.01f * carScript.currentRank + additionalTurnCheckInterval);
             }
             else
             {
@@ -297,6 +298,9 @@ public class AIController : Controller
 	}
 	private void CheckTurn(float deltaTime)
     {
+        // The avoid point only lasts until the next check, so it must be found again then or
+        // steering goes back to the normal target.
+        obstacleAvoidPoint = Vector3.zero;
 		// A cyclone is followed by its moving transform each check instead of being raycast for.
 		if (isAvoidingCyclone)
 		{
@@ -342,9 +346,6 @@ public class AIController : Controller
                 turningRightDurationRemain = (TurnCheckInterval - deltaTime) * 30 / handlingValue;
 				break;
 		}
-        // The avoid point only lasts for one check, so it must be found again next time or
-        // steering goes back to the normal target.
-        obstacleAvoidPoint = Vector3.zero;
 	}
 
     private void CheckBrake()

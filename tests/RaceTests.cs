@@ -97,6 +97,27 @@ public class RaceTests
 		Vector3 toNext = GameObject.Find("WayPoint1").transform.position - ai.transform.position;
 		ai.transform.forward = Quaternion.Euler(0f, -45f, 0f) * toNext;      // the next on its right
 		Game.RunUntil(() => ai.carController.IsHoldingTurnRight, 50);
+		Car last = GameModel.RankCars[4];                                  // the last car, fast: its checks come sooner, but it still holds a turn
+		Vector3 toWay = GameObject.Find("WayPoint0").transform.position - last.transform.position;
+		last.transform.forward = Quaternion.Euler(0f, -45f, 0f) * toWay;     // the way point on its right
+		last.carRigidbody.velocity = 50f * last.transform.forward;
+		Game.RunUntil(() => last.carController.IsHoldingTurnRight, 50);
+		last.carRigidbody.velocity = Vector3.zero;
+		Game.RunUntil(() => !ai.IsReseting, 200);                           // back from the reset it took standing still
+		toNext = GameObject.Find("WayPoint1").transform.position - ai.transform.position;
+		toNext.y = 0f;
+		ai.transform.forward = toNext;                                     // straight at its way point: no turn to hold
+		ai.carRigidbody.velocity = 10f * ai.transform.forward;
+		EngineHost.RunFrames(20);
+		Assert.False(ai.carController.IsHoldingTurnLeft || ai.carController.IsHoldingTurnRight);
+		GameObject wall = new GameObject("Wall");                          // a slanted wall ahead: it steers round
+		wall.layer = Common.layerObstacle;
+		wall.AddComponent<BoxCollider>().size = new Vector3(6f, 4f, 0.5f);
+		wall.transform.position = ai.transform.position + 3f * ai.transform.forward;
+		wall.transform.rotation = Quaternion.LookRotation(Quaternion.Euler(0f, 30f, 0f) * toNext);
+		Game.RunUntil(() => ai.carController.IsHoldingTurnLeft || ai.carController.IsHoldingTurnRight, 100);
+		UnityEngine.Object.Destroy(wall);
+		ai.carRigidbody.velocity = Vector3.zero;
 
 		Car player = GameModel.PlayerCar;
 		Enter(player, "Checkpoint0");

@@ -2018,7 +2018,7 @@ public class Car : MonoBehaviour
 			CurrentSkillForm = SkillFormList[0];
 			indexSkillForm = 0;
 		}
-		if (NetworkControllerManager.HaveConnected() && PhotonNetwork.isMasterClient && hit != null)
+		if (NetworkControllerManager.HaveConnected() && _networkView.isMine && hit != null)
 		{
 			NetworkControllerManager.ModifierCollision(_networkView.viewID, (int)skillForm, TrackManager.GetBoxGameObjectIndex(hit.gameObject));
 		}
@@ -3058,9 +3058,8 @@ public class Car : MonoBehaviour
 		}
 	}
 	/// <summary>
-	/// Steps 2 units along world Z from the checkpoint until the ground below is not another car. A
-	/// self reset rechecks the car's own position each time, so it can loop forever if another car
-	/// stays underneath.
+	/// Steps 2 units along world Z from the checkpoint, or from the car's own position on a self
+	/// reset, until the ground below is not another car. With nothing below, the first spot is kept.
 	/// </summary>
 	Vector3 GetPositionReset (bool isSelfReset)
 	{
@@ -3072,12 +3071,12 @@ public class Car : MonoBehaviour
 			checkPos = CurrentCheckPointTranform.myTranform.position + new Vector3(0, 2f, count * 2f);
 			if (isSelfReset)
 			{
-				checkPos = carTransform.position;
+				checkPos = carTransform.position + new Vector3(0, 0, count * 2f);
 			}
 			Physics.Raycast(checkPos, Vector3.down, out hitShadow);
 			count++;
 		}
-		while (hitShadow.transform.tag == "Car" && hitShadow.transform.GetComponentInParent<Car>() != this);
+		while (hitShadow.transform != null && hitShadow.transform.tag == "Car" && hitShadow.transform.GetComponentInParent<Car>() != this);
 		return checkPos;
 	}
 	void ApplyThrotleForce()
@@ -4264,7 +4263,7 @@ public class Car : MonoBehaviour
 				{
 					if (PhotonNetwork.room == null || _networkView.isMine)
 					{
-						carRigidbody.AddForce(3000f * directionOfSwing * Mathf.Cos(angle), ForceMode.Impulse);
+						carRigidbody.AddForce(3000f * directionOfSwing * Mathf.Cos(angle * Mathf.Deg2Rad), ForceMode.Impulse);
 					}
 				}
 				float angelCarSpeedNormal = Mathf.Min(Vector3.Angle(hit.contacts[0].normal, carTransform.forward),

@@ -183,6 +183,17 @@ public class RaceTests
 		Click("Textures/Ingame/reset_button");
 		Game.RunUntil(() => !player.IsReseting && EngineStarted(player), 200);
 		Assert.Equal(stands, player.transform.position);
+		Vector3 off = stands + new Vector3(500f, 0f, 0f);                  // nothing below it
+		player.transform.position = off;
+		Click("Textures/Ingame/reset_button");
+		Game.RunUntil(() => !player.IsReseting && EngineStarted(player), 200);
+		Assert.Equal(off, player.transform.position);
+		Car under = GameModel.LivingAICars[0];                             // another car below it: it steps 2 units on
+		under.transform.position = stands;
+		player.transform.position = stands + new Vector3(0f, 2f, 0f);
+		Click("Textures/Ingame/reset_button");
+		Game.RunUntil(() => !player.IsReseting && EngineStarted(player), 200);
+		Assert.Equal(stands + new Vector3(0f, 2f, 2f), player.transform.position);
 		Assert.Empty(EngineHost.Exceptions);
 	}
 

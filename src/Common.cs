@@ -437,8 +437,8 @@ public class Common
     public const int sceneInGame5 = 8;
     public const int sceneInGame6 = 9;
     public const int sceneInGame7 = 17;
-    public const int sceneInGame8 = 17;
-    public const int sceneInGame9 = 17;
+    public const int sceneInGame8 = 18;
+    public const int sceneInGame9 = 19;
     public const int sceneTutorialInGame = 10;
     public const int sceneTouchScene2 = 11;
     public const int sceneDeathMap = 12;
